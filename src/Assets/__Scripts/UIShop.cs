@@ -462,6 +462,51 @@ public partial class UIShop : MonoBehaviour
     {
         m_selectFacilitiesPanel.StartTransition(UIPanelManager.SHOW_MODE.DismissForward);        
     }
+
+    //groupMap
+    private void PlayMapSelectAnimBringIn()
+    {
+        m_SelectMap.GetComponent<UIPanel>().StartTransition(UIPanelManager.SHOW_MODE.BringInForward);
+    }
+    private void PlayMapSelectAnimDismiss()
+    {
+        m_SelectMap.GetComponent<UIPanel>().StartTransition(UIPanelManager.SHOW_MODE.DismissForward);
+    }
+    private void PlaySingleMapDiffSelectAnimBringIn()
+    {
+        m_SinglePlayer_Difficulty.GetComponent<UIPanel>().StartTransition(UIPanelManager.SHOW_MODE.BringInForward);
+    }
+    private void PlaySingleMapDiffSelectAnimDismiss()
+    {
+        m_SinglePlayer_Difficulty.GetComponent<UIPanel>().StartTransition(UIPanelManager.SHOW_MODE.DismissForward);
+    }
+    private void PlayMissionSelectAnimBringIn()
+    {
+        m_MissionSelectMap.GetComponent<UIPanel>().StartTransition(UIPanelManager.SHOW_MODE.BringInForward);
+    }
+    private void PlayMissionSelectAnimDismiss()
+    {
+        m_MissionSelectMap.GetComponent<UIPanel>().StartTransition(UIPanelManager.SHOW_MODE.DismissForward);
+    }
+    // host and search panels start hidden (InitMultiPlayerUI)
+    private void PlayHostSetAnimBringIn()
+    {
+        m_MultiPlayer_Host.SetActiveRecursively(true);
+        m_MultiPlayer_Host.GetComponent<UIPanel>().StartTransition(UIPanelManager.SHOW_MODE.BringInForward);
+    }
+    private void PlayHostSetAnimDismiss()
+    {
+        m_MultiPlayer_Host.GetComponent<UIPanel>().StartTransition(UIPanelManager.SHOW_MODE.DismissForward);
+    }
+    private void PlaySearchListAnimBringIn()
+    {
+        m_MultiPlayer_Search.SetActiveRecursively(true);
+        m_MultiPlayer_Search.GetComponent<UIPanel>().StartTransition(UIPanelManager.SHOW_MODE.BringInForward);
+    }
+    private void PlaySearchListAnimDismiss()
+    {
+        m_MultiPlayer_Search.GetComponent<UIPanel>().StartTransition(UIPanelManager.SHOW_MODE.DismissForward);
+    }
         
     private void StarGroupShopToSkill()
     {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using P31RestKit;
 using UnityEngine;
 using System.Collections;
 
@@ -15,7 +14,7 @@ public partial class UIShop : MonoBehaviour
     private void InitWanSearchList()
     {
         GameObject prefab = null;
-        if (m_MultiType == MultiType.HOST)
+        if (m_MultiType == MultiType.ENDLESS)
         {
             prefab = Resources.Load("UI/SHOP/Item_Search") as GameObject;
         }
@@ -53,7 +52,7 @@ public partial class UIShop : MonoBehaviour
             int level = int.Parse(s[1]);
             button.ButtonStrParam = (data[i].ip[0] + "|" + data[i].port
                                     + "|" + data[i].guid + "|" + level + "|" + passWord);
-            if (m_MultiType == MultiType.HOST)
+            if (m_MultiType == MultiType.ENDLESS)
             {
                 Transform difficulty = ((Transform)((Transform)item.transform.FindChild("Difficulty")));
                 for (int j = 0; j < difficulty.childCount; j++)
@@ -850,6 +849,13 @@ public partial class UIShop : MonoBehaviour
             }
             PlayShowSubMenuAnimation(m_skillSlotUnlockSubMenu);
         }
+    }
+    /// <summary>
+    /// 按了鎖住的技能欄
+    /// </summary>
+    public void UnlockSkillSlot()
+    {
+        ShowSkillSlotConfirmSubMenu(DataCache.CurrentPlayerInfo.GetRealSilicon() >= Global.UNLOCK_SKILL_SLOT_PRICE);
     }
     /// <summary>
     /// 隱藏解除花的介面

@@ -552,6 +552,7 @@ public partial class UIShop : MonoBehaviour
     private void PressLanButton()
     {
         m_MultiState = MultiState.LAN;
+        m_MultiType = m_panelGroupState == PanelGroupState.GROUP_MAP_TO_MISSON_SELECT ? MultiType.MISSSION : MultiType.ENDLESS;
         if (m_MapSelectState == MapSelectState.MISSION_MAP_1 && NextState == PanelGroupState.GROUP_SKILL_TO_MAP)
         {
             m_IsMissionSingle = false;
@@ -664,6 +665,7 @@ public partial class UIShop : MonoBehaviour
     private void PressWanButton()
     {
         m_MultiState = MultiState.WAN;
+        m_MultiType = m_panelGroupState == PanelGroupState.GROUP_MAP_TO_MISSON_SELECT ? MultiType.MISSSION : MultiType.ENDLESS;
         if (m_MapSelectState == MapSelectState.MISSION_MAP_1 && NextState == PanelGroupState.GROUP_SKILL_TO_MAP)
         {
             m_IsMissionSingle = false;

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System;
 using Tapjoy;
-using P31;
-using P31.SimpleJSON;
-using P31.ZennyCoin;
-using MiniJSON;
 using StriveEnums;
 
 /**
@@ -380,16 +376,16 @@ public partial class UIShop : MonoBehaviour
 		{
 			m_curSelectBankButtonType = (BankButtonType)type;
 		}
-		else if(type == (int) BankButtonType.TAPJOY)
+		else if(type == (int) BankButtonType.FREE_TAPJOY)
 		{
 			TapjoyPlugin.ShowOffers();
 		}
-		else if(type == (int) BankButtonType.EXCHANGE_S_U_M)
+		else if(type == (int) BankButtonType.EXCHANGE)
 		{
 			ShowBankSubMenuExchange(false);
 			m_curSelectBankButtonType = (BankButtonType)type;
 		}
-		else if(type == (int) BankButtonType.EXCHANGE_G_U_M)
+		else if(type == (int) BankButtonType.EXCHANGE_ANTI)
 		{
 			ShowBankSubMenuExchange(true);
 			m_curSelectBankButtonType = (BankButtonType)type;

@@ -131,14 +131,6 @@ public partial class UIShop : MonoBehaviour
     private Vector3 m_CurSubMenuBgLightStartV;
     private Vector3 m_CurSubMenuBgLightEndV;
 
-    private enum UpgradeType
-    {
-        NONE,
-        Fire,
-        Rapid,
-        Damage,
-        Critical,
-    }
 
     private enum SelectWeaponType
     {
@@ -256,8 +248,8 @@ public partial class UIShop : MonoBehaviour
     public GameObject m_SM_GoToMainMenu;
     private GameObject m_networkPlayerTempObject;
 
-    private MultiState m_MultiState = MultiState.HOST;
-    private MultiType m_MultiType = MultiType.LAN;
+    private MultiState m_MultiState = MultiState.LAN;
+    private MultiType m_MultiType = MultiType.ENDLESS;
 
     private float m_equipOutfitsTime = 0.0F;
     private float m_equipWeaponfitsTime = 0.0F;
@@ -270,13 +262,13 @@ public partial class UIShop : MonoBehaviour
 
     public Dictionary<string, string> m_blueDescription = new Dictionary<string, string>();
 
-    SelectEquipType m_SelectEquipType = SelectEquipType.TURRET;
+    SelectEquipType m_SelectEquipType = SelectEquipType.Weapon_A;
     private SelectEquipType m_LastSelectWeaponType;
 
     public static UIShop.BankStruct[] m_bankList = new UIShop.BankStruct[17];
 
     public static bool m_hasInitBankList = false;
-    private PanelGroupState m_panelGroupState = PanelGroupState.GROUP_START;
+    private PanelGroupState m_panelGroupState = PanelGroupState.WAIT;
 
     private float m_characterSelectDragMove = 0;
     private bool m_firstStar = true;
@@ -517,6 +509,78 @@ public partial class UIShop : MonoBehaviour
         sp.PixelSize = new Vector2(Screen.width, Screen.height + 1);
     }
 
+    private void InitCharacter()
+    {
+        if (!LevelInfo.Active || LevelInfo.Active.m_currentCharObjects.Count == 0)
+        {
+            return;
+        }
+        m_selectCharacter = LevelInfo.Active.m_currentCharObjects[0];
+        m_selectCharacter.transform.eulerAngles = new Vector3(0.0f, m_characterDefaultAngles, 0.0f);
+        m_selectCharacterStarPos = m_selectCharacter.transform.position;
+        m_selectCharacterEndPos = m_selectCharacterStarPos + new Vector3(-3.0f, 0.0f, 0.0f);
+
+        // preview copy: stands before m_dummy in the view of m_ViewScrennCamara, attacks only while previewing
+        LevelInfo.Active.CreateMainActorByCharIndex(SelectCharacterType, m_dummy.transform.position + new Vector3(-5.0f, 0.0f, 0.0f));
+        m_selectCharacterCopy = LevelInfo.Active.m_currentCharObjects[LevelInfo.Active.m_currentCharObjects.Count - 1];
+        m_selectCharacterCopy.transform.eulerAngles = new Vector3(0.0f, 90.0f, 0.0f);
+        m_selectCharacterCopy.GetComponent<BaseCharacterAi>().enabled = false;
+
+        UpdateText();
+        m_isInitCharacter = true;
+    }
+
+    private void InitMoneyPanelPerfab()
+    {
+        m_Money_num_1 = m_MoneyAndADI.transform.FindChild("Money_num_1").GetComponent<SpriteText>();
+        m_Money_num_2 = m_MoneyAndADI.transform.FindChild("Money_num_2").GetComponent<SpriteText>();
+    }
+
+    private void InitPanels()
+    {
+        InitShopPanle();
+        InitEquipBg();
+    }
+
+    private void InitButtonList()
+    {
+        m_buttonListPanel = m_buttonListGameObjct.GetComponent<UIPanel>();
+        m_buttonList = m_buttonListGameObjct.transform.FindChild("ScrollList").GetComponent<UIScrollList>();
+        m_BankButton = m_buttonList.transform.FindChild("ButtonBank").gameObject;
+        m_WeaponButton = m_buttonList.transform.FindChild("ButtonWeapon").gameObject;
+        m_OutfitButton = m_buttonList.transform.FindChild("ButtonOutfit").gameObject;
+        m_SkillButton = m_buttonList.transform.FindChild("ButtonSkill").gameObject;
+        m_TurretButton = m_buttonList.transform.FindChild("ButtonTurret").gameObject;
+    }
+
+    private void InitDailyBonusUI()
+    {
+        if (!CheckAndShowDailyBonus())
+        {
+            if (m_DailyBonus)
+            {
+                m_DailyBonus.SetActiveRecursively(false);
+            }
+            PlayBeginBGAnimation();
+            if (m_BeginBg == null)
+            {
+                UIManager.instance.UnlockInput();
+            }
+        }
+    }
+
+    private void InitMultiPlayerUI()
+    {
+        GameObject[] menus = { m_SM_MultiPlayerMessage, m_SM_Naming, m_SM_LanNaming, m_SM_Password, m_SM_SearchPlayer, m_SM_GoToMainMenu, m_MultiPlayer_Host, m_MultiPlayer_Search };
+        foreach (GameObject menu in menus)
+        {
+            if (menu)
+            {
+                menu.SetActiveRecursively(false);
+            }
+        }
+    }
+
     private void InitSelectSkill()
     {
         m_selectSkillPanel = m_selectSkill.GetComponent<UIPanel>();
@@ -729,6 +793,37 @@ public partial class UIShop : MonoBehaviour
                 }
             }
         }
+    }
+
+    private void SelectMission(int index)
+    {
+        IUIListObject line = m_selectMissionScrollList.GetItem(index % 5);
+        UIButton button = line.transform.FindChild(index < 5 ? "Difficulty_Up/BG" : "Difficulty_Down/BG").GetComponent<UIButton>();
+        UpdateMissionDownPanle(index, button);
+    }
+
+    private void UpdateMissionDownPanle(int missionIndex, UIButton button)
+    {
+        SELECT_MISSION_INDEX = missionIndex;
+        SpriteText missionText = m_MissionSelectMap.transform.FindChild("Down/Text_Mission").GetComponent<SpriteText>();
+        SpriteText waveText = m_MissionSelectMap.transform.FindChild("Down/Text_Wave").GetComponent<SpriteText>();
+        missionText.Text = DataTables.GetTextDataByID(422, LanguageType) + " " + (missionIndex + 1);
+        waveText.Text = DataTables.GetTextDataByID(42, LanguageType) + " " + Global.MissionData[missionIndex, 0];
+        if (m_lastPressButton)
+        {
+            m_lastPressButton.animation.Stop();
+        }
+        m_lastPressButton = button;
+        button.animation.wrapMode = WrapMode.PingPong;
+        button.animation.Play();
+    }
+
+    private void ClearMissionDownPanle()
+    {
+        SELECT_MISSION_INDEX = -1;
+        m_MissionSelectMap.transform.FindChild("Down/Text_Mission").GetComponent<SpriteText>().Text = string.Empty;
+        m_MissionSelectMap.transform.FindChild("Down/Text_Wave").GetComponent<SpriteText>().Text = string.Empty;
+        m_lastPressButton = null;
     }
 
 

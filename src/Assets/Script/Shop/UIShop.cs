@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using StriveEnums;
 
 public partial class UIShop : MonoBehaviour{
 	private void UpdateMapSelect(){
@@ -387,7 +388,7 @@ public partial class UIShop : MonoBehaviour{
 		
 		// Load Next 
 		WeaponData nextWeaponData = null;
-		if(m_SelectEquipType == SelectEquipType.Weapon_1){
+		if(m_SelectEquipType == SelectEquipType.Weapon_A){
 			nextWeaponData = DataTables.GetWeaponData(SelectCharacterType, weaponTypeA, weaponLevelA +1);
 			curWeaponLevel = weaponLevelA;
 			curWeaponPower = weaponLevelAAtk;

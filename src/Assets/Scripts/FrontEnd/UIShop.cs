@@ -1,5 +1,5 @@
 using UnityEngine;
-using Global;
+using static Global;
 
 public partial class UIShop : MonoBehaviour 
 {

@@ -126,6 +126,11 @@ public partial class UIShop:MonoBehaviour
 		m_quieGameSubmenuObj.SetActiveRecursively(false);
 	}
 	
+	public void QuitGame()
+	{
+		Application.Quit();
+	}
+	
 	public void ShowQuitGameSubmenu()
 	{
 		m_quieGameSubmenuObj.SetActiveRecursively(true);
@@ -658,7 +663,7 @@ public partial class UIShop:MonoBehaviour
 			if(netError == NetworkConnectionError.NoError)
 			{
 				MasterServer.updateRate = 0;
-				if(m_MultiType == MultiType.COUPERATIVE)
+				if(m_MultiType == MultiType.ENDLESS)
 				{
 					MasterServer.RegisterHost(Global.GAMENAME+Global.VERSION,
 					                          DataCache.CurrentPlayerInfo.GetPlayerName().ToUpper(), 
@@ -771,7 +776,7 @@ public partial class UIShop:MonoBehaviour
 			MasterServer.ClearHostList();
 			if(m_isSearchName)
 			{
-				if(m_MultiType == MultiType.COUPERATIVE)
+				if(m_MultiType == MultiType.ENDLESS)
 				{
 					MasterServer.RequestHostList(Global.GAMENAME+Global.VERSION+"|"+m_lastSearchName.ToUpper());
 				}
@@ -783,7 +788,7 @@ public partial class UIShop:MonoBehaviour
 			}
 			else
 			{
-				if(m_MultiType == MultiType.COUPERATIVE)
+				if(m_MultiType == MultiType.ENDLESS)
 				{
 					MasterServer.RequestHostList(Global.GAMENAME+Global.VERSION);
 				}
@@ -833,7 +838,7 @@ public partial class UIShop:MonoBehaviour
 	void InitLanSearchList()
 	{
 		GameObject item;
-		if(m_MultiType == MultiType.COUPERATIVE)
+		if(m_MultiType == MultiType.ENDLESS)
 		{
 			item= (GameObject)Resources.Load("UI/SHOP/Item_Search");
 		}
@@ -868,7 +873,7 @@ public partial class UIShop:MonoBehaviour
 								+Global.LocalSerachServerInfoList[i].diffcult+"|"
 								+Global.LocalSerachServerInfoList[i].password;
 			btnStr.Text = DataTables.GetTextDataByID(350,LanguageType);
-			if(m_MultiType == MultiType.COUPERATIVE)
+			if(m_MultiType == MultiType.ENDLESS)
 			{
 				for(int j = 0; j < diff.childCount ; j++)
 				{

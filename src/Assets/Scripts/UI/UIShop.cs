@@ -433,7 +433,7 @@ public partial class UIShop : MonoBehaviour {
     void ChangeWaveLevelText()
     {
         SpriteText waveText = m_WaveText.GetComponent<SpriteText>();
-        if (m_MapSelectState == MapSelectState.SINGLE_STAGE)
+        if (m_MapSelectState == MapSelectState.SINGLE_MAP_1)
         {
             waveText.Text = DataTables.GetTextDataByID(42, LanguageType) + " " + DataCache.CurrentPlayerInfo.GetWaveLevel((int)UICharacterSelect.SelectCharacterType);
         }
@@ -445,6 +445,21 @@ public partial class UIShop : MonoBehaviour {
         {
             waveText.Text = DataTables.GetTextDataByID(422, LanguageType);
         }
+    }
+
+    void ChangeMapSelect(MapSelectState state)
+    {
+        m_MapSelectState = state;
+        UpdateMapSelect();
+        ChangeWaveLevelText();
+        m_selectFacilities.transform.FindChild("RIGHT_BG").gameObject.active = state == MapSelectState.SINGLE_MAP_1;
+        m_selectFacilities.transform.FindChild("BG_Scene2").gameObject.active = state == MapSelectState.MULTI_MAP_1;
+        m_selectFacilities.transform.FindChild("BG_Scene3").gameObject.active = state == MapSelectState.MISSION_MAP_1;
+    }
+
+    void NextMapSelect()
+    {
+        ChangeMapSelect((MapSelectState)(((int)m_MapSelectState + 1) % (int)MapSelectState.MAX_NUM));
     }
 
     void ShowSelectmTurretSomething()
@@ -671,6 +686,12 @@ public partial class UIShop : MonoBehaviour {
     {
         InitSubMenuBlackH(m_skillSubMenu, 0.23f);
         m_skillSubMenu.SetActiveRecursively(false);
+    }
+
+    void InitSubMenuBlackH(GameObject subMenu, float ratio)
+    {
+        PackedSprite black = subMenu.transform.FindChild("BGBlack").GetComponent<PackedSprite>();
+        black.PixelSize = new Vector2(black.ImageSize.x, Screen.height * ratio);
     }
 
     void InitShopPanle()

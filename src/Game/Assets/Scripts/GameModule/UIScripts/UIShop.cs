@@ -508,7 +508,7 @@ public partial class UIShop : MonoBehaviour
                     break;
                 case (int)BankButtonType.EXCHANGE_ANTI:
                     break;
-                case (int)BankButtonType.HARD_FREE:
+                case (int)BankButtonType.FREE:
                
                     break;
                 case (int)BankButtonType.FREE_TAPJOY:
@@ -683,7 +683,7 @@ public partial class UIShop : MonoBehaviour
                     buttonTitleText.Text = DataTables.GetTextDataByID((int)TextIndex.SHOP_TEXT_ID_9, LanguageType);
                     numText.Text = string.Empty;
                 }
-                else if (m_bankList[bankListIndex].m_type == BankButtonType.HARD_FREE)
+                else if (m_bankList[bankListIndex].m_type == BankButtonType.FREE)
                 {
                     buttonTitleText.Text = DataTables.GetTextDataByID((int)TextIndex.SHOP_TEXT_ID_10, LanguageType);
                     numText.Text = DataTables.GetTextDataByID((int)TextIndex.HELP_TEXT_ID_12, LanguageType);
@@ -772,7 +772,7 @@ public partial class UIShop : MonoBehaviour
                 {
                     if (m_bankList[i].m_type != BankButtonType.EXCHANGE
                         && m_bankList[i].m_type != BankButtonType.EXCHANGE_ANTI
-                        && m_bankList[i].m_type != BankButtonType.HARD_FREE
+                        && m_bankList[i].m_type != BankButtonType.FREE
                         && m_bankList[i].m_type != BankButtonType.FREE_TAPJOY
                         && m_bankList[i].m_bankButton)
                     {
@@ -880,6 +880,17 @@ public partial class UIShop : MonoBehaviour
         if (DataCache.CurrentPlayerInfo.IsCanSelectExpload())
         {
             m_CharacterSwitchPanel.StartTransition(UIPanelManager.SHOW_MODE.BringInForward);
+        }
+    }
+
+    void InitCharacterSwitch()
+    {
+        UIButton switchButton = m_CharacterSwitch.GetComponent<UIButton>();
+        switchButton.scriptWithMethodToInvoke = this;
+        switchButton.methodToInvoke = "SwitchCharacter";
+        if (!DataCache.CurrentPlayerInfo.IsCanSelectExpload())
+        {
+            m_CharacterSwitch.SetActiveRecursively(false);
         }
     }
 }

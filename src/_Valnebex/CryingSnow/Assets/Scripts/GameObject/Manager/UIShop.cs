@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using StriveEnums;
 using Object = UnityEngine.Object;
 
 public partial class UIShop : MonoBehaviour
@@ -416,9 +417,9 @@ public partial class UIShop : MonoBehaviour
 
         List<string> DisplayList = new List<string>();
 
-        List<string> trousers = DataCache.m_stringArmor[(int)SelectCharacterType, (int)Actor.EquipEnum.Hat_2];
-        List<string> headwear = DataCache.m_stringArmor[(int)SelectCharacterType, (int)Actor.EquipEnum.Hat_0];
-        List<string> upperclothes = DataCache.m_stringArmor[(int)SelectCharacterType, (int)Actor.EquipEnum.Hat_1];
+        List<string> trousers = DataCache.m_stringArmor[(int)SelectCharacterType, 2];
+        List<string> headwear = DataCache.m_stringArmor[(int)SelectCharacterType, 0];
+        List<string> upperclothes = DataCache.m_stringArmor[(int)SelectCharacterType, 1];
 
         switch (m_SelectEquipType)
         { 

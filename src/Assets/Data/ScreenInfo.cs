@@ -1,0 +1,10 @@
+using UnityEngine;
+
+// Transient on-screen messages; here they go to the log.
+public static class ScreenInfo
+{
+    public static void AddInfo(string message)
+    {
+        Debug.Log(message);
+    }
+}

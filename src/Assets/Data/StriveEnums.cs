@@ -1,0 +1,9 @@
+namespace StriveEnums
+{
+    // Language of the texts.
+    public enum TextDataEnum
+    {
+        ENGLISH,
+        ARABIC,
+    }
+}

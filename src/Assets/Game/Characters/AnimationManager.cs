@@ -1,0 +1,34 @@
+using UnityEngine;
+
+// Plays the clips of an object's Animation component.
+public static class AnimationManager
+{
+    public static bool IsPlaying(Transform obj, string clip)
+    {
+        Animation anim = obj.animation;
+        return anim && anim.IsPlaying(clip);
+    }
+
+    public static void PlayAnimation(Transform obj, string clip)
+    {
+        PlayAnimation(obj, clip, false);
+    }
+
+    // queue: play after the current clip ends
+    public static void PlayAnimation(Transform obj, string clip, bool queue)
+    {
+        Animation anim = obj.animation;
+        if (!anim)
+        {
+            return;
+        }
+        if (queue)
+        {
+            anim.PlayQueued(clip);
+        }
+        else
+        {
+            anim.Play(clip);
+        }
+    }
+}

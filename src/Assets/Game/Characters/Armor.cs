@@ -1,0 +1,10 @@
+// Outfit slots (PlayerInfo.GetCurrentArmor / SetArmorStatus).
+public class Armor
+{
+    public enum Category
+    {
+        Hat,
+        Upper,
+        Pants
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Buff : MonoBehaviour
+{
+    public string m_buffType;
+}

@@ -1,0 +1,59 @@
+// Stand-in for the Unity player: the scene table. For each scene, only which of the game's scripts its objects carry.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Scenes
+{
+    // scene name -> objects, each "object name: script, script" (the first script names the object's role)
+    static readonly Dictionary<string, string[]> s_table = new Dictionary<string, string[]>
+    {
+        { "Shop", new[] { "UIShop: UIShop, NetworkView", "NetworkLevelLoad: NetworkLevelLoad, NetworkView", "UIManager: UIManager", "Main Camera: Camera" } },
+        { "Scene2", new[] { "LevelInfo: LevelInfo", "EndlessLevel: EndlessLevel", "UserControlPlay: UserControlPlay", "UIGameManager: UIGameManager", "NetworkLevelLoad: NetworkLevelLoad, NetworkView", "UIManager: UIManager", "Main Camera: Camera", "Ground: BoxCollider" } },
+    };
+
+    public static readonly List<MonoBehaviour> Scripts = new List<MonoBehaviour>();
+
+    public static void Load(string name)
+    {
+        Scripts.Clear();
+        string[] objects;
+        if (!s_table.TryGetValue(name, out objects))
+        {
+            Console.WriteLine("scene " + name + " loaded: empty (its scripts are not in the code)");
+            return;
+        }
+        List<GameObject> created = new List<GameObject>();
+        foreach (string line in objects)
+        {
+            string[] parts = line.Split(':');
+            GameObject go = new GameObject(parts[0]);
+            go.active = false;
+            foreach (string typeName in parts[1].Split(','))
+            {
+                Component c = go.AddComponent(typeName.Trim());
+                if (c is MonoBehaviour)
+                {
+                    Placeholder.FillNullFields(c);
+                    Scripts.Add((MonoBehaviour)c);
+                }
+            }
+            if (parts[0] == "Main Camera")
+            {
+                go.tag = "MainCamera";
+            }
+            else if (parts[0] == "Ground")
+            {
+                go.layer = LayerMask.NameToLayer(Global.Bg_Layer);
+                go.GetComponent<BoxCollider>().size = new Vector3(1000, 1, 1000);
+                go.transform.position = new Vector3(0, -0.5f, 0);
+            }
+            created.Add(go);
+        }
+        foreach (GameObject go in created)
+        {
+            go.active = true;
+        }
+        Console.WriteLine("scene " + name + " loaded");
+    }
+}
