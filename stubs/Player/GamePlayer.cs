@@ -128,7 +128,14 @@ public static class GamePlayer
                 {
                     continue;
                 }
-                m.Invoke(m.IsStatic ? null : script, values);
+                try
+                {
+                    m.Invoke(m.IsStatic ? null : script, values);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogError(e.InnerException.ToString());
+                }
                 return;
             }
         }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
+using UnityEngine;
 
 public static class Program
 {
@@ -21,7 +22,7 @@ public static class Program
         reader.Start();
 
         GamePlayer.Start(args.Length > 0 ? args[0] : "Shop");
-        while (true)
+        while (!PlayerLoop.QuitRequested)
         {
             GamePlayer.RunFor(GamePlayer.FrameTime, true);
             string line;

@@ -8,8 +8,8 @@ public static class Scenes
     // scene name -> objects, each "object name: script, script" (the first script names the object's role)
     static readonly Dictionary<string, string[]> s_table = new Dictionary<string, string[]>
     {
-        { "Shop", new[] { "UIShop: UIShop, NetworkView", "NetworkLevelLoad: NetworkLevelLoad, NetworkView", "UIManager: UIManager", "Main Camera: Camera" } },
-        { "Scene2", new[] { "LevelInfo: LevelInfo", "EndlessLevel: EndlessLevel", "UserControlPlay: UserControlPlay", "UIGameManager: UIGameManager", "NetworkLevelLoad: NetworkLevelLoad, NetworkView", "UIManager: UIManager", "Main Camera: Camera", "Ground: BoxCollider" } },
+        { "Shop", new[] { "FacilitiesManager: FacilitiesManager", "UIShop: UIShop, NetworkView", "NetworkLevelLoad: NetworkLevelLoad, NetworkView", "UIManager: UIManager", "Main Camera: Camera", "ShopGuideManager: ShopGuideManager" } },
+        { "Scene2", new[] { "LevelInfo: LevelInfo", "EndlessLevel: EndlessLevel", "UserControlPlay: UserControlPlay", "UIGameManager: UIGameManager", "TutorialManager: TutorialManager", "NetworkLevelLoad: NetworkLevelLoad, NetworkView", "UIManager: UIManager", "Main Camera: Camera", "Ground: BoxCollider" } },
     };
 
     public static readonly List<MonoBehaviour> Scripts = new List<MonoBehaviour>();

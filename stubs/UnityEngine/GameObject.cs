@@ -377,7 +377,12 @@ namespace UnityEngine
                 }
                 else if (go.m_transform.m_parent == null && go.m_name == first)
                 {
-                    Transform t = go.m_transform.Find(path.Substring(slash + 1));
+                    // only existing objects (no placeholder children made): several roots may share the first name
+                    Transform t = go.m_transform;
+                    foreach (string part in path.Substring(slash + 1).Split('/'))
+                    {
+                        t = t == null ? null : t.m_children.Find(c => c.gameObject.m_name == part);
+                    }
                     if (t != null && t.gameObject.m_active)
                     {
                         return t.gameObject;

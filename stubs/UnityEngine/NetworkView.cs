@@ -44,7 +44,8 @@ namespace UnityEngine
 
     public class NetworkView : Behaviour
     {
-        // Unassigned = a scene view: matched by its GameObject's name, owned by the server.
+        // Unassigned = a scene view, owned by the server: matched by the first script on its GameObject (the same scene
+        // object on both peers, whatever the game renames it to), else by the object's name.
         public NetworkViewID viewID { get; set; }
 
         public bool isMine
@@ -54,7 +55,15 @@ namespace UnityEngine
 
         internal string Key
         {
-            get { return viewID == NetworkViewID.unassigned ? "name:" + gameObject.name : "id:" + viewID.m_owner + "/" + viewID.m_id; }
+            get
+            {
+                if (viewID != NetworkViewID.unassigned)
+                {
+                    return "id:" + viewID.m_owner + "/" + viewID.m_id;
+                }
+                Component script = gameObject.GetStrictComponent(typeof(MonoBehaviour));
+                return script ? "script:" + script.GetType().Name : "name:" + gameObject.name;
+            }
         }
 
         public void RPC(string name, RPCMode mode, params object[] args)

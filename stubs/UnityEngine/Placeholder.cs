@@ -20,11 +20,11 @@ namespace UnityEngine
         }
 
         // each null public instance field of a UnityEngine.Object type gets a placeholder (arrays are left alone);
-        // scene objects get a common placeholder parent, as they sit in a scene's hierarchy
+        // scene objects get a placeholder parent named after the script's scene ("<object>Scene"), one each, as they sit in
+        // a scene's hierarchy under groups of their own (the shop hides m_TapNameText's parent without hiding the rest)
         public static void FillNullFields(Object script)
         {
             Component owner = script as Component;
-            Transform root = null;
             foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
                 Type type = field.FieldType;
@@ -58,8 +58,7 @@ namespace UnityEngine
                     Transform t = value is GameObject ? ((GameObject)value).transform : value is Component ? ((Component)value).transform : null;
                     if ((object)t != null && (object)owner != null)
                     {
-                        root = root ?? Create(owner.gameObject.name + "Scene").transform;
-                        t.parent = root;
+                        t.parent = Create(owner.gameObject.name + "Scene").transform;
                     }
                     field.SetValue(script, value);
                 }

@@ -661,6 +661,7 @@ public partial class UIShop : MonoBehaviour
         }
 
         DataCache.CurrentPlayerInfo.SetPlayerName(name);
+        m_lastInputName = control.Content;
     }
     private void PressWanButton()
     {

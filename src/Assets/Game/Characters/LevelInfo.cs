@@ -69,9 +69,16 @@ public class LevelInfo : MonoBehaviour
         m_currentCharObjects.Add(charObj);
     }
 
-    // Shows the saved current weapon again on each character (after the shop switches weapon slot A/B).
+    // The shop's weapon switch A/B: the selected character's weapon of the other slot becomes the active one,
+    // then each character shows the saved current weapon again.
     public void ChangeEquip()
     {
+        Global.CharIndex character = UICharacterSelect.SelectCharacterType;
+        string prepared = DataCache.m_stringWeapon[(int)character].Find(key => DataCache.CurrentPlayerInfo.GetEquipStatus(key) == PlayerInfo.EquipmentStatus.Prepared);
+        if (prepared != null)
+        {
+            DataCache.CurrentPlayerInfo.SetWeaponStatus(character, prepared, PlayerInfo.EquipmentStatus.Equipped);
+        }
         foreach (GameObject charObj in m_currentCharObjects)
         {
             if (charObj)

@@ -56,7 +56,8 @@ public class UIGameManager : MonoBehaviour
             anim.wrapMode = WrapMode.Once;
             anim.Play("StartWave");
         }
-        Debug.Log("WAVE " + wave);
+        SpriteText text = m_startWave.transform.FindChild("Text").GetComponent<SpriteText>();
+        text.Text = DataTables.GetTextDataByID(42, UICharacterSelect.LanguageType) + " " + wave;
         UpdatePerfectWave();
     }
 

@@ -535,7 +535,7 @@ public partial class UIShop : MonoBehaviour{
 			PlayerInfo.EquipmentStatus statys = DataCache.CurrentPlayerInfo.GetEquipStatus(outfitName);
 			if(statys == PlayerInfo.EquipmentStatus.Equipped
 			   || statys == PlayerInfo.EquipmentStatus.Prepared){
-				if(equipEnum == Actor.EquipEnum.Hat){
+				if(equipEnum == Actor.EquipEnum.Weapon){
 					if(outfitName.Contains("_A_") && type == Global.WeaponType.Weapon_1){
 						return outfitName;
 					}else if(outfitName.Contains("_B_") && type == Global.WeaponType.Weapon_2){

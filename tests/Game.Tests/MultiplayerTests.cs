@@ -1,0 +1,263 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// Two players on this machine over loopback: the game in the test process is one, a child player process fed through its
+// standard input is the other. The master server's host list is shared on this machine by design.
+public class MultiplayerTests : IDisposable
+{
+    const string ToMap = "wait 3;NextGroup;wait 1;NextGroup;wait 1";
+
+    Peer m_peer;
+
+    public void Dispose()
+    {
+        if (m_peer != null)
+        {
+            m_peer.Dispose();
+        }
+        Network.Disconnect(0);
+        Game.Run(0.1f);
+        Global.RoomPassword = string.Empty;
+        UIShop.MultiDiffLeve = 0;
+        UIShop.SELECT_MISSION_INDEX = 0;
+    }
+
+    [Fact]
+    public void LanGuestFindsAndJoinsAnOpenRoomOnlyTheHostStartsTheCoopGameOnBoth()
+    {
+        m_peer = new Peer(ToMap + ";PressLanButton;type UIShopScene/m_SM_LanNaming/NameBar LanHost;ChangeMultiDiffTo3;ShowLanHostSetting");
+        Game.OpenShop();
+        Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressLanButton", "type UIShopScene/m_SM_LanNaming/NameBar Lan_Guest");
+        Assert.True(Pump(() => m_peer.Shows("NameBar_Player1/Text_Name: LanHost"), 60));
+
+        Game.Type("ShowLanSearch");
+        Assert.True(Pump(() => Game.Text("Item_Search(Clone)/Text_Name") == "LanHost", 12));
+        string join = JoinParam("LanHost");
+        Assert.Equal("|" + Global.GameListenPort + "|2|", join.Substring(join.IndexOf('|')));
+
+        Game.Type("PressConnectToHost " + join);
+        Assert.Equal("Connecting...", Game.Text("Hosting/Text"));
+        Assert.True(Pump(() => Game.Text("NameBar_Player1/Text_Name") == "LanHost", 9));
+        Assert.Equal("LanGuest", Game.Text("NameBar_Player2/Text_Name"));
+        Assert.Equal("HARD", Game.Text("m_MultiPlayer_Host/Buttons/Text_Difficulty"));
+        Assert.True(Pump(() => m_peer.Shows("NameBar_Player2/Text_Name: LanGuest"), 30));
+
+        Game.Type("PressStartButton");
+        Assert.Equal("Only the host can start the game.", Game.Text("ResultStr"));
+        Assert.Equal("Shop", Application.loadedLevelName);
+
+        m_peer.Type("PressStartButton");
+        Assert.True(Pump(() => Application.loadedLevelName == "Scene2", 30));
+        Assert.True(Global.IsNetWork);
+        Assert.Equal(2, UIShop.MultiDiffLeve);
+        Assert.True(Pump(() => m_peer.Shows("scene Scene2 loaded"), 30));
+    }
+
+    [Fact]
+    public void JoiningALockedLanRoomChecksThePasswordIgnoringCase()
+    {
+        m_peer = new Peer(ToMap + ";PressLanButton;type UIShopScene/m_SM_LanNaming/NameBar LockHost;ShowPassWordInputMenu;"
+            + "type UIShopScene/m_SM_Password/NameBar Secret;ConfimPassword;ShowLanHostSetting");
+        Game.OpenShop();
+        Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressLanButton", "type UIShopScene/m_SM_LanNaming/NameBar Guest");
+        Assert.True(Pump(() => m_peer.Shows("NameBar_Player1/Text_Name: LockHost"), 60));
+        Game.Type("ShowLanSearch");
+        Assert.True(Pump(() => Game.Text("Item_Search(Clone)/Text_Name") == "LockHost", 12));
+        string join = JoinParam("LockHost");
+        Assert.EndsWith("|Secret", join);
+
+        Game.Type("PressConnectToHost " + join);
+        Assert.Equal("Enter password", Game.Text("m_SM_Password/NameBar/Text_Title"));
+        Game.Type("type UIShopScene/m_SM_Password/NameBar Secrets", "ConfimPassword");
+        Assert.Equal("Incorrect password.", Game.Text("ResultStr"));
+        Pump(() => false, 2);
+        Assert.False(Network.isClient);
+
+        Game.Type("HideNetworkMessageMenu", "PressConnectToHost " + join, "type UIShopScene/m_SM_Password/NameBar sECRET", "ConfimPassword");
+        Assert.True(Pump(() => Game.Text("NameBar_Player1/Text_Name") == "LockHost", 9));
+        Assert.True(Network.isClient);
+        Assert.True(Pump(() => m_peer.Shows("NameBar_Player2/Text_Name: Guest"), 30));
+    }
+
+    [Fact]
+    public void WanGuestFindsTheRegisteredHostByNameAndJoinsThroughTheMasterServer()
+    {
+        string host = "Wan" + Environment.ProcessId;
+        m_peer = new Peer(ToMap + ";PressWanButton;type UIShopScene/m_SM_Naming/NameBar " + host + ";ChangeMultiDiffTo2;ShowWanHostSetting");
+        Game.OpenShop();
+        Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressWanButton", "type UIShopScene/m_SM_Naming/NameBar WanGuest");
+        Assert.Equal("Server1", Game.Text("Item_Sever(Clone)/Text"));
+        Assert.True(Pump(() => m_peer.Shows("Server registered"), 60));
+
+        Game.Type("ShowWanSearch", "wait 8.5");
+        Assert.NotNull(JoinParam(host.ToUpper()));
+        Game.Type("ShowSearchInput");
+        Assert.Equal("Search by host name", Game.Text("m_SM_Password/NameBar/Text_Title"));
+        Game.Type("type UIShopScene/m_SM_Password/NameBar " + host.ToLower(), "ConfimPassword", "wait 8.5");
+        Assert.Single(MasterServer.PollHostList());
+        string join = JoinParam(host.ToUpper());
+        Assert.Equal("|1|", join.Substring(join.Length - 3));
+
+        Game.Type("PressConnectToHost " + join);
+        Assert.True(Pump(() => Game.Text("NameBar_Player1/Text_Name") == host, 9));
+        Assert.Equal("NORMAL", Game.Text("m_MultiPlayer_Host/Buttons/Text_Difficulty"));
+        Assert.True(Pump(() => m_peer.Shows("NameBar_Player2/Text_Name: WanGuest"), 30));
+        Game.Type("PressStartButton");
+        Assert.Equal("Only the host can start the game.", Game.Text("ResultStr"));
+    }
+
+    [Fact]
+    public void MissionRoomsAreApartFromEndlessRoomsAndTheHostStartsTheMissionOnBoth()
+    {
+        m_peer = new Peer(ToMap + ";NextMapSelect;NextMapSelect;PressLanButton;wait 1;SelectMission 0;PressStartButton;"
+            + "type UIShopScene/m_SM_LanNaming/NameBar MisHost;ShowLanHostSetting");
+        Game.OpenShop();
+        Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1");
+        Assert.True(Pump(() => m_peer.Shows("NameBar_Player1/Text_Name: MisHost"), 60));
+        Game.Type("PressLanButton", "ShowLanSearch");
+        Pump(() => Game.Text("ResultStr") != null, 12);
+        Assert.Equal("No game found.", Game.Text("ResultStr"));
+
+        Game.Type("HideNetworkMessageMenu", "NextMapSelect", "NextMapSelect", "PressLanButton", "wait 1", "SelectMission 0", "PressStartButton",
+            "type UIShopScene/m_SM_LanNaming/NameBar MisGuest", "ShowLanSearch");
+        Assert.True(Pump(() => Game.Text("Item_Search_Scene3(Clone)/Text_Name") == "MisHost", 12));
+        Game.Type("PressConnectToHost " + JoinParam("MisHost"));
+        Assert.True(Pump(() => m_peer.Shows("NameBar_Player2/Text_Name: MisGuest"), 30));
+
+        m_peer.Type("PressStartButton");
+        Assert.True(Pump(() => Application.loadedLevelName == "Scene3_1", 30));
+        Assert.Equal(0, UIShop.SELECT_MISSION_INDEX);
+        Assert.True(Pump(() => m_peer.Shows("scene Scene3_1 loaded"), 30));
+    }
+
+    [Theory]
+    [InlineData("PressLanButton", "ShowLanSearch")]
+    [InlineData("PressWanButton", "ShowWanSearch")]
+    public void SearchingWhileNoRoomIsOpenShowsNoGameFoundAfterEightSeconds(string menu, string search)
+    {
+        Game.OpenShop();
+        Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", menu, search);
+        Assert.Equal("Searching...", Game.Text("Hosting/Text"));
+        Game.Run(7.5f);
+        Assert.Null(Game.Text("ResultStr"));
+        Game.Run(1);
+        Assert.Equal("No game found.", Game.Text("ResultStr"));
+        Assert.Equal("SELECT MAP", Game.Text("m_EquipNameText"));
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void JoiningAnAddressWithNoGameShowsConnectionFailed(bool silentListener)
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        if (!silentListener)
+        {
+            listener.Stop();
+        }
+        Game.OpenShop();
+        Game.Type("PressLanButton", "PressConnectToHost 127.0.0.1|" + port + "|0|");
+        Assert.Equal("Connecting...", Game.Text("Hosting/Text"));
+        // a refused connection fails at once; one that never answers waits for the 10-s timeout
+        Assert.Equal(!silentListener, Pump(() => Game.Text("ResultStr") != null, 9.5f));
+        Game.Run(1);
+        Assert.Equal("Connection failed.", Game.Text("ResultStr"));
+        Assert.False(Network.isClient);
+        listener.Stop();
+    }
+
+    // The JOIN button's parameter of the listed room with this host name.
+    static string JoinParam(string hostName)
+    {
+        foreach (SpriteText text in UnityEngine.Object.FindObjectsOfType(typeof(SpriteText)))
+        {
+            Transform item = text.transform.parent;
+            if (text.name == "Text_Name" && text.Text == hostName && item != null && item.name.StartsWith("Item_Search"))
+            {
+                return item.FindChild("ButtonJoin").GetComponent<UIButton>().ButtonStrParam;
+            }
+        }
+        return null;
+    }
+
+    // Runs this game's frames, with a little real time each so sockets and the other player keep up, until done or
+    // `seconds` of game time.
+    static bool Pump(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds; t += GamePlayer.FrameTime)
+        {
+            if (done())
+            {
+                return true;
+            }
+            Game.Run(GamePlayer.FrameTime);
+            Thread.Sleep(10);
+        }
+        return done();
+    }
+
+    // The other player: Player.dll beside the tests, its own save folder, typed lines on its standard input.
+    sealed class Peer : IDisposable
+    {
+        readonly Process m_process;
+        readonly StringBuilder m_output = new StringBuilder();
+        readonly string m_dataDir = Path.Combine(Path.GetTempPath(), "MultiplayerPeer" + Guid.NewGuid().ToString("N"));
+
+        public Peer(string lines)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\"");
+            info.RedirectStandardInput = true;
+            info.RedirectStandardOutput = true;
+            info.UseShellExecute = false;
+            info.WorkingDirectory = AppContext.BaseDirectory;
+            info.Environment["GAME_DATA_DIR"] = m_dataDir;
+            m_process = Process.Start(info);
+            m_process.OutputDataReceived += (sender, e) => { lock (m_output) { m_output.AppendLine(e.Data); } };
+            m_process.BeginOutputReadLine();
+            Type(lines.Split(';'));
+        }
+
+        public void Type(params string[] lines)
+        {
+            foreach (string line in lines)
+            {
+                m_process.StandardInput.WriteLine(line);
+            }
+            m_process.StandardInput.Flush();
+        }
+
+        public bool Shows(string text)
+        {
+            lock (m_output)
+            {
+                return m_output.ToString().Contains(text);
+            }
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                m_process.Kill();
+                m_process.WaitForExit(5000);
+            }
+            catch (InvalidOperationException)
+            {
+            }
+            m_process.Dispose();
+            if (Directory.Exists(m_dataDir))
+            {
+                Directory.Delete(m_dataDir, true);
+            }
+        }
+    }
+}
