@@ -134,7 +134,7 @@ public static class GamePlayer
                 }
                 catch (TargetInvocationException e)
                 {
-                    Debug.LogError(e.InnerException.ToString());
+                    UnityEngine.Debug.LogError(e.InnerException.ToString());
                 }
                 return;
             }
