@@ -4,32 +4,27 @@ using UnityEngine;
 using Xunit;
 
 // Bank (buy, exchange, free gems), daily bonus, map unlock, quit / main menu / pause.
-public class BankMenusTests : IDisposable
+public class BankMenusTests
 {
     const int SOFT_1 = (int)UIShop.BankButtonType.SOFT_1;
     const int HARD_7 = (int)UIShop.BankButtonType.HARD_7;
     const int EXCHANGE = (int)UIShop.BankButtonType.EXCHANGE;
     const int EXCHANGE_ANTI = (int)UIShop.BankButtonType.EXCHANGE_ANTI;
 
-    // The date (fetched from the date server by any shop that opens) and the daily-bonus pick outlive a scene:
-    // start and leave each test with them unknown.
-    public BankMenusTests()
-    {
-        Dispose();
-    }
-
-    public void Dispose()
-    {
-        Global.ServerDateTime = "0";
-        Global.DailyBonusIndex = -1;
-        GooglePlay.AnswerPaid = false;
-    }
-
     // What the date server answers for noon of that day, as GetServerTime stores it.
     static void SetServerDate(DateTime day)
     {
         Global.ServerDateTime = new DateTimeOffset(day.Date.AddHours(12)).ToUnixTimeSeconds().ToString();
         Global.LocalTime = Time.time;
+    }
+
+    // The shop entered on that day: the date is known before the shop's first frame.
+    static UIShop OpenShopOn(DateTime day)
+    {
+        Game.Start("Shop");
+        SetServerDate(day);
+        Game.Run(3);
+        return UIShop.Active;
     }
 
     static UIShop OpenBank()
@@ -177,8 +172,7 @@ public class BankMenusTests : IDisposable
     public void DailyBonusShowsOnEnteringTheShopCollectsOnceAndAdvancesNextDay()
     {
         DateTime today = DateTime.Today;
-        SetServerDate(today);
-        UIShop shop = Game.OpenShop();
+        UIShop shop = OpenShopOn(today);
         int gold = Game.Save.GetRealGold();
         Assert.True(shop.m_DailyBonus.active);
         Assert.Equal("DAILY BONUS", Game.Text("m_DailyBonus/Text_Title"));
@@ -227,8 +221,7 @@ public class BankMenusTests : IDisposable
         Assert.Equal(-1, Global.GetDailyBonusIndex());
 
         // shown, then the app paused (date forgotten) before collecting: nothing is credited
-        SetServerDate(DateTime.Today);
-        shop = Game.OpenShop();
+        shop = OpenShopOn(DateTime.Today);
         Assert.True(shop.m_DailyBonus.active);
         int gold = Game.Save.GetRealGold();
         int gems = Game.Save.GetRealSilicon();

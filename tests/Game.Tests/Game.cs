@@ -24,6 +24,8 @@ public static class Game
         PlayerPrefs.DeleteAll();
         DataCache.CurrentPlayerInfo = new PlayerInfo();
         GooglePlay.AnswerPaid = false;
+        Global.ServerDateTime = "0";
+        Global.DailyBonusIndex = -1;
         s_output.GetStringBuilder().Clear();
         GamePlayer.Start(scene);
     }

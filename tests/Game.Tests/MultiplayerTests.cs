@@ -18,12 +18,12 @@ public class MultiplayerTests : IDisposable
 
     public void Dispose()
     {
+        Network.Disconnect(0);
+        Game.Run(0.1f);
         if (m_peer != null)
         {
             m_peer.Dispose();
         }
-        Network.Disconnect(0);
-        Game.Run(0.1f);
         Global.RoomPassword = string.Empty;
         UIShop.MultiDiffLeve = 0;
         UIShop.SELECT_MISSION_INDEX = 0;

@@ -282,6 +282,7 @@ public class ShopTabsTests
             Game.Run(1);
         }
         Assert.Equal(before, State());
+        Assert.DoesNotContain("Error:", Game.Output);
     }
 
     [Fact]
@@ -321,5 +322,6 @@ public class ShopTabsTests
         string before = State();
         Game.Type("TapCharacterLevelUpButton", "PorcessUpgrade", "ShowWeaponALevelUp", "PorcessUpgrade", "FacilitiesUpgrade 1", "SkillLevelUp Skill_Gunner_Adrenaline");
         Assert.Equal(before, State());
+        Assert.DoesNotContain("Error:", Game.Output);
     }
 }
