@@ -35,7 +35,7 @@ public class MultiplayerTests : IDisposable
         m_peer = new Peer(ToMap + ";PressLanButton;type UIShopScene/m_SM_LanNaming/NameBar LanHost;ChangeMultiDiffTo3;ShowLanHostSetting");
         Game.OpenShop();
         Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressLanButton", "type UIShopScene/m_SM_LanNaming/NameBar Lan_Guest");
-        Assert.True(Pump(() => m_peer.Shows("NameBar_Player1/Text_Name: LanHost"), 60));
+        m_peer.Expect("NameBar_Player1/Text_Name: LanHost", 60);
 
         Game.Type("ShowLanSearch");
         Assert.True(Pump(() => Game.Text("Item_Search(Clone)/Text_Name") == "LanHost", 12));
@@ -47,7 +47,7 @@ public class MultiplayerTests : IDisposable
         Assert.True(Pump(() => Game.Text("NameBar_Player1/Text_Name") == "LanHost", 9));
         Assert.Equal("LanGuest", Game.Text("NameBar_Player2/Text_Name"));
         Assert.Equal("HARD", Game.Text("m_MultiPlayer_Host/Buttons/Text_Difficulty"));
-        Assert.True(Pump(() => m_peer.Shows("NameBar_Player2/Text_Name: LanGuest"), 30));
+        m_peer.Expect("NameBar_Player2/Text_Name: LanGuest", 30);
 
         Game.Type("PressStartButton");
         Assert.Equal("Only the host can start the game.", Game.Text("ResultStr"));
@@ -57,7 +57,7 @@ public class MultiplayerTests : IDisposable
         Assert.True(Pump(() => Application.loadedLevelName == "Scene2", 30));
         Assert.True(Global.IsNetWork);
         Assert.Equal(2, UIShop.MultiDiffLeve);
-        Assert.True(Pump(() => m_peer.Shows("scene Scene2 loaded"), 30));
+        m_peer.Expect("scene Scene2 loaded", 30);
     }
 
     [Fact]
@@ -67,7 +67,7 @@ public class MultiplayerTests : IDisposable
             + "type UIShopScene/m_SM_Password/NameBar Secret;ConfimPassword;ShowLanHostSetting");
         Game.OpenShop();
         Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressLanButton", "type UIShopScene/m_SM_LanNaming/NameBar Guest");
-        Assert.True(Pump(() => m_peer.Shows("NameBar_Player1/Text_Name: LockHost"), 60));
+        m_peer.Expect("NameBar_Player1/Text_Name: LockHost", 60);
         Game.Type("ShowLanSearch");
         Assert.True(Pump(() => Game.Text("Item_Search(Clone)/Text_Name") == "LockHost", 12));
         string join = JoinParam("LockHost");
@@ -83,7 +83,7 @@ public class MultiplayerTests : IDisposable
         Game.Type("HideNetworkMessageMenu", "PressConnectToHost " + join, "type UIShopScene/m_SM_Password/NameBar sECRET", "ConfimPassword");
         Assert.True(Pump(() => Game.Text("NameBar_Player1/Text_Name") == "LockHost", 9));
         Assert.True(Network.isClient);
-        Assert.True(Pump(() => m_peer.Shows("NameBar_Player2/Text_Name: Guest"), 30));
+        m_peer.Expect("NameBar_Player2/Text_Name: Guest", 30);
     }
 
     [Fact]
@@ -94,7 +94,7 @@ public class MultiplayerTests : IDisposable
         Game.OpenShop();
         Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressWanButton", "type UIShopScene/m_SM_Naming/NameBar WanGuest");
         Assert.Equal("Server1", Game.Text("Item_Sever(Clone)/Text"));
-        Assert.True(Pump(() => m_peer.Shows("Server registered"), 60));
+        m_peer.Expect("Server registered", 60);
 
         Game.Type("ShowWanSearch", "wait 8.5");
         Assert.NotNull(JoinParam(host.ToUpper()));
@@ -108,7 +108,7 @@ public class MultiplayerTests : IDisposable
         Game.Type("PressConnectToHost " + join);
         Assert.True(Pump(() => Game.Text("NameBar_Player1/Text_Name") == host, 9));
         Assert.Equal("NORMAL", Game.Text("m_MultiPlayer_Host/Buttons/Text_Difficulty"));
-        Assert.True(Pump(() => m_peer.Shows("NameBar_Player2/Text_Name: WanGuest"), 30));
+        m_peer.Expect("NameBar_Player2/Text_Name: WanGuest", 30);
         Game.Type("PressStartButton");
         Assert.Equal("Only the host can start the game.", Game.Text("ResultStr"));
     }
@@ -120,7 +120,7 @@ public class MultiplayerTests : IDisposable
             + "type UIShopScene/m_SM_LanNaming/NameBar MisHost;ShowLanHostSetting");
         Game.OpenShop();
         Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1");
-        Assert.True(Pump(() => m_peer.Shows("NameBar_Player1/Text_Name: MisHost"), 60));
+        m_peer.Expect("NameBar_Player1/Text_Name: MisHost", 60);
         Game.Type("PressLanButton", "ShowLanSearch");
         Pump(() => Game.Text("ResultStr") != null, 12);
         Assert.Equal("No game found.", Game.Text("ResultStr"));
@@ -129,12 +129,12 @@ public class MultiplayerTests : IDisposable
             "type UIShopScene/m_SM_LanNaming/NameBar MisGuest", "ShowLanSearch");
         Assert.True(Pump(() => Game.Text("Item_Search_Scene3(Clone)/Text_Name") == "MisHost", 12));
         Game.Type("PressConnectToHost " + JoinParam("MisHost"));
-        Assert.True(Pump(() => m_peer.Shows("NameBar_Player2/Text_Name: MisGuest"), 30));
+        m_peer.Expect("NameBar_Player2/Text_Name: MisGuest", 30);
 
         m_peer.Type("PressStartButton");
         Assert.True(Pump(() => Application.loadedLevelName == "Scene3_1", 30));
         Assert.Equal(0, UIShop.SELECT_MISSION_INDEX);
-        Assert.True(Pump(() => m_peer.Shows("scene Scene3_1 loaded"), 30));
+        m_peer.Expect("scene Scene3_1 loaded", 30);
     }
 
     [Theory]
@@ -235,12 +235,12 @@ public class MultiplayerTests : IDisposable
             m_process.StandardInput.Flush();
         }
 
-        public bool Shows(string text)
+        // Runs this game meanwhile (game time); fails with what the other player printed.
+        public void Expect(string text, float seconds)
         {
-            lock (m_output)
-            {
-                return m_output.ToString().Contains(text);
-            }
+            Func<string> output = () => { lock (m_output) { return m_output.ToString(); } };
+            string all = Pump(() => output().Contains(text), seconds) ? null : output();
+            Assert.True(all == null, "the other player did not show \"" + text + "\"; its last lines:\n" + all?.Substring(Math.Max(0, all.Length - 3000)));
         }
 
         public void Dispose()

@@ -211,6 +211,7 @@ public class ShopTabsTests
         finally
         {
             UICharacterSelect.SelectCharacterType = Gunner;
+            UIShop.SelectCharacterType = Gunner;
         }
     }
 
