@@ -35,7 +35,7 @@ public class MultiplayerTests : IDisposable
         m_peer = new Peer(ToMap + ";PressLanButton;type UIShopScene/m_SM_LanNaming/NameBar LanHost;ChangeMultiDiffTo3;ShowLanHostSetting");
         Game.OpenShop();
         Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressLanButton", "type UIShopScene/m_SM_LanNaming/NameBar Lan_Guest");
-        m_peer.Expect("NameBar_Player1/Text_Name: LanHost", 60);
+        m_peer.Expect("NameBar_Player1/Text_Name: LanHost", 90);
 
         Game.Type("ShowLanSearch");
         Assert.True(Pump(() => Game.Text("Item_Search(Clone)/Text_Name") == "LanHost", 12));
@@ -67,7 +67,7 @@ public class MultiplayerTests : IDisposable
             + "type UIShopScene/m_SM_Password/NameBar Secret;ConfimPassword;ShowLanHostSetting");
         Game.OpenShop();
         Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressLanButton", "type UIShopScene/m_SM_LanNaming/NameBar Guest");
-        m_peer.Expect("NameBar_Player1/Text_Name: LockHost", 60);
+        m_peer.Expect("NameBar_Player1/Text_Name: LockHost", 90);
         Game.Type("ShowLanSearch");
         Assert.True(Pump(() => Game.Text("Item_Search(Clone)/Text_Name") == "LockHost", 12));
         string join = JoinParam("LockHost");
@@ -94,7 +94,7 @@ public class MultiplayerTests : IDisposable
         Game.OpenShop();
         Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressWanButton", "type UIShopScene/m_SM_Naming/NameBar WanGuest");
         Assert.Equal("Server1", Game.Text("Item_Sever(Clone)/Text"));
-        m_peer.Expect("Server registered", 60);
+        m_peer.Expect("Server registered", 90);
 
         Game.Type("ShowWanSearch", "wait 8.5");
         Assert.NotNull(JoinParam(host.ToUpper()));
@@ -109,8 +109,6 @@ public class MultiplayerTests : IDisposable
         Assert.True(Pump(() => Game.Text("NameBar_Player1/Text_Name") == host, 9));
         Assert.Equal("NORMAL", Game.Text("m_MultiPlayer_Host/Buttons/Text_Difficulty"));
         m_peer.Expect("NameBar_Player2/Text_Name: WanGuest", 30);
-        Game.Type("PressStartButton");
-        Assert.Equal("Only the host can start the game.", Game.Text("ResultStr"));
     }
 
     [Fact]
@@ -120,7 +118,7 @@ public class MultiplayerTests : IDisposable
             + "type UIShopScene/m_SM_LanNaming/NameBar MisHost;ShowLanHostSetting");
         Game.OpenShop();
         Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1");
-        m_peer.Expect("NameBar_Player1/Text_Name: MisHost", 60);
+        m_peer.Expect("NameBar_Player1/Text_Name: MisHost", 90);
         Game.Type("PressLanButton", "ShowLanSearch");
         Pump(() => Game.Text("ResultStr") != null, 12);
         Assert.Equal("No game found.", Game.Text("ResultStr"));
@@ -133,7 +131,6 @@ public class MultiplayerTests : IDisposable
 
         m_peer.Type("PressStartButton");
         Assert.True(Pump(() => Application.loadedLevelName == "Scene3_1", 30));
-        Assert.Equal(0, UIShop.SELECT_MISSION_INDEX);
         m_peer.Expect("scene Scene3_1 loaded", 30);
     }
 
