@@ -1,5 +1,4 @@
 // Stand-in for EZ GUI (AnBSoft): SimpleSprite, a single-image sprite.
-using UnityEngine;
 
 public class SimpleSprite : SpriteRoot
 {

@@ -7,7 +7,6 @@ public abstract class SpriteRoot : MonoBehaviour
     public float height;
 
     protected Color m_color = Color.white;
-    protected bool m_hidden;
     protected Rect m_uvs;
     private Vector2 m_imageSize;
     private bool m_imageSizeKnown;
@@ -30,12 +29,6 @@ public abstract class SpriteRoot : MonoBehaviour
 
     public virtual void Hide(bool tf)
     {
-        m_hidden = tf;
-    }
-
-    public bool IsHidden()
-    {
-        return m_hidden;
     }
 
     // Game's addition: show/hide that the scroll list's clipping respects.

@@ -5,9 +5,7 @@ public class SpriteText : MonoBehaviour
 {
     public enum Anchor_Pos
     {
-        Upper_Left, Upper_Center, Upper_Right,
-        Middle_Left, Middle_Center, Middle_Right,
-        Lower_Left, Lower_Center, Lower_Right
+        Middle_Left, Middle_Right
     }
 
     private const float CharWidth = 10f;

@@ -6,7 +6,6 @@ public class UIManager : MonoBehaviour
     private static UIManager s_instance;
 
     private bool m_inputLocked;
-    private string m_specialCheckLayer;
 
     public static UIManager instance
     {
@@ -24,12 +23,6 @@ public class UIManager : MonoBehaviour
     public bool IsInputLocked
     {
         get { return m_inputLocked; }
-    }
-
-    // Stand-in: the layer set by SetSpecialCheckLayer, null when none.
-    public string SpecialCheckLayer
-    {
-        get { return m_specialCheckLayer; }
     }
 
     void Awake()
@@ -57,11 +50,9 @@ public class UIManager : MonoBehaviour
     // Game's addition: while a modal menu is open only this layer takes hits.
     public void SetSpecialCheckLayer(string layerName)
     {
-        m_specialCheckLayer = layerName;
     }
 
     public void UnSetSpecialCheckLayer()
     {
-        m_specialCheckLayer = null;
     }
 }

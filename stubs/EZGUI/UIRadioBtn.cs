@@ -2,16 +2,8 @@
 
 public class UIRadioBtn : AutoSpriteControlBase
 {
-    private bool m_value;
-
-    public bool Value
-    {
-        get { return m_value; }
-    }
-
     // 0 = on, 1 = off.
     public void SetState(int n)
     {
-        m_value = n == 0;
     }
 }

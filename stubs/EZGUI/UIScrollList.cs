@@ -1,4 +1,4 @@
-// Stand-in for EZ GUI (AnBSoft): UIScrollList and IUIListObject; items are laid out in a simple row or column.
+// Stand-in for EZ GUI (AnBSoft): UIScrollList and IUIListObject; items are laid out in a simple column.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,11 +10,7 @@ public interface IUIListObject
 
 public class UIScrollList : MonoBehaviour
 {
-    public enum ORIENTATION { HORIZONTAL, VERTICAL }
-
-    public ORIENTATION orientation = ORIENTATION.VERTICAL;
     public float itemSpacing = 100f;   // distance between the origins of two items
-    public Vector2 viewableArea;
     public Camera renderCamera;
 
     private List<IUIListObject> m_items = new List<IUIListObject>();
@@ -73,8 +69,7 @@ public class UIScrollList : MonoBehaviour
             if (!Alive(m_items[i]))
                 continue;
             float offset = (i - m_scrollIndex) * itemSpacing;
-            m_items[i].transform.localPosition = orientation == ORIENTATION.VERTICAL
-                ? new Vector3(0f, -offset, 0f) : new Vector3(offset, 0f, 0f);
+            m_items[i].transform.localPosition = new Vector3(0f, -offset, 0f);
         }
     }
 
@@ -86,7 +81,6 @@ public class UIScrollList : MonoBehaviour
     public void SetViewableAreaPixelDimensions(Camera cam, int width, int height)
     {
         renderCamera = cam;
-        viewableArea = new Vector2(width, height);
     }
 
     private void Release(IUIListObject item, bool destroy)

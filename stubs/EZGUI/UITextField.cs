@@ -1,5 +1,4 @@
 // Stand-in for EZ GUI (AnBSoft): UITextField and IKeyFocusable; TypeText() stands in for typing.
-using UnityEngine;
 
 public delegate void EZKeyboardCommitDelegate(IKeyFocusable control);
 

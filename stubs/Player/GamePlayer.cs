@@ -51,7 +51,12 @@ public static class GamePlayer
                 RunFor(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), realTime);
                 return true;
             case "key":
-                KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+                KeyCode key;
+                if (!Enum.TryParse(words[1], true, out key))
+                {
+                    Console.WriteLine("no key " + words[1]);
+                    return true;
+                }
                 if (words.Count > 2)
                 {
                     Input.SimulateKey(key, words[2] == "down");

@@ -10,35 +10,15 @@ namespace UnityEngine
     {
         OSXEditor = 0,
         OSXPlayer = 1,
-        WindowsPlayer = 2,
-        OSXWebPlayer = 3,
-        OSXDashboardPlayer = 4,
-        WindowsWebPlayer = 5,
         WindowsEditor = 7,
         IPhonePlayer = 8,
-        PS3 = 9,
-        XBOX360 = 10,
         Android = 11,
-        NaCl = 12,
-        LinuxPlayer = 13,
-        FlashPlayer = 15
-    }
-
-    public enum LogType
-    {
-        Error = 0,
-        Assert = 1,
-        Warning = 2,
-        Log = 3,
-        Exception = 4
+        LinuxPlayer = 13
     }
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
         internal static string s_loadedLevelName = "";
-        internal static LogCallback s_logCallback;
 
         public static RuntimePlatform platform
         {
@@ -63,38 +43,15 @@ namespace UnityEngine
             get { return s_loadedLevelName; }
         }
 
-        public static int targetFrameRate { get; set; }
-
         public static void LoadLevel(string name)
         {
             PlayerLoop.RequestLoad(name);
-        }
-
-        // no build settings here: the index is passed to the scene loader as its name
-        public static void LoadLevel(int index)
-        {
-            PlayerLoop.RequestLoad(index.ToString());
-        }
-
-        public static AsyncOperation LoadLevelAsync(string levelName)
-        {
-            return PlayerLoop.RequestLoad(levelName);
-        }
-
-        public static AsyncOperation LoadLevelAsync(int index)
-        {
-            return PlayerLoop.RequestLoad(index.ToString());
         }
 
         public static void Quit()
         {
             PlayerLoop.SendMessageToAll("OnApplicationQuit", null);
             PlayerLoop.QuitRequested = true;
-        }
-
-        public static void RegisterLogCallback(LogCallback handler)
-        {
-            s_logCallback = handler;
         }
     }
 

@@ -7,22 +7,6 @@ namespace UnityEngine
         private const float UnitsPerPixel = 0.05f;
         private const float RayHeight = 100f;
 
-        public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; }
-        public float fieldOfView { get; set; } = 60f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-
-        public float pixelWidth
-        {
-            get { return Screen.width; }
-        }
-
-        public float pixelHeight
-        {
-            get { return Screen.height; }
-        }
-
         // the first enabled Camera whose GameObject is active and tagged "MainCamera"
         public static Camera main
         {
@@ -58,13 +42,6 @@ namespace UnityEngine
         {
             Vector3 cam = transform.position;
             return new Vector3(cam.x + (position.x - Screen.width / 2f) * UnitsPerPixel, 0f, cam.z + (position.y - Screen.height / 2f) * UnitsPerPixel);
-        }
-
-        // z = distance below the camera
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 cam = transform.position;
-            return new Vector3(Screen.width / 2f + (position.x - cam.x) / UnitsPerPixel, Screen.height / 2f + (position.z - cam.z) / UnitsPerPixel, cam.y - position.y);
         }
     }
 }

@@ -46,7 +46,7 @@ namespace UnityEngine
                 foreach (Component c in go.m_components)
                 {
                     RemapFields(c, c.GetType(), map, copies);
-                    c.OnCloned(map);
+                    c.OnCloned();
                 }
             }
             foreach (GameObject go in created)

@@ -1,34 +1,14 @@
-// Stand-in for the Unity engine (UnityEngine): yield instructions and Coroutine
+// Stand-in for the Unity engine (UnityEngine): Coroutine and AsyncOperation
 using System.Collections;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float m_Seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            m_Seconds = seconds;
-        }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour m_owner;
         internal IEnumerator m_routine;
-        internal string m_methodName;
         internal bool m_done;
         internal object m_wait;
-        internal float m_resumeTime;
         internal int m_yieldFrame;
 
         internal Coroutine()
@@ -36,37 +16,7 @@ namespace UnityEngine
         }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public class AsyncOperation
     {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public void Reset()
-        {
-        }
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        internal bool m_isDone;
-
-        public bool isDone
-        {
-            get { return m_isDone; }
-        }
-
-        public float progress
-        {
-            get { return m_isDone ? 1f : 0f; }
-        }
     }
 }

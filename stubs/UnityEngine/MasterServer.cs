@@ -24,7 +24,6 @@ namespace UnityEngine
         public string gameType;
         public string gameName;
         public string comment;
-        public int connectedPlayers;
     }
 
     public static class MasterServer
@@ -34,7 +33,7 @@ namespace UnityEngine
         public static int updateRate = 60;
 
         static HostData[] s_hosts = new HostData[0];
-        static string s_file, s_gameType, s_gameName, s_comment;
+        static string s_file;
 
         static string Folder
         {
@@ -54,12 +53,13 @@ namespace UnityEngine
             if (result == MasterServerEvent.RegistrationSucceeded)
             {
                 UnregisterHost();
-                s_gameType = gameTypeName;
-                s_gameName = gameName;
-                s_comment = comment ?? "";
                 Directory.CreateDirectory(Folder);
                 s_file = Path.Combine(Folder, Network.Guid + ".txt");
-                Refresh();
+                string text = "ip\t" + Network.listenAddress + "\nport\t" + Network.listenPort + "\nguid\t" + Network.Guid
+                    + "\ngameType\t" + gameTypeName + "\ngameName\t" + gameName + "\ncomment\t" + (comment ?? "")
+                    + "\npid\t" + Environment.ProcessId + "\n";
+                File.WriteAllText(s_file + ".tmp", text);
+                File.Move(s_file + ".tmp", s_file, true);
             }
             Network.Post(() => Network.SendToScripts("OnMasterServerEvent", result));
         }
@@ -126,19 +126,6 @@ namespace UnityEngine
             return false;
         }
 
-        internal static void Refresh()
-        {
-            if (s_file == null || !Network.isServer)
-            {
-                return;
-            }
-            string text = "ip\t" + Network.listenAddress + "\nport\t" + Network.listenPort + "\nguid\t" + Network.Guid
-                + "\ngameType\t" + s_gameType + "\ngameName\t" + s_gameName + "\ncomment\t" + s_comment
-                + "\nconnectedPlayers\t" + (Network.connections.Length + 1) + "\npid\t" + Environment.ProcessId + "\n";
-            File.WriteAllText(s_file + ".tmp", text);
-            File.Move(s_file + ".tmp", s_file, true);
-        }
-
         internal static HostData FindHost(string guid)
         {
             foreach (HostData host in ReadHosts())
@@ -183,8 +170,7 @@ namespace UnityEngine
                         guid = values["guid"],
                         gameType = values["gameType"],
                         gameName = values["gameName"],
-                        comment = values["comment"],
-                        connectedPlayers = int.Parse(values["connectedPlayers"])
+                        comment = values["comment"]
                     });
                 }
                 catch (Exception)

@@ -82,30 +82,6 @@ namespace UnityEngine
             MethodInfo m = FindLifecycle(script.GetType(), name);
             return m == null ? null : Invoke(script, m, null);
         }
-
-        internal static bool Send(GameObject go, string name, object value)
-        {
-            if (!go.m_active || go.m_destroyed)
-            {
-                return false;
-            }
-            bool received = false;
-            foreach (Component c in go.m_components.ToArray())
-            {
-                MonoBehaviour script = c as MonoBehaviour;
-                if ((object)script == null || script.m_destroyed)
-                {
-                    continue;
-                }
-                MethodInfo m = FindMethod(script.GetType(), name, value);
-                if (m != null)
-                {
-                    received = true;
-                    Call(script, m, value);
-                }
-            }
-            return received;
-        }
     }
 
     internal static class TypeFinder

@@ -30,9 +30,7 @@ namespace UnityEngine
 
     public enum RPCMode
     {
-        Server = 0,
-        Others = 1,
-        All = 2
+        Others = 1
     }
 
     [AttributeUsage(AttributeTargets.Method)]
@@ -57,9 +55,6 @@ namespace UnityEngine
 
     public struct NetworkMessageInfo
     {
-        public NetworkPlayer sender;
-        public NetworkView networkView;
-        public double timestamp;
     }
 
     public class BitStream
@@ -278,12 +273,12 @@ namespace UnityEngine
                 MonoBehaviour script = o as MonoBehaviour;
                 if (script)
                 {
-                    Invoke(script, method, args, false, null);
+                    Invoke(script, method, args, false);
                 }
             }
         }
 
-        static bool Invoke(MonoBehaviour script, string name, object[] args, bool rpc, object info)
+        static bool Invoke(MonoBehaviour script, string name, object[] args, bool rpc)
         {
             bool found = false;
             for (Type t = script.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -296,12 +291,6 @@ namespace UnityEngine
                     }
                     int count = m.GetParameters().Length;
                     object[] call = count == args.Length ? args : count == 0 && !rpc ? new object[0] : null;
-                    if (call == null && info != null && count == args.Length + 1)
-                    {
-                        call = new object[count];
-                        args.CopyTo(call, 0);
-                        call[args.Length] = info;
-                    }
                     if (call == null)
                     {
                         continue;
@@ -390,7 +379,6 @@ namespace UnityEngine
             peer.m_player = new NetworkPlayer(++s_lastPlayer);
             peer.Send(Message(w => { w.Write(MsgAccept); w.Write(peer.m_player.m_index); }));
             s_peers.Add(peer);
-            MasterServer.Refresh();
             SendToScripts("OnPlayerConnected", peer.m_player);
         }
 
@@ -398,7 +386,6 @@ namespace UnityEngine
         {
             s_peers.Remove(peer);
             peer.Close();
-            MasterServer.Refresh();
             Post(() => SendToScripts("OnPlayerDisconnected", peer.m_player));
         }
 
@@ -487,10 +474,8 @@ namespace UnityEngine
                         break;
                     }
                     string key = reader.ReadString(), name = reader.ReadString();
-                    RPCMode mode = (RPCMode)reader.ReadByte();
-                    int sender = reader.ReadInt32();
                     object[] args = ReadArgs(reader);
-                    Post(() => ReceiveRpc(peer, key, name, mode, sender, args));
+                    Post(() => ReceiveRpc(peer, key, name, args));
                 }
             }
             catch (Exception)
@@ -514,35 +499,32 @@ namespace UnityEngine
             }
         }
 
-        internal static void SendRpc(NetworkView view, string name, RPCMode mode, object[] args)
+        // RPCMode.Others: the server sends to every client, a client to the server (which passes it on to the other clients)
+        internal static void SendRpc(NetworkView view, string name, object[] args)
         {
-            byte[] msg = RpcMessage(view.Key, name, mode, s_player.m_index, args);
+            byte[] msg = RpcMessage(view.Key, name, args);
             if (s_server != null)
             {
                 s_server.Send(msg);
             }
-            else if (mode != RPCMode.Server)
+            else
             {
                 foreach (Peer peer in s_peers)
                 {
                     peer.Send(msg);
                 }
             }
-            if (mode == RPCMode.All || (mode == RPCMode.Server && isServer))
-            {
-                Execute(view.Key, name, args, s_player);
-            }
         }
 
-        static void ReceiveRpc(Peer from, string key, string name, RPCMode mode, int sender, object[] args)
+        static void ReceiveRpc(Peer from, string key, string name, object[] args)
         {
             if (from != s_server && !s_peers.Contains(from))
             {
                 return;
             }
-            if (isServer && mode != RPCMode.Server)
+            if (isServer)
             {
-                byte[] msg = RpcMessage(key, name, mode, sender, args);
+                byte[] msg = RpcMessage(key, name, args);
                 foreach (Peer peer in s_peers)
                 {
                     if (peer != from)
@@ -551,10 +533,10 @@ namespace UnityEngine
                     }
                 }
             }
-            Execute(key, name, args, new NetworkPlayer(sender));
+            Execute(key, name, args);
         }
 
-        static void Execute(string key, string name, object[] args, NetworkPlayer sender)
+        static void Execute(string key, string name, object[] args)
         {
             foreach (Object o in Object.FindObjectsOfType(typeof(NetworkView)))
             {
@@ -563,14 +545,13 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                NetworkMessageInfo info = new NetworkMessageInfo { sender = sender, networkView = view };
                 bool found = false;
                 foreach (Object s in Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 {
                     MonoBehaviour script = s as MonoBehaviour;
                     if (script && script.gameObject == view.gameObject)
                     {
-                        found |= Invoke(script, name, args, true, info);
+                        found |= Invoke(script, name, args, true);
                     }
                 }
                 if (!found)
@@ -593,25 +574,19 @@ namespace UnityEngine
             return stream.ToArray();
         }
 
-        static byte[] RpcMessage(string key, string name, RPCMode mode, int sender, object[] args)
+        static byte[] RpcMessage(string key, string name, object[] args)
         {
             return Message(w =>
             {
                 w.Write(MsgRpc);
                 w.Write(key);
                 w.Write(name);
-                w.Write((byte)mode);
-                w.Write(sender);
                 w.Write(args.Length);
                 foreach (object a in args)
                 {
                     if (a is int) { w.Write((byte)'i'); w.Write((int)a); }
-                    else if (a is float) { w.Write((byte)'f'); w.Write((float)a); }
                     else if (a is string) { w.Write((byte)'s'); w.Write((string)a); }
                     else if (a is bool) { w.Write((byte)'b'); w.Write((bool)a); }
-                    else if (a is Vector3) { Vector3 v = (Vector3)a; w.Write((byte)'v'); w.Write(v.x); w.Write(v.y); w.Write(v.z); }
-                    else if (a is NetworkPlayer) { w.Write((byte)'p'); w.Write(((NetworkPlayer)a).m_index); }
-                    else if (a is NetworkViewID) { NetworkViewID id = (NetworkViewID)a; w.Write((byte)'d'); w.Write(id.m_owner); w.Write(id.m_id); }
                     else throw new ArgumentException("RPC " + name + ": unsupported parameter type " + (a == null ? "null" : a.GetType().Name));
                 }
             });
@@ -625,12 +600,8 @@ namespace UnityEngine
                 switch ((char)r.ReadByte())
                 {
                     case 'i': args[i] = r.ReadInt32(); break;
-                    case 'f': args[i] = r.ReadSingle(); break;
                     case 's': args[i] = r.ReadString(); break;
-                    case 'b': args[i] = r.ReadBoolean(); break;
-                    case 'v': args[i] = new Vector3(r.ReadSingle(), r.ReadSingle(), r.ReadSingle()); break;
-                    case 'p': args[i] = new NetworkPlayer(r.ReadInt32()); break;
-                    default: args[i] = new NetworkViewID(r.ReadInt32(), r.ReadInt32()); break;
+                    default: args[i] = r.ReadBoolean(); break;
                 }
             }
             return args;

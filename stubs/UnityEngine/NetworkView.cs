@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public static NetworkViewID unassigned { get { return new NetworkViewID(); } }
         public bool isMine { get { return m_owner == Network.player.m_index; } }
-        public NetworkPlayer owner { get { return new NetworkPlayer(m_owner); } }
 
         public static bool operator ==(NetworkViewID a, NetworkViewID b)
         {
@@ -68,7 +67,7 @@ namespace UnityEngine
 
         public void RPC(string name, RPCMode mode, params object[] args)
         {
-            Network.SendRpc(this, name, mode, args);
+            Network.SendRpc(this, name, args);
         }
     }
 

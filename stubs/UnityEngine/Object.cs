@@ -18,11 +18,6 @@ namespace UnityEngine
             set { m_name = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return m_instanceId;
-        }
-
         internal Object CloneShallow()
         {
             Object copy = (Object)MemberwiseClone();
@@ -91,32 +86,9 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
             if (obj)
             {
-                PlayerLoop.ScheduleDestroy(obj, t);
-            }
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            PlayerLoop.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject;
-            if ((object)go == null && target is Component)
-            {
-                go = ((Component)target).gameObject;
-            }
-            if ((object)go != null)
-            {
-                go.m_transform.root.gameObject.m_dontDestroyOnLoad = true;
+                PlayerLoop.ScheduleDestroy(obj);
             }
         }
 
@@ -129,19 +101,6 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type)
         {
             return FindObjects(type, false);
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            Object[] found = FindObjectsOfType(typeof(T));
-            T[] result = new T[found.Length];
-            Array.Copy(found, result, found.Length);
-            return result;
         }
 
         private static Object[] FindObjects(Type type, bool firstOnly)

@@ -15,8 +15,8 @@ namespace UnityEngine
             m_Direction = direction.normalized;
         }
 
-        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+        public Vector3 origin { get { return m_Origin; } }
+        public Vector3 direction { get { return m_Direction; } }
 
         public Vector3 GetPoint(float distance)
         {
@@ -27,15 +27,10 @@ namespace UnityEngine
     public struct RaycastHit
     {
         internal Vector3 m_Point;
-        internal Vector3 m_Normal;
         internal float m_Distance;
-        internal Collider m_Collider;
 
-        public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-        public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
-        public Collider collider { get { return m_Collider; } }
-        public Transform transform { get { return (object)m_Collider == null ? null : m_Collider.transform; } }
+        public Vector3 point { get { return m_Point; } }
+        public float distance { get { return m_Distance; } }
     }
 
     public struct LayerMask
@@ -44,23 +39,6 @@ namespace UnityEngine
         {
             "Default", "TransparentFX", "Ignore Raycast", "", "Water", "", "", ""
         };
-
-        private int m_Mask;
-
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
-        }
-
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            LayerMask mask;
-            mask.m_Mask = intVal;
-            return mask;
-        }
 
         // fixed built-in layers; any other name gets the next free user layer (8 and up) on first use
         public static int NameToLayer(string layerName)
@@ -80,32 +58,10 @@ namespace UnityEngine
                 return index;
             }
         }
-
-        public static string LayerToName(int layer)
-        {
-            lock (s_names)
-            {
-                return layer >= 0 && layer < s_names.Count ? s_names[layer] : "";
-            }
-        }
     }
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4;
-        public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-        {
-            return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers);
-        }
-
         // nearest hit
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
         {
@@ -121,16 +77,6 @@ namespace UnityEngine
                 }
             }
             return found;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius)
-        {
-            return OverlapSphere(position, radius, AllLayers);
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
@@ -160,7 +106,7 @@ namespace UnityEngine
                 foreach (Component c in go.m_components.ToArray())
                 {
                     Collider collider = c as Collider;
-                    if ((object)collider != null && collider.enabled && collider.HasBox)
+                    if ((object)collider != null && collider.HasBox)
                     {
                         yield return collider;
                     }
@@ -171,16 +117,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        private bool m_enabled = true;
-
-        public bool enabled
-        {
-            get { return m_enabled; }
-            set { m_enabled = value; }
-        }
-
-        public bool isTrigger { get; set; }
-
         internal virtual bool HasBox
         {
             get { return false; }
@@ -202,7 +138,6 @@ namespace UnityEngine
             GetBox(out min, out max);
             float near = 0f;
             float far = distance;
-            int axisHit = -1;
             for (int axis = 0; axis < 3; axis++)
             {
                 float o = ray.origin[axis];
@@ -226,7 +161,6 @@ namespace UnityEngine
                 if (t1 > near)
                 {
                     near = t1;
-                    axisHit = axis;
                 }
                 far = Math.Min(far, t2);
                 if (near > far)
@@ -234,30 +168,16 @@ namespace UnityEngine
                     return false;
                 }
             }
-            Vector3 normal = Vector3.zero;
-            if (axisHit >= 0)
-            {
-                normal[axisHit] = ray.direction[axisHit] > 0f ? -1f : 1f;
-            }
             hitInfo.m_Point = ray.GetPoint(near);
-            hitInfo.m_Normal = normal;
             hitInfo.m_Distance = near;
-            hitInfo.m_Collider = this;
             return true;
         }
     }
 
-    // axis-aligned box: transform.position + center, size scaled by the lossy scale (rotation ignored)
+    // axis-aligned box around transform.position, size scaled by the lossy scale (rotation ignored)
     public class BoxCollider : Collider
     {
-        private Vector3 m_center = Vector3.zero;
         private Vector3 m_size = Vector3.one;
-
-        public Vector3 center
-        {
-            get { return m_center; }
-            set { m_center = value; }
-        }
 
         public Vector3 size
         {
@@ -273,7 +193,7 @@ namespace UnityEngine
         internal override void GetBox(out Vector3 min, out Vector3 max)
         {
             Vector3 scale = transform.lossyScale;
-            Vector3 middle = transform.position + Vector3.Scale(m_center, scale);
+            Vector3 middle = transform.position;
             Vector3 half = Vector3.Scale(m_size, scale) * 0.5f;
             half = new Vector3(Math.Abs(half.x), Math.Abs(half.y), Math.Abs(half.z));
             min = middle - half;

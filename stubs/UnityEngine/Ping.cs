@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public Ping(string address)
         {
-            ip = address;
             Task.Run(() =>
             {
                 try
@@ -33,7 +32,6 @@ namespace UnityEngine
             });
         }
 
-        public string ip { get; private set; }
         public bool isDone { get { return m_isDone; } }
         public int time { get { return m_isDone ? m_time : -1; } }
 

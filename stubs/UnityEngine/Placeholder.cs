@@ -14,11 +14,6 @@ namespace UnityEngine
             return go;
         }
 
-        public static bool Is(GameObject go)
-        {
-            return (object)go != null && go.m_placeholder;
-        }
-
         // each null public instance field of a UnityEngine.Object type gets a placeholder (arrays are left alone);
         // scene objects get a placeholder parent named after the script's scene ("<object>Scene"), one each, as they sit in
         // a scene's hierarchy under groups of their own (the shop hides m_TapNameText's parent without hiding the rest)

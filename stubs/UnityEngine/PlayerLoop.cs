@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): the frame loop (lifecycle, coroutines, Invoke, deferred Destroy, scene loads)
+// Stand-in for the Unity engine (UnityEngine): the frame loop (lifecycle, coroutines, deferred Destroy, scene loads)
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,24 +8,11 @@ namespace UnityEngine
 {
     public static class PlayerLoop
     {
-        private sealed class InvokeCall
-        {
-            public MonoBehaviour m_owner;
-            public string m_method;
-            public float m_time;
-            public float m_repeat;
-            public int m_frame;
-            public bool m_cancelled;
-        }
-
         private static readonly List<GameObject> s_objects = new List<GameObject>();
         private static readonly List<MonoBehaviour> s_scripts = new List<MonoBehaviour>();
         private static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        private static readonly List<InvokeCall> s_invokes = new List<InvokeCall>();
         private static readonly List<Object> s_destroyQueue = new List<Object>();
-        private static readonly List<KeyValuePair<Object, float>> s_delayedDestroy = new List<KeyValuePair<Object, float>>();
         private static string s_pendingScene;
-        private static AsyncOperation s_pendingOperation;
 
         // network: dispatch queued socket events on the main thread
         public static event Action BeforeUpdate;
@@ -51,26 +38,16 @@ namespace UnityEngine
                     IEnumerator routine = Messages.CallLifecycle(script, "Start") as IEnumerator;
                     if (routine != null && script.m_running)
                     {
-                        StartCoroutine(script, routine, "Start");
+                        StartCoroutine(script, routine);
                     }
                 }
             }
             CallAll("Update");
-            RunInvokes();
-            RunCoroutines(false);
+            RunCoroutines();
             CallAll("LateUpdate");
             Raise(AfterLateUpdate);
             Animation.AdvanceAll(SceneObjects(), Time.deltaTime);
-            RunCoroutines(true);
 
-            for (int i = s_delayedDestroy.Count - 1; i >= 0; i--)
-            {
-                if (s_delayedDestroy[i].Value <= Time.time)
-                {
-                    s_destroyQueue.Add(s_delayedDestroy[i].Key);
-                    s_delayedDestroy.RemoveAt(i);
-                }
-            }
             while (s_destroyQueue.Count > 0)
             {
                 Object[] queue = s_destroyQueue.ToArray();
@@ -89,12 +66,10 @@ namespace UnityEngine
 
         public static void LoadSceneNow(string name)
         {
-            AsyncOperation operation = s_pendingOperation;
             s_pendingScene = null;
-            s_pendingOperation = null;
             foreach (GameObject go in s_objects.ToArray())
             {
-                if (!go.m_destroyed && ReferenceEquals(go.m_transform.m_parent, null) && !go.m_dontDestroyOnLoad)
+                if (!go.m_destroyed && ReferenceEquals(go.m_transform.m_parent, null))
                 {
                     DestroyNow(go);
                 }
@@ -104,10 +79,6 @@ namespace UnityEngine
             if (SceneLoader != null)
             {
                 SceneLoader(name);
-            }
-            if (operation != null)
-            {
-                operation.m_isDone = true;
             }
         }
 
@@ -128,7 +99,7 @@ namespace UnityEngine
             }
         }
 
-        // destroys every scene object (DontDestroyOnLoad ones too), drops pending work, resets Time, Input and the Resources cache
+        // destroys every scene object, drops pending work, resets Time, Input and the Resources cache
         public static void Reset()
         {
             foreach (GameObject go in s_objects.ToArray())
@@ -141,11 +112,8 @@ namespace UnityEngine
             s_objects.Clear();
             s_scripts.Clear();
             s_coroutines.Clear();
-            s_invokes.Clear();
             s_destroyQueue.Clear();
-            s_delayedDestroy.Clear();
             s_pendingScene = null;
-            s_pendingOperation = null;
             QuitRequested = false;
             Application.s_loadedLevelName = "";
             Time.Reset();
@@ -153,11 +121,9 @@ namespace UnityEngine
             Resources.ClearCache();
         }
 
-        internal static AsyncOperation RequestLoad(string name)
+        internal static void RequestLoad(string name)
         {
             s_pendingScene = name;
-            s_pendingOperation = new AsyncOperation();
-            return s_pendingOperation;
         }
 
         private static void Raise(Action handlers)
@@ -274,16 +240,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void ScheduleDestroy(Object obj, float t)
+        internal static void ScheduleDestroy(Object obj)
         {
-            if (t <= 0f)
-            {
-                s_destroyQueue.Add(obj);
-            }
-            else
-            {
-                s_delayedDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
-            }
+            s_destroyQueue.Add(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -364,26 +323,14 @@ namespace UnityEngine
             go.m_destroyed = true;
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Coroutine co = new Coroutine();
             co.m_owner = owner;
             co.m_routine = routine;
-            co.m_methodName = methodName;
             s_coroutines.Add(co);
             Step(co);
             return co;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine)
-        {
-            foreach (Coroutine co in s_coroutines)
-            {
-                if (ReferenceEquals(co.m_owner, owner) && (methodName == null || co.m_methodName == methodName) && (routine == null || ReferenceEquals(co.m_routine, routine)))
-                {
-                    co.m_done = true;
-                }
-            }
         }
 
         private static void Step(Coroutine co)
@@ -405,44 +352,23 @@ namespace UnityEngine
             }
             co.m_wait = co.m_routine.Current;
             co.m_yieldFrame = Time.frameCount;
-            WaitForSeconds seconds = co.m_wait as WaitForSeconds;
-            if (seconds != null)
-            {
-                co.m_resumeTime = Time.time + seconds.m_Seconds;
-            }
         }
 
-        private static bool Ready(Coroutine co, bool endOfFrame)
+        private static bool Ready(Coroutine co)
         {
             object wait = co.m_wait;
-            if (wait is WaitForEndOfFrame)
-            {
-                return endOfFrame;
-            }
-            if (endOfFrame || Time.frameCount <= co.m_yieldFrame)
+            if (Time.frameCount <= co.m_yieldFrame)
             {
                 return false;
             }
-            if (wait is WaitForSeconds)
+            if (wait is WWW)
             {
-                return Time.time >= co.m_resumeTime;
-            }
-            if (wait is Coroutine)
-            {
-                return ((Coroutine)wait).m_done;
-            }
-            if (wait is CustomYieldInstruction)
-            {
-                return !((CustomYieldInstruction)wait).keepWaiting;
-            }
-            if (wait is AsyncOperation)
-            {
-                return ((AsyncOperation)wait).isDone;
+                return ((WWW)wait).isDone;
             }
             return true;
         }
 
-        private static void RunCoroutines(bool endOfFrame)
+        private static void RunCoroutines()
         {
             foreach (Coroutine co in s_coroutines.ToArray())
             {
@@ -455,78 +381,12 @@ namespace UnityEngine
                     co.m_done = true;
                     continue;
                 }
-                if (Ready(co, endOfFrame))
+                if (Ready(co))
                 {
                     Step(co);
                 }
             }
             s_coroutines.RemoveAll(co => co.m_done);
-        }
-
-        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
-        {
-            InvokeCall call = new InvokeCall();
-            call.m_owner = owner;
-            call.m_method = methodName;
-            call.m_time = Time.time + time;
-            call.m_repeat = repeatRate;
-            call.m_frame = Time.frameCount;
-            s_invokes.Add(call);
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
-        {
-            foreach (InvokeCall call in s_invokes)
-            {
-                if (ReferenceEquals(call.m_owner, owner) && (methodName == null || call.m_method == methodName))
-                {
-                    call.m_cancelled = true;
-                }
-            }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            foreach (InvokeCall call in s_invokes)
-            {
-                if (!call.m_cancelled && ReferenceEquals(call.m_owner, owner) && (methodName == null || call.m_method == methodName))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        private static void RunInvokes()
-        {
-            foreach (InvokeCall call in s_invokes.ToArray())
-            {
-                if (call.m_cancelled || Time.frameCount <= call.m_frame || Time.time < call.m_time)
-                {
-                    continue;
-                }
-                if (!call.m_owner)
-                {
-                    call.m_cancelled = true;
-                    continue;
-                }
-                if (call.m_repeat > 0f)
-                {
-                    call.m_time += call.m_repeat;
-                }
-                else
-                {
-                    call.m_cancelled = true;
-                }
-                MethodInfo method = Messages.FindLifecycle(call.m_owner.GetType(), call.m_method);
-                if (method == null)
-                {
-                    Debug.LogError("Trying to Invoke method: " + call.m_owner.GetType().Name + "." + call.m_method + " couldn't be called.");
-                    continue;
-                }
-                Messages.Invoke(call.m_owner, method, null);
-            }
-            s_invokes.RemoveAll(call => call.m_cancelled);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        // key -> type letter (i, f, s) + value
+        // key -> type letter (i, s) + value
         private static Dictionary<string, string> s_values;
         private static string s_file;
 
@@ -42,36 +42,15 @@ namespace UnityEngine
             Set(key, "i" + value.ToString(CultureInfo.InvariantCulture));
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, "f" + value.ToString("R", CultureInfo.InvariantCulture));
-        }
-
         public static void SetString(string key, string value)
         {
             Set(key, "s" + value);
-        }
-
-        public static int GetInt(string key)
-        {
-            return GetInt(key, 0);
         }
 
         public static int GetInt(string key, int defaultValue)
         {
             string v = Get(key, 'i');
             return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            string v = Get(key, 'f');
-            return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
         }
 
         public static string GetString(string key)
@@ -87,14 +66,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Save();
-            }
         }
 
         public static void DeleteAll()

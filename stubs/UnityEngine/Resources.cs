@@ -26,11 +26,6 @@ namespace UnityEngine
             get { return m_text; }
         }
 
-        public byte[] bytes
-        {
-            get { return System.Text.Encoding.UTF8.GetBytes(m_text); }
-        }
-
         public override string ToString()
         {
             return m_text;
@@ -85,16 +80,6 @@ namespace UnityEngine
             return systemTypeInstance.IsInstanceOfType(obj) ? obj : null;
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return (T)Load(path, typeof(T));
-        }
-
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
-        }
-
         // everything listed directly inside the folder (and its text assets)
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
@@ -136,9 +121,7 @@ namespace UnityEngine
 
         public static AsyncOperation UnloadUnusedAssets()
         {
-            AsyncOperation done = new AsyncOperation();
-            done.m_isDone = true;
-            return done;
+            return new AsyncOperation();
         }
 
         internal static void ClearCache()

@@ -5,12 +5,11 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW
     {
         static readonly HttpClient s_client = new HttpClient();
         volatile bool m_isDone;
         string m_text = "";
-        string m_error;
 
         public WWW(string url)
         {
@@ -25,15 +24,10 @@ namespace UnityEngine
                         {
                             m_text = body;
                         }
-                        else
-                        {
-                            m_error = (int)response.StatusCode + " " + response.ReasonPhrase;
-                        }
                     }
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    m_error = e.Message;
                 }
                 m_isDone = true;
             });
@@ -41,7 +35,5 @@ namespace UnityEngine
 
         public bool isDone { get { return m_isDone; } }
         public string text { get { return m_text; } }
-        public string error { get { return m_error; } }
-        public override bool keepWaiting { get { return !m_isDone; } }
     }
 }

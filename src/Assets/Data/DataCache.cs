@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 // Item and skill lists of each playable character (Resources/Data/Items.txt, Skills.txt) and the current save.
 public static class DataCache
@@ -32,7 +31,7 @@ public static class DataCache
             }
         }
         // Character, Slot (weapon | hat | upper | pants | trinket), Key, HalfPriceSeconds
-        foreach (string[] row in DataTables.ReadRows("Items"))
+        foreach (string[] row in DataTables.ReadRows("Data/Items"))
         {
             if (row[1] == "trinket")
             {
@@ -56,7 +55,7 @@ public static class DataCache
             }
         }
         // Character, Name; the row number is the skill index saved in the loadout
-        foreach (string[] row in DataTables.ReadRows("Skills"))
+        foreach (string[] row in DataTables.ReadRows("Data/Skills"))
         {
             m_stringSkill[(int)Enum.Parse(typeof(Global.CharIndex), row[0])].Add(row[1]);
             s_skills.Add(row[1]);
@@ -72,11 +71,5 @@ public static class DataCache
     internal static short GetIndexFromPerfabStr(string skillName)
     {
         return (short)s_skills.IndexOf(skillName);
-    }
-
-    // Resources path of an item prefab, as Actor.GetEquipPerfabObject loads it.
-    internal static string GetEquipPerfabPath(int ch, string key)
-    {
-        return "Equipment/" + (ch == (int)Global.CharIndex.Explode ? "Exploder" : "Gunner") + "/" + key;
     }
 }

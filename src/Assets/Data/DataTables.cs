@@ -16,12 +16,12 @@ public static class DataTables
     static DataTables()
     {
         // Id (number or key name), English text
-        foreach (string[] row in ReadRows("Text"))
+        foreach (string[] row in ReadRows("Data/Text"))
         {
             s_texts[row[0]] = row.Length > 1 ? row[1] : string.Empty;
         }
         // Character, Level, Cost, HP
-        foreach (string[] row in ReadRows("CharacterLevels"))
+        foreach (string[] row in ReadRows("Data/CharacterLevels"))
         {
             s_characterData[(int)Enum.Parse(typeof(Global.CharIndex), row[0]) + ":" + row[1]] = new CharacterData
             {
@@ -30,7 +30,7 @@ public static class DataTables
             };
         }
         // Character, WeaponType, Level, Cost, AtkPow
-        foreach (string[] row in ReadRows("WeaponLevels"))
+        foreach (string[] row in ReadRows("Data/WeaponLevels"))
         {
             s_weaponData[(int)Enum.Parse(typeof(Global.CharIndex), row[0]) + ":" + (int)Enum.Parse(typeof(Global.WeaponType), row[1]) + ":" + row[2]] = new WeaponData
             {
@@ -39,7 +39,7 @@ public static class DataTables
             };
         }
         // SkillType, Level, UpgradeCost, AttackPower, Duration, EnergyOrbNumber, ValkyrieNumber, AttackInterval, Radius, SlowTime, ShieldHp, SkillCd
-        foreach (string[] row in ReadRows("SkillLevels"))
+        foreach (string[] row in ReadRows("Data/SkillLevels"))
         {
             s_skillData[(int)Enum.Parse(typeof(Skill.SKILL_TYPE), row[0]) + ":" + row[1]] = new SkillData
             {
@@ -56,7 +56,7 @@ public static class DataTables
             };
         }
         // Type (FacilitiesManager.FacilitiesType value), Level, UpgradeCost, HP, AttackNum, AttackPow, AttackInterval, Radius
-        foreach (string[] row in ReadRows("FacilitiesLevels"))
+        foreach (string[] row in ReadRows("Data/FacilitiesLevels"))
         {
             s_facilitiesData[row[0] + ":" + row[1]] = new FacilitiesData
             {
@@ -70,13 +70,13 @@ public static class DataTables
         }
     }
 
-    internal static List<string[]> ReadRows(string name)
+    internal static List<string[]> ReadRows(string path)
     {
         List<string[]> rows = new List<string[]>();
-        TextAsset asset = Resources.Load("Data/" + name) as TextAsset;
+        TextAsset asset = Resources.Load(path) as TextAsset;
         if (asset == null)
         {
-            Debug.LogError("Resources/Data/" + name + ".txt not found");
+            Debug.LogError("Resources/" + path + ".txt not found");
             return rows;
         }
         foreach (string line in asset.text.Split('\n'))
@@ -106,47 +106,41 @@ public static class DataTables
         return GetText(id.ToString(CultureInfo.InvariantCulture));
     }
 
-    public static string GetTextDataByID(TextEnums.TextDataEnum key, StriveEnums.TextDataEnum language)
-    {
-        return GetText(key.ToString());
-    }
-
-    public static string GetTextDataByID(DataTable.TextTable.ID key, StriveEnums.TextDataEnum language)
+    // key: a TextEnums.TextDataEnum or DataTable.TextTable.ID name
+    public static string GetTextDataByID(Enum key, StriveEnums.TextDataEnum language)
     {
         return GetText(key.ToString());
     }
 
     static string GetText(string key)
     {
-        string text;
-        return s_texts.TryGetValue(key, out text) ? text : string.Empty;
+        return Find(s_texts, key) ?? string.Empty;
     }
 
     public static CharacterData GetCharacterData(Global.CharIndex character, int level)
     {
-        CharacterData data;
-        s_characterData.TryGetValue((int)character + ":" + level, out data);
-        return data;
+        return Find(s_characterData, (int)character + ":" + level);
     }
 
     public static WeaponData GetWeaponData(Global.CharIndex character, Global.WeaponType weaponType, int level)
     {
-        WeaponData data;
-        s_weaponData.TryGetValue((int)character + ":" + (int)weaponType + ":" + level, out data);
-        return data;
+        return Find(s_weaponData, (int)character + ":" + (int)weaponType + ":" + level);
     }
 
     public static SkillData GetSkillData(int skillType, int level)
     {
-        SkillData data;
-        s_skillData.TryGetValue(skillType + ":" + level, out data);
-        return data;
+        return Find(s_skillData, skillType + ":" + level);
     }
 
     public static FacilitiesData GetFacilitiesData(int type, int level)
     {
-        FacilitiesData data;
-        s_facilitiesData.TryGetValue(type + ":" + level, out data);
+        return Find(s_facilitiesData, type + ":" + level);
+    }
+
+    internal static T Find<T>(Dictionary<string, T> table, string key)
+    {
+        T data;
+        table.TryGetValue(key, out data);
         return data;
     }
 }

@@ -35,25 +35,15 @@ public static class Global
         if (s_settings == null)
         {
             s_settings = new Dictionary<string, string>();
-            TextAsset asset = Resources.Load("Settings") as TextAsset;
-            if (asset != null)
+            foreach (string[] row in DataTables.ReadRows("Settings"))
             {
-                foreach (string line in asset.text.Split('\n'))
+                if (row.Length >= 2)
                 {
-                    string[] parts = line.Trim('\r').Split('\t');
-                    if (parts.Length >= 2 && !line.StartsWith("#"))
-                    {
-                        s_settings[parts[0].Trim()] = parts[1].Trim();
-                    }
+                    s_settings[row[0].Trim()] = row[1].Trim();
                 }
             }
-            else
-            {
-                Debug.LogError("Resources/Settings.txt not found");
-            }
         }
-        string value;
-        return s_settings.TryGetValue(key, out value) ? value : string.Empty;
+        return DataTables.Find(s_settings, key) ?? string.Empty;
     }
 
     static int IntSetting(string key)

@@ -262,7 +262,7 @@ public class PlayerInfo
 
     public string GetCurrentArmor(Global.CharIndex character, Armor.Category category)
     {
-        return DataCache.m_stringArmor[(int)character, ArmorSlot(category)].Find(key => GetEquipStatus(key) == EquipmentStatus.Equipped);
+        return DataCache.m_stringArmor[(int)character, (int)category].Find(key => GetEquipStatus(key) == EquipmentStatus.Equipped);
     }
 
     // Equipped makes the weapon the active one: the old one of its slot is put away, the active one of the other slot stays worn.
@@ -288,7 +288,7 @@ public class PlayerInfo
     {
         if (status == EquipmentStatus.Equipped)
         {
-            foreach (string other in DataCache.m_stringArmor[(int)character, ArmorSlot(category)])
+            foreach (string other in DataCache.m_stringArmor[(int)character, (int)category])
             {
                 if (other != key && GetEquipStatus(other) == EquipmentStatus.Equipped)
                 {
@@ -298,11 +298,6 @@ public class PlayerInfo
         }
         m_equipStatus[key] = status;
         Save();
-    }
-
-    static int ArmorSlot(Armor.Category category)
-    {
-        return category == Armor.Category.Hat ? 0 : category == Armor.Category.Upper ? 1 : 2;
     }
 
     // true = may be bought: not a blueprint, or the character has reached the blueprint's level
@@ -551,28 +546,14 @@ public class PlayerInfo
         }
         int oldWave = m_waveLevel[ch];
         m_waveLevel[ch] = wave;
-        foreach (string key in DataCache.m_stringWeapon[ch])
-        {
-            Equipment equipment = LoadComponent<Equipment>(DataCache.GetEquipPerfabPath(ch, key));
-            if (equipment != null && equipment.m_unlockLevel > oldWave && equipment.m_unlockLevel <= wave)
-            {
-                m_newWeapon[ch].Add(key);
-            }
-        }
+        AddUnlocked(m_newWeapon[ch], DataCache.m_stringWeapon[ch], Actor.EquipEnum.Weapon, ch, oldWave, wave);
         for (int slot = 0; slot < 3; ++slot)
         {
-            foreach (string key in DataCache.m_stringArmor[ch, slot])
-            {
-                Equipment equipment = LoadComponent<Equipment>(DataCache.GetEquipPerfabPath(ch, key));
-                if (equipment != null && equipment.m_unlockLevel > oldWave && equipment.m_unlockLevel <= wave)
-                {
-                    m_newOutfit[ch].Add(key);
-                }
-            }
+            AddUnlocked(m_newOutfit[ch], DataCache.m_stringArmor[ch, slot], Actor.EquipEnum.Hat + slot, ch, oldWave, wave);
         }
         foreach (string name in DataCache.m_stringSkill[ch])
         {
-            Skill skill = LoadComponent<Skill>("Skill/" + name);
+            Skill skill = PrefabComponent<Skill>(Actor.GetSkillPerfabObject(name));
             if (skill != null && skill.m_unlockLevel > oldWave && skill.m_unlockLevel <= wave)
             {
                 m_newSkill[ch].Add((short)skill.m_skillType);
@@ -588,9 +569,21 @@ public class PlayerInfo
         }
     }
 
-    static T LoadComponent<T>(string path) where T : Component
+    // Adds to badges the items of keys whose unlock wave is above oldWave, up to wave.
+    static void AddUnlocked(List<string> badges, List<string> keys, Actor.EquipEnum equipType, int ch, int oldWave, int wave)
     {
-        GameObject prefab = Resources.Load(path) as GameObject;
+        foreach (string key in keys)
+        {
+            Equipment equipment = PrefabComponent<Equipment>(Actor.GetEquipPerfabObject(key, equipType, (Global.CharIndex)ch));
+            if (equipment != null && equipment.m_unlockLevel > oldWave && equipment.m_unlockLevel <= wave)
+            {
+                badges.Add(key);
+            }
+        }
+    }
+
+    static T PrefabComponent<T>(GameObject prefab) where T : Component
+    {
         return prefab != null ? prefab.GetComponent<T>() : null;
     }
     #endregion
@@ -612,12 +605,7 @@ public class PlayerInfo
         Store("HighScoreMultiplay", string.Join(",", m_highScoreMultiplay));
         Store("HighestWaveSingle", string.Join(",", m_highestWaveSingle));
         Store("HighestWaveMultiplay", string.Join(",", m_highestWaveMultiplay));
-        List<string> items = new List<string>();
-        foreach (KeyValuePair<string, EquipmentStatus> pair in m_equipStatus)
-        {
-            items.Add(pair.Key + "=" + pair.Value);
-        }
-        Store("Items", string.Join(";", items));
+        Store("Items", JoinMap(m_equipStatus));
         for (int ch = 0; ch < CHAR_NUM; ++ch)
         {
             string c = (Global.CharIndex)ch + ".";
@@ -629,12 +617,7 @@ public class PlayerInfo
             Store(c + "SkillSlotUnlock", m_skillSlotUnlock[ch] ? "1" : "0");
             Store(c + "FacilitiesLevel", JoinMap(m_facilitiesLevel[ch]));
             Store(c + "Turrets", m_facilitiesPos[ch, 0] + "," + m_facilitiesPos[ch, 1] + "," + m_facilitiesPos[ch, 2]);
-            List<string> offers = new List<string>();
-            foreach (KeyValuePair<string, float> pair in m_halfPrice[ch])
-            {
-                offers.Add(pair.Key + "=" + pair.Value.ToString("0.##", CultureInfo.InvariantCulture));
-            }
-            Store(c + "HalfPrice", string.Join(";", offers));
+            Store(c + "HalfPrice", JoinMap(m_halfPrice[ch], seconds => seconds.ToString("0.##", CultureInfo.InvariantCulture)));
             Store(c + "NewWeapon", string.Join(",", m_newWeapon[ch]));
             Store(c + "NewOutfit", string.Join(",", m_newOutfit[ch]));
             Store(c + "NewSkill", string.Join(",", m_newSkill[ch]));
@@ -702,12 +685,13 @@ public class PlayerInfo
         return map;
     }
 
-    static string JoinMap(Dictionary<int, int> map)
+    // format writes a value (null: its ToString)
+    static string JoinMap<TKey, TValue>(Dictionary<TKey, TValue> map, Converter<TValue, string> format = null)
     {
         List<string> pairs = new List<string>();
-        foreach (KeyValuePair<int, int> pair in map)
+        foreach (KeyValuePair<TKey, TValue> pair in map)
         {
-            pairs.Add(pair.Key + "=" + pair.Value);
+            pairs.Add(pair.Key + "=" + (format != null ? format(pair.Value) : pair.Value.ToString()));
         }
         return string.Join(";", pairs);
     }

@@ -9,13 +9,8 @@ public static class AnimationManager
         return anim && anim.IsPlaying(clip);
     }
 
-    public static void PlayAnimation(Transform obj, string clip)
-    {
-        PlayAnimation(obj, clip, false);
-    }
-
     // queue: play after the current clip ends
-    public static void PlayAnimation(Transform obj, string clip, bool queue)
+    public static void PlayAnimation(Transform obj, string clip, bool queue = false)
     {
         Animation anim = obj.animation;
         if (!anim)

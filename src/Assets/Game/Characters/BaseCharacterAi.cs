@@ -18,12 +18,7 @@ public class BaseCharacterAi : MonoBehaviour
     }
 
     // Fires at the target when enabled and the attack cool-down is over.
-    public void Attack(GameObject target)
-    {
-        Fire(target);
-    }
-
-    protected bool Fire(GameObject target)
+    public bool Attack(GameObject target)
     {
         if (!enabled || !target || !m_actor.StartAttack())
         {

@@ -20,7 +20,7 @@ public class CharacterAi : BaseCharacterAi
         }
 
         GameObject target = m_actor.GetUserSelectTarget();
-        if (target && m_actor.IsInAttackRadius(target) && Fire(target))
+        if (target && m_actor.IsInAttackRadius(target) && Attack(target))
         {
             Actor enemy = target.GetComponent<Actor>();
             enemy.m_hp -= m_actor.m_attackPower;

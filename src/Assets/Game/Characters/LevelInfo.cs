@@ -54,7 +54,6 @@ public class LevelInfo : MonoBehaviour
         Actor actor = charObj.GetComponent<Actor>();
         actor.m_characterType = charIndex;
         actor.m_level = DataCache.CurrentPlayerInfo.GetCharacterLevel((int)charIndex);
-        actor.LastPos = pos;
         PlayerInfo info = DataCache.CurrentPlayerInfo;
         actor.ChangeEquip(info.GetCurrentWeapon(charIndex), Actor.EquipEnum.Weapon, false);
         actor.ChangeEquip(info.GetCurrentArmor(charIndex, Armor.Category.Hat), Actor.EquipEnum.Hat, false);

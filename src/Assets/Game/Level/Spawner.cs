@@ -7,8 +7,6 @@ public class Spawner : MonoBehaviour
     public enum SpawnerState
     {
         Ready,
-        Spawning,
-        Waiting,
         Done
     }
 
@@ -33,7 +31,6 @@ public class Spawner : MonoBehaviour
 
         if (m_nextEnemy < m_enemyPrefabs.Length)
         {
-            m_state = SpawnerState.Spawning;
             m_timer -= Time.deltaTime;
             if (m_timer <= 0f)
             {
@@ -41,9 +38,9 @@ public class Spawner : MonoBehaviour
                 m_timer = SPAWN_INTERVAL;
             }
         }
-        else
+        else if (AllEnemyClear())
         {
-            m_state = AllEnemyClear() ? SpawnerState.Done : SpawnerState.Waiting;
+            m_state = SpawnerState.Done;
         }
     }
 

@@ -13,7 +13,6 @@ public class UIGameManager : MonoBehaviour
 
     private Vector2 m_joyStickBGDefaultPos;
     private Vector2 m_joyStickBGPos;
-    private Vector2 m_joyStickOffset;
     private float m_startTime;
     private bool m_isGameOver;
 
@@ -88,9 +87,6 @@ public class UIGameManager : MonoBehaviour
         {
             level.m_wave[i] = level.CurrentWave - 1;
             level.m_time[i] = (int)(Time.time - m_startTime);
-        }
-        for (int i = 0; i < playerNumber; ++i)
-        {
             EndlessLevel.PlayerIndex idx = (EndlessLevel.PlayerIndex)i;
             int score = level.CalculateScore(idx);
             Debug.Log("Result " + idx + ": wave " + level.m_wave[i] + ", enemies " + level.m_enemyKilledNumber[i]
@@ -117,9 +113,9 @@ public class UIGameManager : MonoBehaviour
         m_joyStickBGPos = pos;
     }
 
+    // the knob's offset: nothing shows it here
     public void ChangeJoyStickPos(Vector2 offset)
     {
-        m_joyStickOffset = offset;
     }
 
     public Vector2 GetJoyStickBGPos()
@@ -135,6 +131,5 @@ public class UIGameManager : MonoBehaviour
     public void ResetJoyStick()
     {
         m_joyStickBGPos = m_joyStickBGDefaultPos;
-        m_joyStickOffset = Vector2.zero;
     }
 }
