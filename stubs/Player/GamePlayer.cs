@@ -14,6 +14,12 @@ public static class GamePlayer
     {
         PlayerLoop.SceneLoader = Scenes.Load;
         DateServer.Start();
+        // the endless level is on the map a player buys in the shop: no start opens it before the save holds the purchase
+        if (scene == "Scene2" && DataCache.CurrentPlayerInfo.MapLocked)
+        {
+            Console.WriteLine("the endless map is not bought: starting the shop");
+            scene = Global.ShopSceneName;
+        }
         PlayerLoop.LoadSceneNow(scene);
     }
 
@@ -98,6 +104,12 @@ public static class GamePlayer
         if (UIManager.instance.IsInputLocked)
         {
             Console.WriteLine("input locked: " + method + " refused");
+            return;
+        }
+        List<UIButton> buttons = Scenes.Buttons.FindAll(b => b && b.methodToInvoke == method);
+        if (buttons.Count > 0 && !buttons.Exists(b => b.gameObject.active))
+        {
+            Console.WriteLine("button hidden: " + method + " refused");
             return;
         }
         foreach (MonoBehaviour script in Scenes.Scripts)

@@ -12,11 +12,20 @@ public static class Scenes
         { "Scene2", new[] { "LevelInfo: LevelInfo", "EndlessLevel: EndlessLevel", "UserControlPlay: UserControlPlay", "UIGameManager: UIGameManager", "TutorialManager: TutorialManager", "NetworkLevelLoad: NetworkLevelLoad, NetworkView", "UIManager: UIManager", "Main Camera: Camera", "Ground: BoxCollider" } },
     };
 
+    // the scene's buttons whose target a scene script's own field names: "script.field: method [hidden]"
+    // (hidden: not shown when the scene opens; the shop brings its start button in on the map and difficulty screens)
+    static readonly Dictionary<string, string[]> s_buttons = new Dictionary<string, string[]>
+    {
+        { "Shop", new[] { "UIShop.startGroupButton: PressStartButton hidden", "UIShop.nextGroupButton: NextGroup", "UIShop.returnGroupButton: ReturnGroup", "UIShop.moreGamesButton: MoreGames" } },
+    };
+
     public static readonly List<MonoBehaviour> Scripts = new List<MonoBehaviour>();
+    public static readonly List<UIButton> Buttons = new List<UIButton>();
 
     public static void Load(string name)
     {
         Scripts.Clear();
+        Buttons.Clear();
         string[] objects;
         if (!s_table.TryGetValue(name, out objects))
         {
@@ -49,6 +58,17 @@ public static class Scenes
                 go.transform.position = new Vector3(0, -0.5f, 0);
             }
             created.Add(go);
+        }
+        string[] buttons;
+        foreach (string line in s_buttons.TryGetValue(name, out buttons) ? buttons : new string[0])
+        {
+            string[] parts = line.Split(':', '.', ' ');
+            MonoBehaviour script = Scripts.Find(c => c.GetType().Name == parts[0]);
+            UIButton button = ((GameObject)script.GetType().GetField(parts[1]).GetValue(script)).GetComponent<UIButton>();
+            button.scriptWithMethodToInvoke = script;
+            button.methodToInvoke = parts[3];
+            button.gameObject.SetActiveRecursively(parts.Length < 5);
+            Buttons.Add(button);
         }
         foreach (GameObject go in created)
         {

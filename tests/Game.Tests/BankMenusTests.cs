@@ -258,7 +258,7 @@ public class BankMenusTests
     public void LockedMapOffersUnlockAndOnlyAPaidUnlockOpensIt()
     {
         UIShop shop = Game.OpenShop();
-        Game.Save.MapLocked = true;
+        Assert.True(Game.Save.MapLocked);
         Game.Type("NextGroup");
         Game.Run(2);
         Game.Type("NextGroup");

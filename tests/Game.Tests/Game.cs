@@ -39,6 +39,17 @@ public static class Game
         return UIShop.Active;
     }
 
+    // The endless map bought through the shop's own purchase path, the store answering paid for this call only;
+    // what it showed is left out of the output that the test reads next.
+    public static void BuyMap()
+    {
+        GooglePlay.AnswerPaid = true;
+        Type("BuyUnlockMap", "HideBuyResult");
+        GooglePlay.AnswerPaid = false;
+        Assert.False(Save.MapLocked);
+        s_output.GetStringBuilder().Clear();
+    }
+
     public static void Run(float seconds)
     {
         GamePlayer.RunFor(seconds, false);

@@ -6,12 +6,16 @@ using Xunit;
 // The endless level (Scene2): waves, the end of a run, controls, and EndlessLevel's rules.
 public class LevelTests
 {
+    // The endless map from the shop, behind its purchase, at a difficulty (0-4).
     static EndlessLevel StartLevel(int difficulty)
     {
-        UIShop.SingleDiffLeve = difficulty;
+        Game.OpenShop();
+        Game.BuyMap();
+        Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "NextMapSelect", "NextGroup", "wait 1", "ChangeSingleDiffTo" + (difficulty + 1));
         Random.seed = 7;
-        Game.Start("Scene2");
+        Game.Type("PressStartButton");
         Game.Run(GamePlayer.FrameTime);
+        Assert.Equal("Scene2", Application.loadedLevelName);
         return EndlessLevel.Active;
     }
 

@@ -163,6 +163,7 @@ public class LoadoutMapTests
     public void SingleStartLoadsTheSceneOfTheChosenMap(int nextMaps, bool cheat, string scene)
     {
         OpenSkills(0);
+        Game.BuyMap();
         UILoading.GAME_MODE = "Mulit_Lan";
         Cheat.IsCanSelectLevel = cheat;
         try
@@ -182,6 +183,7 @@ public class LoadoutMapTests
     public void EndlessMapShowsTheDifficultyAndStartsTheLevelAtIt()
     {
         OpenSkills(0);
+        Game.BuyMap();
         Game.Save.SetEndlessHighScoreSingle(2, 4321);
         ChooseMap(1);
         Assert.Equal("ENDLESS SNOWFIELD", Game.Text("Text_BattleName"));
@@ -223,6 +225,7 @@ public class LoadoutMapTests
     public void ReadmeFlowBuysEquipsStartsTheEndlessLevelAndWalks()
     {
         Game.OpenShop();
+        Game.BuyMap();
         Game.Type("TapOutFits");
         Game.Run(1);
         Game.Type("TapWeapon");

@@ -32,8 +32,9 @@ public class MultiplayerTests : IDisposable
     [Fact]
     public void LanGuestFindsAndJoinsAnOpenRoomOnlyTheHostStartsTheCoopGameOnBoth()
     {
-        m_peer = new Peer(ToMap + ";PressLanButton;type UIShopScene/m_SM_LanNaming/NameBar LanHost;ChangeMultiDiffTo3;ShowLanHostSetting");
         Game.OpenShop();
+        Game.BuyMap();
+        m_peer = new Peer(ToMap + ";PressLanButton;type UIShopScene/m_SM_LanNaming/NameBar LanHost;ChangeMultiDiffTo3;ShowLanHostSetting");
         Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressLanButton", "type UIShopScene/m_SM_LanNaming/NameBar Lan_Guest");
         m_peer.Expect("NameBar_Player1/Text_Name: LanHost", 90);
 
@@ -49,8 +50,9 @@ public class MultiplayerTests : IDisposable
         Assert.Equal("HARD", Game.Text("m_MultiPlayer_Host/Buttons/Text_Difficulty"));
         m_peer.Expect("NameBar_Player2/Text_Name: LanGuest", 30);
 
+        // the guest's start button is hidden: only the host can start
         Game.Type("PressStartButton");
-        Assert.Equal("Only the host can start the game.", Game.Text("ResultStr"));
+        Assert.Contains("button hidden: PressStartButton refused", Game.Output);
         Assert.Equal("Shop", Application.loadedLevelName);
 
         m_peer.Type("PressStartButton");
@@ -63,9 +65,10 @@ public class MultiplayerTests : IDisposable
     [Fact]
     public void JoiningALockedLanRoomChecksThePasswordIgnoringCase()
     {
+        Game.OpenShop();
+        Game.BuyMap();
         m_peer = new Peer(ToMap + ";PressLanButton;type UIShopScene/m_SM_LanNaming/NameBar LockHost;ShowPassWordInputMenu;"
             + "type UIShopScene/m_SM_Password/NameBar Secret;ConfimPassword;ShowLanHostSetting");
-        Game.OpenShop();
         Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressLanButton", "type UIShopScene/m_SM_LanNaming/NameBar Guest");
         m_peer.Expect("NameBar_Player1/Text_Name: LockHost", 90);
         Game.Type("ShowLanSearch");
@@ -90,8 +93,9 @@ public class MultiplayerTests : IDisposable
     public void WanGuestFindsTheRegisteredHostByNameAndJoinsThroughTheMasterServer()
     {
         string host = "Wan" + Environment.ProcessId;
-        m_peer = new Peer(ToMap + ";PressWanButton;type UIShopScene/m_SM_Naming/NameBar " + host + ";ChangeMultiDiffTo2;ShowWanHostSetting");
         Game.OpenShop();
+        Game.BuyMap();
+        m_peer = new Peer(ToMap + ";PressWanButton;type UIShopScene/m_SM_Naming/NameBar " + host + ";ChangeMultiDiffTo2;ShowWanHostSetting");
         Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressWanButton", "type UIShopScene/m_SM_Naming/NameBar WanGuest");
         Assert.Equal("Server1", Game.Text("Item_Sever(Clone)/Text"));
         m_peer.Expect("Server registered", 90);
@@ -114,9 +118,10 @@ public class MultiplayerTests : IDisposable
     [Fact]
     public void MissionRoomsAreApartFromEndlessRoomsAndTheHostStartsTheMissionOnBoth()
     {
+        Game.OpenShop();
+        Game.BuyMap();
         m_peer = new Peer(ToMap + ";NextMapSelect;NextMapSelect;PressLanButton;wait 1;SelectMission 0;PressStartButton;"
             + "type UIShopScene/m_SM_LanNaming/NameBar MisHost;ShowLanHostSetting");
-        Game.OpenShop();
         Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1");
         m_peer.Expect("NameBar_Player1/Text_Name: MisHost", 90);
         Game.Type("PressLanButton", "ShowLanSearch");
@@ -140,6 +145,7 @@ public class MultiplayerTests : IDisposable
     public void SearchingWhileNoRoomIsOpenShowsNoGameFoundAfterEightSeconds(string menu, string search)
     {
         Game.OpenShop();
+        Game.BuyMap();
         Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", menu, search);
         Assert.Equal("Searching...", Game.Text("Hosting/Text"));
         Game.Run(7.5f);
@@ -162,6 +168,7 @@ public class MultiplayerTests : IDisposable
             listener.Stop();
         }
         Game.OpenShop();
+        Game.BuyMap();
         Game.Type("PressLanButton", "PressConnectToHost 127.0.0.1|" + port + "|0|");
         Assert.Equal("Connecting...", Game.Text("Hosting/Text"));
         // a refused connection fails at once; one that never answers waits for the 10-s timeout
@@ -202,7 +209,8 @@ public class MultiplayerTests : IDisposable
         return done();
     }
 
-    // The other player: Player.dll beside the tests, its own save folder, typed lines on its standard input.
+    // The other player: Player.dll beside the tests, its own save folder (a copy of this game's save), typed lines on its
+    // standard input.
     sealed class Peer : IDisposable
     {
         readonly Process m_process;
@@ -217,6 +225,9 @@ public class MultiplayerTests : IDisposable
             info.UseShellExecute = false;
             info.WorkingDirectory = AppContext.BaseDirectory;
             info.Environment["GAME_DATA_DIR"] = m_dataDir;
+            // the other player's save: a copy of this one, the map bought
+            Directory.CreateDirectory(m_dataDir);
+            File.Copy(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"), Path.Combine(m_dataDir, "PlayerPrefs.txt"));
             m_process = Process.Start(info);
             m_process.OutputDataReceived += (sender, e) => { lock (m_output) { m_output.AppendLine(e.Data); } };
             m_process.BeginOutputReadLine();

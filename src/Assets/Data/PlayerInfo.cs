@@ -57,7 +57,7 @@ public class PlayerInfo
         m_gold = ParseInt(Load("Gold"), START_GOLD);
         m_silicon = ParseInt(Load("Silicon"), START_SILICON);
         m_playerName = Load("Name");
-        m_mapLocked = ParseInt(Load("MapLocked"), 0) != 0;
+        m_mapLocked = ParseInt(Load("MapLocked"), 1) != 0;
         m_adSwitchTapjoy = ParseInt(Load("AdSwitchTapjoy"), 0);
         int[] guide = ParseInts(Load("ShopGuide"), m_shopGuideStatus.Length, 0);
         for (int i = 0; i < guide.Length; ++i)
