@@ -14,7 +14,8 @@ namespace UnityEngine
             return go;
         }
 
-        // each null public instance field of a UnityEngine.Object type gets a placeholder (arrays are left alone);
+        // each null public instance field of a UnityEngine.Object type gets a placeholder (arrays and fields marked
+        // [HideInInspector], which a scene does not set, are left alone);
         // scene objects get a placeholder parent named after the script's scene ("<object>Scene"), one each, as they sit in
         // a scene's hierarchy under groups of their own (the shop hides m_TapNameText's parent without hiding the rest)
         public static void FillNullFields(Object script)
@@ -23,7 +24,8 @@ namespace UnityEngine
             foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
                 Type type = field.FieldType;
-                if (!typeof(Object).IsAssignableFrom(type) || field.IsInitOnly || (object)field.GetValue(script) != null)
+                if (!typeof(Object).IsAssignableFrom(type) || field.IsInitOnly || (object)field.GetValue(script) != null
+                    || field.IsDefined(typeof(HideInInspector), false))
                 {
                     continue;
                 }

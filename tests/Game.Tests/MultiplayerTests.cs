@@ -30,7 +30,7 @@ public class MultiplayerTests : IDisposable
     }
 
     [Fact]
-    public void LanGuestFindsAndJoinsAnOpenRoomOnlyTheHostStartsTheCoopGameOnBoth()
+    public void LanGuestFindsAndJoinsAnOpenRoomOnlyTheHostStartsTheCoopGameOnBothAndSeesTheGuestLeave()
     {
         Game.OpenShop();
         Game.BuyMap();
@@ -60,6 +60,10 @@ public class MultiplayerTests : IDisposable
         Assert.True(Global.IsNetWork);
         Assert.Equal(2, UIShop.MultiDiffLeve);
         m_peer.Expect("scene Scene2 loaded", 30);
+
+        // the guest leaves the co-op game: the host shows the connection lost
+        Network.Disconnect(0);
+        m_peer.Expect("/BG/Text: Connection lost.", 30);
     }
 
     [Fact]

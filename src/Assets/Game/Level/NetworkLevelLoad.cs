@@ -39,6 +39,18 @@ public class NetworkLevelLoad : MonoBehaviour
         networkView.RPC("RPC_EndlessWaveEnd", RPCMode.Others);
     }
 
+    void OnPlayerDisconnected(NetworkPlayer player)
+    {
+        if (EndlessLevel.Active)
+            EndlessLevel.Active.ShowDisconnect();
+    }
+
+    void OnDisconnectedFromServer(NetworkDisconnection info)
+    {
+        if (EndlessLevel.Active)
+            EndlessLevel.Active.ShowDisconnect();
+    }
+
     [RPC]
     void RPC_LoadNetWorkGame(int difficulty, string gameMode)
     {
