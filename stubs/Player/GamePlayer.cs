@@ -85,6 +85,13 @@ public static class GamePlayer
                     Input.SimulateMouse(pos, 0, null);
                 }
                 return true;
+            case "pause":
+                PlayerLoop.SendMessageToAll("OnApplicationPause", true);
+                return true;
+            case "resume":
+                PlayerLoop.SendMessageToAll("OnApplicationPause", false);
+                PlayerLoop.SendMessageToAll("OnApplicationFocus", true);
+                return true;
             case "type":
                 GameObject field = GameObject.Find(words[1]);
                 if (field == null || field.GetComponent<UITextField>() == null)
@@ -106,10 +113,16 @@ public static class GamePlayer
             Console.WriteLine("input locked: " + method + " refused");
             return;
         }
-        List<UIButton> buttons = Scenes.Buttons.FindAll(b => b && b.methodToInvoke == method);
-        if (buttons.Count > 0 && !buttons.Exists(b => b.gameObject.active))
+        // a press passes the parameters of a shown button that calls the method
+        List<GameObject> shown = Scenes.ShownButtons(method);
+        if (shown == null)
         {
-            Console.WriteLine("button hidden: " + method + " refused");
+            Console.WriteLine("no button calls " + method + ": refused");
+            return;
+        }
+        if (!shown.Exists(b => args.TrueForAll(a => a == b.GetComponent<UIButton>().ButtonStrParam || a == b.GetComponent<UIButton>().ButtonParam.ToString())))
+        {
+            Console.WriteLine("button hidden: " + (method + " " + string.Join(" ", args)).Trim() + " refused");
             return;
         }
         foreach (MonoBehaviour script in Scenes.Scripts)

@@ -27,6 +27,13 @@ public class BankMenusTests
         return UIShop.Active;
     }
 
+    // The coins-to-gems exchange: the bank lists no cell for it (its slot is left empty), so the shop's handler is called.
+    static void OpenExchangeAnti(UIShop shop)
+    {
+        shop.TapBankButton(EXCHANGE_ANTI);
+        Game.Run(GamePlayer.FrameTime);
+    }
+
     static UIShop OpenBank()
     {
         UIShop shop = Game.OpenShop();
@@ -105,7 +112,8 @@ public class BankMenusTests
         int gems = Game.Save.GetRealSilicon();
 
         // the third step would pass 44999 coins: it stays at the whole gems held (2 x 15000)
-        Game.Type("TapBankButton " + EXCHANGE_ANTI, "AddExchangeAntiNum", "AddExchangeAntiNum", "AddExchangeAntiNum");
+        OpenExchangeAnti(shop);
+        Game.Type("AddExchangeAntiNum", "AddExchangeAntiNum", "AddExchangeAntiNum");
         Assert.Equal("30000", Game.Text("IconLeft_Anti/IconLeftNum"));
         Assert.Equal("2", Game.Text("IconRight_Anti/IconLRightNum"));
         Game.Type("SubExchangeAntiNum");
@@ -148,7 +156,8 @@ public class BankMenusTests
         if (coinsToGems)
         {
             Game.Save.AddGold(30000 - Game.Save.GetRealGold());
-            Game.Type("TapBankButton " + EXCHANGE_ANTI, "AddExchangeAntiNum", "AddExchangeAntiNum");
+            OpenExchangeAnti(shop);
+            Game.Type("AddExchangeAntiNum", "AddExchangeAntiNum");
             Game.Save.SubGold(1);
         }
         else
@@ -225,8 +234,7 @@ public class BankMenusTests
         Assert.True(shop.m_DailyBonus.active);
         int gold = Game.Save.GetRealGold();
         int gems = Game.Save.GetRealSilicon();
-        PlayerLoop.SendMessageToAll("OnApplicationPause", true);
-        Game.Type("HideAndDelDailyBonus");
+        Game.Type("pause", "HideAndDelDailyBonus");
         Assert.Equal(gold, Game.Save.GetRealGold());
         Assert.Equal(gems, Game.Save.GetRealSilicon());
         Assert.False(shop.m_DailyBonus.active);
@@ -237,10 +245,12 @@ public class BankMenusTests
     {
         Game.OpenShop();
         SetServerDate(new DateTime(2020, 1, 1));
-        PlayerLoop.SendMessageToAll("OnApplicationPause", true);
+        Game.Type("pause");
         Assert.Equal("0", Global.ServerDateTime);
+        Assert.Contains("Clear global server time", Game.Output);
 
-        PlayerLoop.SendMessageToAll("OnApplicationPause", false);
+        Game.Type("resume");
+        Assert.Contains("OnApplicationFocus:True", Game.Output);
         Stopwatch watch = Stopwatch.StartNew();
         while (Global.ServerDateTime == "0" && watch.ElapsedMilliseconds < 10000)
         {
@@ -248,9 +258,6 @@ public class BankMenusTests
         }
         Assert.Equal(DateTime.Today, Global.GetRealDate().Date);
         Assert.Equal(0, Global.GetDailyBonusIndex());
-
-        PlayerLoop.SendMessageToAll("OnApplicationFocus", true);
-        Assert.Contains("OnApplicationFocus:True", Game.Output);
         Assert.DoesNotContain("Error:", Game.Output);
     }
 
@@ -286,6 +293,31 @@ public class BankMenusTests
         Game.Type("HideBuyResult", "PressLanButton");
         Assert.False(shop.m_unlockMapSubmenu.active);
         Assert.True(shop.m_SM_LanNaming.active);
+    }
+
+    // Only the method of a shown button can be pressed, with the parameter it carries: nothing typed passes the map purchase.
+    [Fact]
+    public void PressesReachOnlyShownButtonsAndTheMapStaysLocked()
+    {
+        Game.OpenShop();
+        // the rocket launcher is locked: its preview hides the Buy button
+        Game.Type("OnStartLoadNetWorkGame", "ChangeSelectEquipWeapon", "TapWeaponItem Gunner_B_Rocket");
+        Assert.True(UIShop.Active.m_weaponPrevieSubmenu.active);
+        Game.Type("BuyWeapon", "HideWeaponPreview", "TapBank", "wait 1", "TapBankButton " + EXCHANGE_ANTI);
+        Assert.Contains("no button calls OnStartLoadNetWorkGame: refused", Game.Output);
+        Assert.Contains("button hidden: BuyWeapon refused", Game.Output);
+        Assert.Equal(PlayerInfo.EquipmentStatus.NotOwned, Game.Save.GetEquipStatus("Gunner_B_Rocket"));
+        Assert.Contains("button hidden: TapBankButton " + EXCHANGE_ANTI + " refused", Game.Output);
+
+        Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "NextMapSelect", "GroupToSingleSelectDifficuty", "PressStartButton", "NextGroup",
+            "ShowLanHostSetting");
+        Assert.Contains("no button calls GroupToSingleSelectDifficuty: refused", Game.Output);
+        Assert.Contains("button hidden: PressStartButton refused", Game.Output);
+        Assert.Equal("PAY TO UNLOCK MAP", Game.Text("m_unlockMapSubmenu/BG/Text"));
+        Assert.Contains("button hidden: ShowLanHostSetting refused", Game.Output);
+        Assert.True(Game.Save.MapLocked);
+        Assert.False(Network.isServer);
+        Assert.Equal(Global.ShopSceneName, Application.loadedLevelName);
     }
 
     [Fact]

@@ -39,10 +39,12 @@ public static class Game
         return UIShop.Active;
     }
 
-    // The endless map bought through the shop's own purchase path, the store answering paid for this call only;
-    // what it showed is left out of the output that the test reads next.
+    // From the shop's start to the endless map, whose unlock offer is bought through the shop's own purchase path, the
+    // store answering paid for this call only; it ends on the map select with the endless map, and what it showed is
+    // left out of the output that the test reads next.
     public static void BuyMap()
     {
+        Type("NextGroup", "wait 1", "NextGroup", "wait 1", "NextMapSelect", "NextGroup");
         GooglePlay.AnswerPaid = true;
         Type("BuyUnlockMap", "HideBuyResult");
         GooglePlay.AnswerPaid = false;
@@ -73,7 +75,17 @@ public static class Game
     // The last text shown by an object whose path ends with pathEnd, or null.
     public static string Text(string pathEnd)
     {
-        string prefix = "text ";
+        return Shown("text ", pathEnd);
+    }
+
+    // The last parameter shown by a button whose path ends with pathEnd, or null.
+    public static string Button(string pathEnd)
+    {
+        return Shown("button ", pathEnd);
+    }
+
+    static string Shown(string prefix, string pathEnd)
+    {
         string line = Output.Split('\n').Select(l => l.TrimEnd('\r'))
             .LastOrDefault(l => l.StartsWith(prefix) && l.Substring(0, l.IndexOf(": ") < 0 ? l.Length : l.IndexOf(": ")).EndsWith(pathEnd));
         return line == null ? null : line.Substring(line.IndexOf(": ") + 2);

@@ -11,7 +11,7 @@ public class LevelTests
     {
         Game.OpenShop();
         Game.BuyMap();
-        Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "NextMapSelect", "NextGroup", "wait 1", "ChangeSingleDiffTo" + (difficulty + 1));
+        Game.Type("NextGroup", "wait 1", "ChangeSingleDiffTo" + (difficulty + 1));
         Random.seed = 7;
         Game.Type("PressStartButton");
         Game.Run(GamePlayer.FrameTime);
@@ -51,9 +51,9 @@ public class LevelTests
             Game.Run(0.2f);
         }
         Assert.Equal(3, level.CurrentWave);
-        Assert.Equal("WAVE 3", Game.Text("m_startWave/Text"));
         Assert.Equal(3, Game.Save.GetEndlessHighestWaveSingle(0));
         Game.Run(3);
+        Assert.Equal("WAVE 3", Game.Text("m_startWave/Text"));
         Assert.NotEmpty(Enemies());
     }
 

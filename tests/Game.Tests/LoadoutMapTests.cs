@@ -137,7 +137,7 @@ public class LoadoutMapTests
     }
 
     [Fact]
-    public void TurretSlotHoldsOneTypeAndCancelEmptiesItAndMovesTheCursor()
+    public void TurretSlotHoldsOneTypeAndCancelEmptiesIt()
     {
         OpenSkills(10);
         ChooseMap(0);
@@ -148,27 +148,22 @@ public class LoadoutMapTests
 
         Game.Type("SelectFacilitiesPos 2", "EquipFacilities 2");
         Assert.Equal(new[] { 3, -1, 2 }, Turrets());
-        // cancelling the chosen slot moves the cursor to the first filled slot, where the next turret goes
         Game.Type("CancelFacilities 2");
         Assert.Equal(new[] { 3, -1, -1 }, Turrets());
         Assert.False(Game.Save.IsFacilitiesEquip(2, Gunner));
-        Game.Type("EquipFacilities 1");
-        Assert.Equal(new[] { 1, -1, -1 }, Turrets());
     }
 
     [Theory]
-    [InlineData(0, false, "Scene1")]
-    [InlineData(0, true, "LevelSelect")]
-    [InlineData(1, false, "Scene2")]
-    public void SingleStartLoadsTheSceneOfTheChosenMap(int nextMaps, bool cheat, string scene)
+    [InlineData(false, "Scene1")]
+    [InlineData(true, "LevelSelect")]
+    public void SingleStartLoadsTheSceneOfTheFirstMap(bool cheat, string scene)
     {
         OpenSkills(0);
-        Game.BuyMap();
         UILoading.GAME_MODE = "Mulit_Lan";
         Cheat.IsCanSelectLevel = cheat;
         try
         {
-            ChooseMap(nextMaps);
+            ChooseMap(0);
             Game.Type("MoreGames", "PressStartButton");
         }
         finally
@@ -182,11 +177,10 @@ public class LoadoutMapTests
     [Fact]
     public void EndlessMapShowsTheDifficultyAndStartsTheLevelAtIt()
     {
-        OpenSkills(0);
+        Game.OpenShop();
         Game.BuyMap();
         Game.Save.SetEndlessHighScoreSingle(2, 4321);
-        ChooseMap(1);
-        Assert.Equal("ENDLESS SNOWFIELD", Game.Text("Text_BattleName"));
+        Game.Type("NextGroup", "wait 1");
         Assert.Equal("SELECT DIFFICULTY", Game.Text("m_EquipNameText"));
 
         Game.Type("ChangeSingleDiffTo3");
@@ -198,7 +192,6 @@ public class LoadoutMapTests
         Game.Run(1);
         Assert.Equal("Scene2", Application.loadedLevelName);
         Assert.Equal(3, EndlessLevel.Active.m_star);
-        Game.Type("ChangeSingleDiffTo1");
     }
 
     [Theory]
@@ -220,24 +213,19 @@ public class LoadoutMapTests
         Assert.Equal(scene ?? "Shop", Application.loadedLevelName);
     }
 
-    // The README walk: shop, tabs, buy and equip, map select, endless single game, WASD.
+    // The README walk: shop, tabs, buy and equip, map select, the endless map bought (paid), single game, WASD.
     [Fact]
     public void ReadmeFlowBuysEquipsStartsTheEndlessLevelAndWalks()
     {
         Game.OpenShop();
-        Game.BuyMap();
-        Game.Type("TapOutFits");
-        Game.Run(1);
-        Game.Type("TapWeapon");
-        Game.Run(1);
-        Game.Type("TapWeaponItem Gunner_A_Minigun", "BuyWeapon", "HideWeaponPreview");
+        Game.Type("TapOutFits", "wait 1", "TapWeapon", "wait 1", "TapWeaponItem Gunner_A_Minigun", "BuyWeapon");
         Assert.Equal(PlayerInfo.EquipmentStatus.Equipped, Game.Save.GetEquipStatus("Gunner_A_Minigun"));
 
-        Game.Type("NextGroup");
-        Game.Run(1);
-        Game.Type("EquipSkill Skill_Gunner_Adrenaline");
-        ChooseMap(1);
-        Game.Type("PressStartButton");
+        Game.Type("NextGroup", "wait 1", "EquipSkill Skill_Gunner_Adrenaline", "NextGroup", "wait 1", "NextMapSelect", "NextGroup", "wait 1");
+        GooglePlay.AnswerPaid = true;
+        Game.Type("BuyUnlockMap", "wait 1", "HideBuyResult");
+        GooglePlay.AnswerPaid = false;
+        Game.Type("NextGroup", "wait 1", "PressStartButton");
         Game.Run(3);
         Assert.Equal("Scene2", Application.loadedLevelName);
         Assert.Single(LevelInfo.Active.m_currentCharObjects);

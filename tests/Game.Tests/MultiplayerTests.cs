@@ -35,12 +35,12 @@ public class MultiplayerTests : IDisposable
         Game.OpenShop();
         Game.BuyMap();
         m_peer = new Peer(ToMap + ";PressLanButton;type UIShopScene/m_SM_LanNaming/NameBar LanHost;ChangeMultiDiffTo3;ShowLanHostSetting");
-        Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressLanButton", "type UIShopScene/m_SM_LanNaming/NameBar Lan_Guest");
+        Game.Type("PressLanButton", "type UIShopScene/m_SM_LanNaming/NameBar Lan_Guest");
         m_peer.Expect("NameBar_Player1/Text_Name: LanHost", 90);
 
         Game.Type("ShowLanSearch");
         Assert.True(Pump(() => Game.Text("Item_Search(Clone)/Text_Name") == "LanHost", 12));
-        string join = JoinParam("LanHost");
+        string join = Game.Button("Item_Search(Clone)/ButtonJoin");
         Assert.Equal("|" + Global.GameListenPort + "|2|", join.Substring(join.IndexOf('|')));
 
         Game.Type("PressConnectToHost " + join);
@@ -73,11 +73,11 @@ public class MultiplayerTests : IDisposable
         Game.BuyMap();
         m_peer = new Peer(ToMap + ";PressLanButton;type UIShopScene/m_SM_LanNaming/NameBar LockHost;ShowPassWordInputMenu;"
             + "type UIShopScene/m_SM_Password/NameBar Secret;ConfimPassword;ShowLanHostSetting");
-        Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressLanButton", "type UIShopScene/m_SM_LanNaming/NameBar Guest");
+        Game.Type("PressLanButton", "type UIShopScene/m_SM_LanNaming/NameBar Guest");
         m_peer.Expect("NameBar_Player1/Text_Name: LockHost", 90);
         Game.Type("ShowLanSearch");
         Assert.True(Pump(() => Game.Text("Item_Search(Clone)/Text_Name") == "LockHost", 12));
-        string join = JoinParam("LockHost");
+        string join = Game.Button("Item_Search(Clone)/ButtonJoin");
         Assert.EndsWith("|Secret", join);
 
         Game.Type("PressConnectToHost " + join);
@@ -100,17 +100,18 @@ public class MultiplayerTests : IDisposable
         Game.OpenShop();
         Game.BuyMap();
         m_peer = new Peer(ToMap + ";PressWanButton;type UIShopScene/m_SM_Naming/NameBar " + host + ";ChangeMultiDiffTo2;ShowWanHostSetting");
-        Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", "PressWanButton", "type UIShopScene/m_SM_Naming/NameBar WanGuest");
+        Game.Type("PressWanButton", "type UIShopScene/m_SM_Naming/NameBar WanGuest");
         Assert.Equal("Server1", Game.Text("Item_Sever(Clone)/Text"));
         m_peer.Expect("Server registered", 90);
 
         Game.Type("ShowWanSearch", "wait 8.5");
-        Assert.NotNull(JoinParam(host.ToUpper()));
+        Assert.Contains("Item_Search(Clone)/Text_Name: " + host.ToUpper(), Game.Output);
         Game.Type("ShowSearchInput");
         Assert.Equal("Search by host name", Game.Text("m_SM_Password/NameBar/Text_Title"));
         Game.Type("type UIShopScene/m_SM_Password/NameBar " + host.ToLower(), "ConfimPassword", "wait 8.5");
         Assert.Single(MasterServer.PollHostList());
-        string join = JoinParam(host.ToUpper());
+        Assert.Equal(host.ToUpper(), Game.Text("Item_Search(Clone)/Text_Name"));
+        string join = Game.Button("Item_Search(Clone)/ButtonJoin");
         Assert.Equal("|1|", join.Substring(join.Length - 3));
 
         Game.Type("PressConnectToHost " + join);
@@ -126,16 +127,15 @@ public class MultiplayerTests : IDisposable
         Game.BuyMap();
         m_peer = new Peer(ToMap + ";NextMapSelect;NextMapSelect;PressLanButton;wait 1;SelectMission 0;PressStartButton;"
             + "type UIShopScene/m_SM_LanNaming/NameBar MisHost;ShowLanHostSetting");
-        Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1");
         m_peer.Expect("NameBar_Player1/Text_Name: MisHost", 90);
         Game.Type("PressLanButton", "ShowLanSearch");
         Pump(() => Game.Text("ResultStr") != null, 12);
         Assert.Equal("No game found.", Game.Text("ResultStr"));
 
-        Game.Type("HideNetworkMessageMenu", "NextMapSelect", "NextMapSelect", "PressLanButton", "wait 1", "SelectMission 0", "PressStartButton",
+        Game.Type("HideNetworkMessageMenu", "NextMapSelect", "PressLanButton", "wait 1", "SelectMission 0", "PressStartButton",
             "type UIShopScene/m_SM_LanNaming/NameBar MisGuest", "ShowLanSearch");
         Assert.True(Pump(() => Game.Text("Item_Search_Scene3(Clone)/Text_Name") == "MisHost", 12));
-        Game.Type("PressConnectToHost " + JoinParam("MisHost"));
+        Game.Type("PressConnectToHost " + Game.Button("Item_Search_Scene3(Clone)/ButtonJoin"));
         m_peer.Expect("NameBar_Player2/Text_Name: MisGuest", 30);
 
         m_peer.Type("PressStartButton");
@@ -150,7 +150,7 @@ public class MultiplayerTests : IDisposable
     {
         Game.OpenShop();
         Game.BuyMap();
-        Game.Type("NextGroup", "wait 1", "NextGroup", "wait 1", menu, search);
+        Game.Type(menu, search);
         Assert.Equal("Searching...", Game.Text("Hosting/Text"));
         Game.Run(7.5f);
         Assert.Null(Game.Text("ResultStr"));
@@ -162,18 +162,25 @@ public class MultiplayerTests : IDisposable
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
-    public void JoiningAnAddressWithNoGameShowsConnectionFailed(bool silentListener)
+    public void JoiningARoomWithNoGameBehindItShowsConnectionFailed(bool silentListener)
     {
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        if (!silentListener)
+        // a room announced on the LAN as another player's host announces it; on the game port nothing listens, or a
+        // listener that never answers
+        TcpListener listener = new TcpListener(IPAddress.Loopback, Global.GameListenPort);
+        if (silentListener)
         {
-            listener.Stop();
+            listener.Start();
         }
         Game.OpenShop();
         Game.BuyMap();
-        Game.Type("PressLanButton", "PressConnectToHost 127.0.0.1|" + port + "|0|");
+        Game.Type("PressLanButton", "ShowLanSearch");
+        using (UdpClient announcer = new UdpClient())
+        {
+            byte[] packet = Encoding.UTF8.GetBytes("CSLAN|other|Ghost|0|");
+            IPEndPoint lan = new IPEndPoint(IPAddress.Parse(Global.LanBroadcastAddress), Global.LanBroadcastPort);
+            Assert.True(Pump(() => announcer.Send(packet, packet.Length, lan) > 0 && Game.Text("Item_Search(Clone)/Text_Name") == "Ghost", 12));
+        }
+        Game.Type("PressConnectToHost " + Game.Button("Item_Search(Clone)/ButtonJoin"));
         Assert.Equal("Connecting...", Game.Text("Hosting/Text"));
         // a refused connection fails at once; one that never answers waits for the 10-s timeout
         Assert.Equal(!silentListener, Pump(() => Game.Text("ResultStr") != null, 9.5f));
@@ -181,20 +188,6 @@ public class MultiplayerTests : IDisposable
         Assert.Equal("Connection failed.", Game.Text("ResultStr"));
         Assert.False(Network.isClient);
         listener.Stop();
-    }
-
-    // The JOIN button's parameter of the listed room with this host name.
-    static string JoinParam(string hostName)
-    {
-        foreach (SpriteText text in UnityEngine.Object.FindObjectsOfType(typeof(SpriteText)))
-        {
-            Transform item = text.transform.parent;
-            if (text.name == "Text_Name" && text.Text == hostName && item != null && item.name.StartsWith("Item_Search"))
-            {
-                return item.FindChild("ButtonJoin").GetComponent<UIButton>().ButtonStrParam;
-            }
-        }
-        return null;
     }
 
     // Runs this game's frames, with a little real time each so sockets and the other player keep up, until done or

@@ -73,6 +73,8 @@ public class ShopTabsTests
         Game.Type("HideWeaponPreview");
         Assert.Equal("Gunner_A_Rifle", Worn("Weapon"));
 
+        // short of coins, the preview offers the bank instead of the purchase
+        Game.Save.SubGold(4000);
         Game.Type("TapWeaponItem Gunner_A_Minigun", "HideWeaponPreviewSubMenuAndGoToBank");
         Assert.Equal("Gunner_A_Rifle", Worn("Weapon"));
         Assert.Equal("BANK", Game.Text("m_TapNameText"));
@@ -103,7 +105,7 @@ public class ShopTabsTests
         Game.Type("ChangeSelectEquipWeapon");
         Assert.Equal("A", Game.Text("ButtonSystem/TextSystem"));
         Assert.Equal("Gunner_A_Rifle", Game.Save.GetCurrentWeapon(Gunner));
-        Game.Type("ShowWeaponALevelUp", "PorcessUpgrade");
+        Game.Type("ShowWeaponLlevelUp", "PorcessUpgrade");
         Assert.Equal(2, Game.Save.GetWeaponLevel(Gunner, Global.WeaponType.Weapon_1));
         Assert.Equal("LV.2", Game.Text("m_WeaponPanel/LevelText"));
     }
@@ -184,7 +186,10 @@ public class ShopTabsTests
     [Fact]
     public void CharacterLevelsUpThenGoesToTheBankAndSwitchReloadsTheShopWithTheOtherCharacter()
     {
-        Game.OpenShop();
+        // the switch is shown once the Gunner's best wave has unlocked the other character
+        Game.Start("Shop");
+        Game.Save.SetEndlessHighestWaveSingle(0, 5);
+        Game.Run(3);
         Game.Type("TapCharacterLevelUpButton");
         Assert.Equal("1000", Game.Text("m_SimpleLevelUpSubmenu/Money/MoneyNumText"));
         Game.Type("PorcessUpgrade");
@@ -193,6 +198,7 @@ public class ShopTabsTests
         Assert.Equal("LV.2", Game.Text("m_CharacterLevelUp/LevelText"));
         Assert.Equal("HP120", Game.Text("m_CharacterLevelUp/HpText"));
 
+        Game.Save.SubGold(3000);
         Game.Type("TapCharacterLevelUpButton", "HideCharacterSubMenuAndGoToBank");
         Assert.Equal("BANK", Game.Text("m_TapNameText"));
 
@@ -206,7 +212,7 @@ public class ShopTabsTests
             Assert.Equal(Global.CharIndex.Explode, LevelInfo.Active.m_currentCharObjects[0].GetComponent<Actor>().m_characterType);
             Assert.Equal("LV.1", Game.Text("m_CharacterLevelUp/LevelText"));
             Assert.Equal("HP120", Game.Text("m_CharacterLevelUp/HpText"));
-            Assert.Equal("4000", Game.Text("Money_num_1"));
+            Assert.Equal("1000", Game.Text("Money_num_1"));
         }
         finally
         {
@@ -267,10 +273,10 @@ public class ShopTabsTests
     [InlineData(0, 0, "TapWeaponItem Gunner_A_Laser", "BuyWeapon")]
     [InlineData(4000, 0, "TapOutFits", "TapOutfitsItem Gunner_hat_Helmet", "BuyOutfites")]
     [InlineData(0, 18, "TapOutFits", "ChangeSelectEquipForTorso", "TapOutfitsItem Gunner_upper_Vest", "BuyOutfites")]
-    [InlineData(4300, 0, "ShowWeaponALevelUp", "PorcessUpgrade")]
+    [InlineData(4300, 0, "ShowWeaponLlevelUp", "PorcessUpgrade")]
     [InlineData(4100, 0, "TapCharacterLevelUpButton", "PorcessUpgrade")]
-    [InlineData(4300, 0, "TapSkill", "SkillLevelUp Skill_Gunner_Adrenaline")]
-    [InlineData(4100, 0, "TapFacilites", "FacilitiesUpgrade 1")]
+    [InlineData(4300, 0, "TapSkill", "ShowSkillSubmenu Skill_Gunner_Adrenaline", "SkillLevelUp Skill_Gunner_Adrenaline")]
+    [InlineData(4100, 0, "TapFacilites", "ShowFacilitiesSubmenu 1", "FacilitiesUpgrade 1")]
     public void ShortOfMoneyNothingChanges(int spendGold, int spendGems, params string[] lines)
     {
         Game.OpenShop();
@@ -293,7 +299,7 @@ public class ShopTabsTests
         Game.Save.AddGold(100000);
         for (int i = 0; i < 5; ++i)
         {
-            Game.Type("TapCharacterLevelUpButton", "PorcessUpgrade", "ShowWeaponALevelUp", "PorcessUpgrade");
+            Game.Type("TapCharacterLevelUpButton", "PorcessUpgrade", "ShowWeaponLlevelUp", "PorcessUpgrade");
         }
         Assert.Equal(5, Game.Save.GetCharacterLevel(0));
         Assert.Equal(5, Game.Save.GetWeaponLevel(Gunner, Global.WeaponType.Weapon_1));
@@ -306,22 +312,22 @@ public class ShopTabsTests
         Game.Run(1);
         for (int i = 0; i < 5; ++i)
         {
-            Game.Type("SkillLevelUp Skill_Gunner_Adrenaline");
+            Game.Type("ShowSkillSubmenu Skill_Gunner_Adrenaline", "SkillLevelUp Skill_Gunner_Adrenaline");
         }
         Game.Type("TapFacilites");
         Game.Run(1);
         for (int i = 0; i < 4; ++i)
         {
-            Game.Type("FacilitiesUpgrade 1");
+            Game.Type("ShowFacilitiesSubmenu 1", "FacilitiesUpgrade 1");
         }
         Assert.Equal(5, Game.Save.GetSkillLevel((int)Skill.SKILL_TYPE.ADRENALINE, 0));
         Assert.Equal(4, Game.Save.GetFacilitiesLevel(1, 0));
         Assert.Equal(100000 + 5000 - 15000 - 12000 - 12000 - 7000, Game.Save.GetRealGold());
 
         Game.Type("ShowFacilitiesSubmenu 1");
-        Assert.Null(Game.Text("m_facilitiesSubMenu/NameTxt"));
+        Assert.False(UIShop.Active.m_facilitiesSubMenu.active);
         string before = State();
-        Game.Type("TapCharacterLevelUpButton", "PorcessUpgrade", "ShowWeaponALevelUp", "PorcessUpgrade", "FacilitiesUpgrade 1", "SkillLevelUp Skill_Gunner_Adrenaline");
+        Game.Type("TapCharacterLevelUpButton", "PorcessUpgrade", "ShowWeaponLlevelUp", "PorcessUpgrade", "ShowSkillSubmenu Skill_Gunner_Adrenaline", "SkillLevelUp Skill_Gunner_Adrenaline");
         Assert.Equal(before, State());
         Assert.DoesNotContain("Error:", Game.Output);
     }
