@@ -139,7 +139,7 @@ public static class Scenes
     {
         List<GameObject> found = new List<GameObject>();
         int dot = spec.IndexOf('.');
-        if (dot < 0 || (spec.IndexOf('/') >= 0 && spec.IndexOf('/') < dot))
+        if (dot < 0)
         {
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
             {
