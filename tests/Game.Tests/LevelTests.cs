@@ -86,11 +86,15 @@ public class LevelTests
         Assert.InRange(character.transform.position.x, -0.01f, 0.01f);
         Assert.DoesNotContain("Tutorial done", Game.Output);
 
+        // the joystick moves every controlled character
+        LevelInfo.Active.CreateMainActorByCharIndex(Global.CharIndex.Gunner, Vector3.zero);
+        Transform second = LevelInfo.Active.m_currentCharObjects[1].transform;
         Vector2 joystick = UIGameManager.Active.GetJoyStickBGPos();
         Game.Type("mouse " + joystick.x + " " + joystick.y + " down", "mouse " + (joystick.x - 100) + " " + joystick.y);
         Game.Run(1);
         Game.Type("mouse " + (joystick.x - 100) + " " + joystick.y + " up");
         Assert.InRange(character.transform.position.x, -6f, -4f);
+        Assert.InRange(second.position.x, -6f, -4f);
         Assert.Contains("Tutorial done: Tutorial_Move", Game.Output);
 
         Game.Run(1);
@@ -197,6 +201,9 @@ public class LevelTests
         Assert.False(level.UsingAdvancedEnemy());
         level.CurrentWave = 14;
         Assert.True(level.UsingAdvancedEnemy());
+        // past star x wave 140 the wave bonus is spent, the base drop stays
+        level.CurrentWave = 80;
+        Assert.Equal(700, level.GetBaseMoneyDrop(1f, 0.5f));
 
         Global.CurrencyType type = Global.CurrencyType.Walnutrium;
         int num = 0;

@@ -177,6 +177,7 @@ public class UserControlPlay : MonoBehaviour {
 		
 		if (LevelInfo.Active && LevelInfo.Active.m_currentCharObjects.Count > 0)
 		{
+			Vector2 joystickVector = m_moveVector;
 			for (int index = 0; index < LevelInfo.Active.m_currentCharObjects.Count; ++index)
 			{
 				if (!LevelInfo.Active.m_currentCharObjects[index])
@@ -191,8 +192,8 @@ public class UserControlPlay : MonoBehaviour {
 				// joystick && WSAD
 				if (aiController && actor)
 				{
-					aiController.m_speed = m_moveVector * Time.deltaTime * actor.GetActorAttr(Attribute.AttributeEnum.MOVE_SPEED);
-					if (m_moveVector != Vector2.zero && TutorialManager.Active)
+					aiController.m_speed = joystickVector * Time.deltaTime * actor.GetActorAttr(Attribute.AttributeEnum.MOVE_SPEED);
+					if (joystickVector != Vector2.zero && TutorialManager.Active)
 					{
 						TutorialManager.Active.EndTutorial(TutorialManager.TutorialIndex.Tutorial_Move);
 					}

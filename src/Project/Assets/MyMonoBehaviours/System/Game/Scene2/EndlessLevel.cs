@@ -566,7 +566,7 @@ public class EndlessLevel : MonoBehaviour
 		float random = Random.Range(0.0f, 1.0f);
 		if (random < dropRate)
 		{
-			return (int)((((140 + 7 * CurrentWave) * m_star + ((140 - (m_star * CurrentWave))) * CurrentWave * m_star * m_star)) * dropPercentage);
+			return (int)((((140 + 7 * CurrentWave) * m_star + (Mathf.Max(0, 140 - (m_star * CurrentWave))) * CurrentWave * m_star * m_star)) * dropPercentage);
 		}
 		return 0;
 	}
