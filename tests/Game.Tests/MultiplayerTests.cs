@@ -73,7 +73,11 @@ public class MultiplayerTests : IDisposable
         Game.BuyMap();
         m_peer = new Peer(ToMap + ";PressLanButton;type UIShopScene/m_SM_LanNaming/NameBar LockHost;ShowPassWordInputMenu;"
             + "type UIShopScene/m_SM_Password/NameBar Secret;ConfimPassword;ShowLanHostSetting");
+        string shopObject = UIShop.Active.name;
         Game.Type("PressLanButton", "type UIShopScene/m_SM_LanNaming/NameBar Guest");
+        // an empty name keeps the last one
+        Game.Type("type UIShopScene/m_SM_LanNaming/NameBar");
+        Assert.Equal("Guest", Game.Save.GetPlayerName());
         m_peer.Expect("NameBar_Player1/Text_Name: LockHost", 90);
         Game.Type("ShowLanSearch");
         Assert.True(Pump(() => Game.Text("Item_Search(Clone)/Text_Name") == "LockHost", 12));
@@ -91,6 +95,7 @@ public class MultiplayerTests : IDisposable
         Assert.True(Pump(() => Game.Text("NameBar_Player1/Text_Name") == "LockHost", 9));
         Assert.True(Network.isClient);
         m_peer.Expect("NameBar_Player2/Text_Name: Guest", 30);
+        Assert.Equal(shopObject, UIShop.Active.name);
     }
 
     [Fact]
@@ -117,6 +122,31 @@ public class MultiplayerTests : IDisposable
         Game.Type("PressConnectToHost " + join);
         Assert.True(Pump(() => Game.Text("NameBar_Player1/Text_Name") == host, 9));
         Assert.Equal("NORMAL", Game.Text("m_MultiPlayer_Host/Buttons/Text_Difficulty"));
+        m_peer.Expect("NameBar_Player2/Text_Name: WanGuest", 30);
+    }
+
+    [Fact]
+    public void ALockedWanRoomAdmitsOnlyAGuestWithItsPassword()
+    {
+        string host = "Lock" + Environment.ProcessId;
+        Game.OpenShop();
+        Game.BuyMap();
+        m_peer = new Peer(ToMap + ";PressWanButton;type UIShopScene/m_SM_Naming/NameBar " + host + ";ShowPassWordInputMenu;"
+            + "type UIShopScene/m_SM_Password/NameBar Secret;ConfimPassword;ShowWanHostSetting");
+        Game.Type("PressWanButton", "type UIShopScene/m_SM_Naming/NameBar WanGuest");
+        m_peer.Expect("Server registered", 90);
+        Game.Type("ShowWanSearch", "wait 8.5", "ShowSearchInput", "type UIShopScene/m_SM_Password/NameBar " + host, "ConfimPassword", "wait 8.5");
+        string join = Game.Button("Item_Search(Clone)/ButtonJoin");
+        Assert.EndsWith("|Secret", join);
+
+        // a guest without the password is turned away by the host
+        Network.Connect(join.Split('|')[2]);
+        Assert.True(Pump(() => Game.Text("ResultStr") != null, 9));
+        Assert.Equal("Connection failed.", Game.Text("ResultStr"));
+        Assert.False(Network.isClient);
+
+        Game.Type("HideNetworkMessageMenu", "PressConnectToHost " + join, "type UIShopScene/m_SM_Password/NameBar secret", "ConfimPassword");
+        Assert.True(Pump(() => Game.Text("NameBar_Player1/Text_Name") == host, 9));
         m_peer.Expect("NameBar_Player2/Text_Name: WanGuest", 30);
     }
 

@@ -565,7 +565,7 @@ public partial class UIShop : MonoBehaviour
         this.PlayMapSelectAnimBringIn();
         this.HideGroupStartButton();
         this.HideSelectmTurretSomething();
-        this.m_panelGroupState = PanelGroupState.GROUP_MAP_TO_EQUIP_TURRET;
+        this.m_panelGroupState = PanelGroupState.GROUP_EQUIP_TURRET_TO_MAP;
         SpriteText equipNameText = this.m_EquipNameText.GetComponent<SpriteText>();
         equipNameText.Text = DataTables.GetTextDataByID(TextEnums.TextDataEnum.EQUIP_TURRET_LEVEL_1, LanguageType);
         this.ShowGroupNextButton();

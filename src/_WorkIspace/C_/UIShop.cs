@@ -652,7 +652,7 @@ public partial class UIShop : MonoBehaviour
     }
     private void InputNameLostFouces(IKeyFocusable control)
     {
-        name = control.Content;
+        string name = control.Content;
 
         if (name == null || name == string.Empty)
         {
@@ -660,7 +660,7 @@ public partial class UIShop : MonoBehaviour
             control.SetInputText(m_lastInputName, ref cursorPosition);
         }
 
-        DataCache.CurrentPlayerInfo.SetPlayerName(name);
+        DataCache.CurrentPlayerInfo.SetPlayerName(control.Content);
         m_lastInputName = control.Content;
     }
     private void PressWanButton()

@@ -548,7 +548,7 @@ public partial class UIShop:MonoBehaviour
 	
 	void InputPasswordLostFouces(IKeyFocusable control)
 	{
-		name  = control.Content;
+		string name  = control.Content;
 		if(name== null || name == string.Empty) 
 		{
 			int step = 0;
@@ -657,7 +657,7 @@ public partial class UIShop:MonoBehaviour
 		}
 		else if(m_MultiState == MultiState.WAN)
 		{
-			Network.incomingPassword = string.Empty;
+			Network.incomingPassword = Global.RoomPassword.ToUpper();
 			m_lastEffectPassword = Global.RoomPassword;
 			NetworkConnectionError netError = Network.InitializeServer(Global.MAX_NETWORK_PLAYER_NUM-1,Global.GameListenPort,true);
 			if(netError == NetworkConnectionError.NoError)

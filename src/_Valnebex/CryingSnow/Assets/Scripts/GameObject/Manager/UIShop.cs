@@ -336,44 +336,47 @@ public partial class UIShop : MonoBehaviour
             IUIListObject item = m_facilitiesScroll.GetItem(i);
             if (item != null)
             {
-                UIButton btn = item.gameObject.transform.FindChild("Button").GetComponent<UIButton>();
-                GameObject gameObject = item.gameObject;
-                if (btn != null && btn.ButtonParam == type)
+                for (int j = 0; j < item.gameObject.transform.GetChildCount(); j++)
                 {
-                    PackedSprite icon_money1 = gameObject.transform.FindChild("MoneyIcon").GetComponent<PackedSprite>();
-                    EZScreenPlacement icon_moneyplace = icon_money1.GetComponent<EZScreenPlacement>();
-
-                    SpriteText lv = gameObject.transform.FindChild("LV_TEXT").GetComponent<SpriteText>();
-
-                    SpriteText max_num = gameObject.transform.FindChild("MaxText").GetComponent<SpriteText>();
-                    SpriteText upgrade = gameObject.transform.FindChild("UpGradeText").GetComponent<SpriteText>();
-                    SpriteText money_num = gameObject.transform.FindChild("MoneyText").GetComponent<SpriteText>();
-
-                    int cur_level = DataCache.CurrentPlayerInfo.GetFacilitiesLevel(type, (int)UICharacterSelect.SelectCharacterType);
-                    FacilitiesData curData = DataTables.GetFacilitiesData(type, cur_level); //当前建筑数据
-                    FacilitiesData nextData = DataTables.GetFacilitiesData(type, cur_level + 1); //下一级建筑数据
-
-                    lv.Text = DataTables.GetTextDataByID(46, LanguageType) + cur_level.ToString();
-                    if (curData != null)
+                    UIButton btn = item.gameObject.transform.GetChild(j).FindChild("Button").GetComponent<UIButton>();
+                    GameObject gameObject = item.gameObject.transform.GetChild(j).gameObject;
+                    if (btn != null && btn.ButtonParam == type)
                     {
-                        if (nextData != null)
+                        PackedSprite icon_money1 = gameObject.transform.FindChild("Button/IconMoney").GetComponent<PackedSprite>();
+                        EZScreenPlacement icon_moneyplace = icon_money1.GetComponent<EZScreenPlacement>();
+
+                        SpriteText lv = gameObject.transform.FindChild("LV_TEXT").GetComponent<SpriteText>();
+
+                        SpriteText max_num = gameObject.transform.FindChild("Button/MaxText").GetComponent<SpriteText>();
+                        SpriteText upgrade = gameObject.transform.FindChild("Button/UpgradeText").GetComponent<SpriteText>();
+                        SpriteText money_num = gameObject.transform.FindChild("Button/MoneyNumText").GetComponent<SpriteText>();
+
+                        int cur_level = DataCache.CurrentPlayerInfo.GetFacilitiesLevel(type, (int)UICharacterSelect.SelectCharacterType);
+                        FacilitiesData curData = DataTables.GetFacilitiesData(type, cur_level); //当前建筑数据
+                        FacilitiesData nextData = DataTables.GetFacilitiesData(type, cur_level + 1); //下一级建筑数据
+
+                        lv.Text = DataTables.GetTextDataByID(46, LanguageType) + cur_level.ToString();
+                        if (curData != null)
                         {
-                            money_num.Text = nextData.m_upgradeCost.ToString();
-                            int w = (int)money_num.GetScreenWidth(money_num.Text);
-                            icon_moneyplace.PositionOnScreen(-w / 2, 0, 0);
-                            max_num.IsNeedAlwayHide = true;
-                            max_num.Hide(true);
-                        }
-                        else
-                        {
-                            upgrade.IsNeedAlwayHide = true;
-                            upgrade.Hide(true);
-                            money_num.IsNeedAlwayHide = true;
-                            money_num.Hide(true);
-                            icon_money1.IsNeedAlwayHide = true;
-                            icon_money1.Hide(true);
-                            max_num.IsNeedAlwayHide = false;
-                            max_num.Hide(false);
+                            if (nextData != null)
+                            {
+                                money_num.Text = nextData.m_upgradeCost.ToString();
+                                int w = (int)money_num.GetScreenWidth(money_num.Text);
+                                icon_moneyplace.PositionOnScreen(-w / 2, 0, 0);
+                                max_num.IsNeedAlwayHide = true;
+                                max_num.Hide(true);
+                            }
+                            else
+                            {
+                                upgrade.IsNeedAlwayHide = true;
+                                upgrade.Hide(true);
+                                money_num.IsNeedAlwayHide = true;
+                                money_num.Hide(true);
+                                icon_money1.IsNeedAlwayHide = true;
+                                icon_money1.Hide(true);
+                                max_num.IsNeedAlwayHide = false;
+                                max_num.Hide(false);
+                            }
                         }
                     }
                 }
