@@ -338,8 +338,8 @@ public partial class UIShop : MonoBehaviour
             {
                 for (int j = 0; j < item.gameObject.transform.GetChildCount(); j++)
                 {
-                    UIButton btn = item.gameObject.transform.GetChild(j).FindChild("Button").GetComponent<UIButton>();
                     GameObject gameObject = item.gameObject.transform.GetChild(j).gameObject;
+                    UIButton btn = gameObject.transform.FindChild("Button").GetComponent<UIButton>();
                     if (btn != null && btn.ButtonParam == type)
                     {
                         PackedSprite icon_money1 = gameObject.transform.FindChild("Button/IconMoney").GetComponent<PackedSprite>();
