@@ -265,7 +265,7 @@ public partial class UIShop : MonoBehaviour
     SelectEquipType m_SelectEquipType = SelectEquipType.Weapon_A;
     private SelectEquipType m_LastSelectWeaponType;
 
-    public static UIShop.BankStruct[] m_bankList = new UIShop.BankStruct[17];
+    public static UIShop.BankStruct[] m_bankList = new UIShop.BankStruct[(int)BankButtonType.MAX_NUM];
 
     public static bool m_hasInitBankList = false;
     private PanelGroupState m_panelGroupState = PanelGroupState.WAIT;

@@ -152,13 +152,13 @@ public partial class UIShop : MonoBehaviour{
 			if(nowAngle != defaultAngle){
 				float tmp = m_selectCharacter.transform.eulerAngles.y;
 				if(nowAngle > defaultAngle){
-					tmp -= m_connectingTime;
+					tmp -= 10.0f;
 					if(tmp < defaultAngle){
 						tmp = defaultAngle;
 					}
 				}
 				if(nowAngle < defaultAngle){
-					tmp += m_connectingTime;
+					tmp += 10.0f;
 					if(tmp > defaultAngle){
 						tmp = defaultAngle;
 					}
@@ -481,13 +481,13 @@ public partial class UIShop : MonoBehaviour{
 		List<string> curCharacterCurOutfits = null;
 		switch(type){
 		case Actor.EquipEnum.Hat:
-			curCharacterCurOutfits = DataCache.m_stringArmor[(int)SelectCharacterType,0];
+			curCharacterCurOutfits = DataCache.m_stringArmor[(int)SelectCharacterType,(int)Armor.Category.Hat];
 			break;
 		case Actor.EquipEnum.Pants:
-			curCharacterCurOutfits = DataCache.m_stringArmor[(int)SelectCharacterType,2];
+			curCharacterCurOutfits = DataCache.m_stringArmor[(int)SelectCharacterType,(int)Armor.Category.Pants];
 			break;
 		case Actor.EquipEnum.Upper:
-			curCharacterCurOutfits = DataCache.m_stringArmor[(int)SelectCharacterType,1];
+			curCharacterCurOutfits = DataCache.m_stringArmor[(int)SelectCharacterType,(int)Armor.Category.Upper];
 			break;
 		}
 		if(curCharacterCurOutfits != null){
@@ -512,16 +512,16 @@ public partial class UIShop : MonoBehaviour{
 		List<string> curCharacterTypeOutfits = null;
 		switch(equipEnum){
 		case Actor.EquipEnum.Hat:
-			curCharacterTypeOutfits = DataCache.m_stringArmor[(int)SelectCharacterType,0];
+			curCharacterTypeOutfits = DataCache.m_stringArmor[(int)SelectCharacterType,(int)Armor.Category.Hat];
 			break;
 		case Actor.EquipEnum.Trinket:
 			curCharacterTypeOutfits = DataCache.m_stringTrinket;
 			break;
 		case Actor.EquipEnum.Pants:
-			curCharacterTypeOutfits = DataCache.m_stringArmor[(int)SelectCharacterType,2];
+			curCharacterTypeOutfits = DataCache.m_stringArmor[(int)SelectCharacterType,(int)Armor.Category.Pants];
 			break;
 		case Actor.EquipEnum.Upper:
-			curCharacterTypeOutfits = DataCache.m_stringArmor[(int)SelectCharacterType,1];
+			curCharacterTypeOutfits = DataCache.m_stringArmor[(int)SelectCharacterType,(int)Armor.Category.Upper];
 			break;
 		case Actor.EquipEnum.Weapon:
 			curCharacterTypeOutfits = DataCache.m_stringWeapon[(int)SelectCharacterType];

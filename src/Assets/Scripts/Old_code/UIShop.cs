@@ -748,7 +748,7 @@ public partial class UIShop:MonoBehaviour
 	
 	void StartNetworkSearch()
 	{
-		m_networkSearchTimer = 8.0f;
+		m_networkSearchTimer = m_networkSearchTime;
 		if(m_MultiState == MultiState.LAN)
 		{
 			if(m_lanBS==null)

@@ -283,9 +283,9 @@ public partial class UIShop : MonoBehaviour {
         {
             GameObject buttonPerfab = Resources.Load("UI/SHOP/EquipList_Turret") as GameObject;
             //wuqi perfab
-            for (int typeIndex = 0; typeIndex < 4; typeIndex++)
+            for (int typeIndex = 0; typeIndex < (int)FacilitiesManager.FacilitiesType.MAX_TYPE; typeIndex++)
             {
-                if (typeIndex == 0)
+                if (typeIndex == (int)FacilitiesManager.FacilitiesType.HARVEST)
                 {
                     continue;
                 }
@@ -744,7 +744,7 @@ public partial class UIShop : MonoBehaviour {
 
         Vector3 scrollPosition = scrollPlacement.screenPos;
         scrollPosition.x = GetRightBorder() / 2 + 35;
-        scrollPosition.y += m_connectingTime;
+        scrollPosition.y += 10.0f;
 
         scrollPlacement.PositionOnScreen(scrollPosition);
 

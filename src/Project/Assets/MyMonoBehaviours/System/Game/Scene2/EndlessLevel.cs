@@ -127,20 +127,20 @@ public class EndlessLevel : MonoBehaviour
 	}
 
 	[HideInInspector]
-	public int[] m_wave = new int[2];
+	public int[] m_wave = new int[(int)PlayerIndex.PlayerNumber];
 	private int m_currentWave;
 	[HideInInspector]
-	public int[] m_enemyKilledNumber = new int[2];
+	public int[] m_enemyKilledNumber = new int[(int)PlayerIndex.PlayerNumber];
 	[HideInInspector]
-	public int[] m_bossKilledNumber = new int[2];
+	public int[] m_bossKilledNumber = new int[(int)PlayerIndex.PlayerNumber];
 	[HideInInspector]
-	public int[] m_time = new int[2];
+	public int[] m_time = new int[(int)PlayerIndex.PlayerNumber];
 	[HideInInspector]
-	public int[] m_bestCombo = new int[2];
+	public int[] m_bestCombo = new int[(int)PlayerIndex.PlayerNumber];
 	[HideInInspector]
-	public int[] m_perfectWave = new int[2];
+	public int[] m_perfectWave = new int[(int)PlayerIndex.PlayerNumber];
 	[HideInInspector]
-	public int[] m_score = new int[2];
+	public int[] m_score = new int[(int)PlayerIndex.PlayerNumber];
 	private bool m_isPerfectWave;
 	private float[,] wavePercentage = {{0.65f, 0.3f, 0.05f, 0f, 0f},
 									   {0.25f, 0.6f, 0.11f, 0.04f, 0f},
@@ -474,7 +474,7 @@ public class EndlessLevel : MonoBehaviour
 		else if (CurrentWave >= 8)
 			targetD = 4;
 		
-		int randomNumber = -1;
+		int difficulty = -1;
 		float random = Random.Range(0f, 1f);
 		float percentage = 0f;
 		for (int i = 0; i < 5; ++i)
@@ -482,20 +482,20 @@ public class EndlessLevel : MonoBehaviour
 			
 			if (random >= percentage && random < percentage+wavePercentage[targetD, i])
 			{
-				randomNumber = i;
+				difficulty = i;
 				break;
 			}
 			percentage += wavePercentage[targetD, i];
 		}
-        if (randomNumber > -1)
+        if (difficulty > -1)
         {
             GameObject currentSpawner;
             int index;
-            if (randomNumber != m_currentDifficulty)
+            if (difficulty != m_currentDifficulty)
             {
-                index = Random.Range(0, m_spawners[randomNumber].Length);
-                currentSpawner = (GameObject)(m_spawners[randomNumber][index]);
-                m_currentDifficulty = randomNumber;
+                index = Random.Range(0, m_spawners[difficulty].Length);
+                currentSpawner = (GameObject)(m_spawners[difficulty][index]);
+                m_currentDifficulty = difficulty;
                 m_currentIndex = index;
             }
             else
@@ -503,10 +503,10 @@ public class EndlessLevel : MonoBehaviour
                 index = 0;
                 do
                 {
-                    index = Random.Range(0, m_spawners[randomNumber].Length);
+                    index = Random.Range(0, m_spawners[difficulty].Length);
                 } while (index == m_currentIndex);
-                currentSpawner = (GameObject)(m_spawners[randomNumber][index]);
-                m_currentDifficulty = randomNumber;
+                currentSpawner = (GameObject)(m_spawners[difficulty][index]);
+                m_currentDifficulty = difficulty;
                 m_currentIndex = index;
             }
             return currentSpawner;
@@ -647,7 +647,7 @@ public class EndlessLevel : MonoBehaviour
 			type = Global.CurrencyType.Coin;
 			num = 8000 + (CurrentWave - 1) * 8000;
 			if (isPartnerRevive)
-				num = (int) (num/4);
+				num = num/4;
 		}
 		else
 		{
@@ -656,7 +656,7 @@ public class EndlessLevel : MonoBehaviour
 			if (num > 44)
 				num = 44;
 			if (isPartnerRevive)
-				num = (int) (num/4);
+				num = num/4;
 		}
 	}
 }
