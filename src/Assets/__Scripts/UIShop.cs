@@ -32,18 +32,18 @@ public partial class UIShop : MonoBehaviour
                 int facilitiesLevel = DataCache.CurrentPlayerInfo.GetFacilitiesLevel(type, (int)UICharacterSelect.SelectCharacterType);
                 int nextLevel = facilitiesLevel + 1;
 
-                FacilitiesData component = DataTables.GetFacilitiesData(type, facilitiesLevel);
-                FacilitiesData nextComponent = DataTables.GetFacilitiesData(type, nextLevel);
+                FacilitiesData facilitiesData = DataTables.GetFacilitiesData(type, facilitiesLevel);
+                FacilitiesData nextFacilitiesData = DataTables.GetFacilitiesData(type, nextLevel);
 
-                if (component != null && nextComponent != null)
+                if (facilitiesData != null && nextFacilitiesData != null)
                 {
                     GameObject facilitiesSubMenu = m_facilitiesSubMenu;
                     GameObject facilitiesIconCollect = m_facilitiesIconCollect;
 
                     facilitiesSubMenu.SetActiveRecursively(true);
 
-                    GameObject moreCoins = facilitiesSubMenu.transform.FindChild("ButtonMoreCoins").gameObject as GameObject;
-                    GameObject moreRocks = facilitiesSubMenu.transform.FindChild("ButtonMoreRocks").gameObject as GameObject;
+                    GameObject moreCoins = facilitiesSubMenu.transform.FindChild("ButtonMoreCoins").gameObject;
+                    GameObject moreRocks = facilitiesSubMenu.transform.FindChild("ButtonMoreRocks").gameObject;
 
                     SpriteText describeText = facilitiesSubMenu.transform.FindChild("BGBlack/ScrollList/Mover/DescribeTxt").gameObject.GetComponent<SpriteText>();
                     UIScrollList describeScroll = facilitiesSubMenu.transform.FindChild("BGBlack/ScrollList").gameObject.GetComponent<UIScrollList>();
@@ -72,9 +72,9 @@ public partial class UIShop : MonoBehaviour
                     levelNumText.Text = DataTables.GetTextDataByID(TextEnums.TextDataEnum.PULSEWAVELEVELTEXT, LanguageType) + facilitiesLevel;
                     //升级按钮＋价格显示
                     levelUpBtn.ButtonParam = type;
-                    moneyText.Text = nextComponent.m_upgradeCost.ToString();
-                    int fMoneyTextW = (int)(moneyText.GetScreenWidth(moneyText.Text) * moneyText.transform.localScale.x);
-                    moneySpritePos.PositionOnScreen(-fMoneyTextW / 2, 0, 0.0f);
+                    moneyText.Text = nextFacilitiesData.m_upgradeCost.ToString();
+                    int moneyTextWidth = (int)(moneyText.GetScreenWidth(moneyText.Text) * moneyText.transform.localScale.x);
+                    moneySpritePos.PositionOnScreen(-moneyTextWidth / 2, 0, 0.0f);
 
                     levelUp.Text = DataTables.GetTextDataByID(TextEnums.TextDataEnum.MENU_SHOP_UPGRADE_TEXT, LanguageType);
 
@@ -84,33 +84,33 @@ public partial class UIShop : MonoBehaviour
                     recoderList.Add(Recoder2);
                     recoderList.Add(Recoder1);
                     int currentRecodeIndex = 0;
-                    if (component.m_hp > 0 && currentRecodeIndex < recoderList.Count)
+                    if (facilitiesData.m_hp > 0 && currentRecodeIndex < recoderList.Count)
                     {
-                        this.processRecodeShow(recoderList[currentRecodeIndex], DataTables.GetTextDataByID(TextDataEnum.FACILITIES_LIFE, LanguageType), component.m_hp, nextComponent.m_hp, false);
+                        this.processRecodeShow(recoderList[currentRecodeIndex], DataTables.GetTextDataByID(TextDataEnum.FACILITIES_LIFE, LanguageType), facilitiesData.m_hp, nextFacilitiesData.m_hp, false);
                         currentRecodeIndex++;
                     }
-                    if (component.m_attackNum > 0 && currentRecodeIndex < recoderList.Count)
+                    if (facilitiesData.m_attackNum > 0 && currentRecodeIndex < recoderList.Count)
                     {
-                        this.processRecodeShow(recoderList[currentRecodeIndex], DataTables.GetTextDataByID(TextDataEnum.FACILITIES_ATTACK, LanguageType), component.m_attackNum, nextComponent.m_attackNum, false);
+                        this.processRecodeShow(recoderList[currentRecodeIndex], DataTables.GetTextDataByID(TextDataEnum.FACILITIES_ATTACK, LanguageType), facilitiesData.m_attackNum, nextFacilitiesData.m_attackNum, false);
                         currentRecodeIndex++;
                     }
-                    if (component.m_attackPow > 0 && currentRecodeIndex < recoderList.Count)
+                    if (facilitiesData.m_attackPow > 0 && currentRecodeIndex < recoderList.Count)
                     {
-                        this.processRecodeShow(recoderList[currentRecodeIndex], DataTables.GetTextDataByID(TextDataEnum.FACILITIES_ATTACK_POW, LanguageType), component.m_attackPow, nextComponent.m_attackPow, false);
+                        this.processRecodeShow(recoderList[currentRecodeIndex], DataTables.GetTextDataByID(TextDataEnum.FACILITIES_ATTACK_POW, LanguageType), facilitiesData.m_attackPow, nextFacilitiesData.m_attackPow, false);
                         currentRecodeIndex++;
                     }
-                    if (component.m_attackInterval > 0 && currentRecodeIndex < recoderList.Count)
+                    if (facilitiesData.m_attackInterval > 0 && currentRecodeIndex < recoderList.Count)
                     {
-                        this.processRecodeShow(recoderList[currentRecodeIndex], DataTables.GetTextDataByID(TextDataEnum.FACILITIES_ATTACK_INTERVAL, LanguageType), component.m_attackInterval, nextComponent.m_attackInterval, false);
+                        this.processRecodeShow(recoderList[currentRecodeIndex], DataTables.GetTextDataByID(TextDataEnum.FACILITIES_ATTACK_INTERVAL, LanguageType), facilitiesData.m_attackInterval, nextFacilitiesData.m_attackInterval, false);
                         currentRecodeIndex++;
                     }
-                    if (component.m_radius > 0 && currentRecodeIndex < recoderList.Count)
+                    if (facilitiesData.m_radius > 0 && currentRecodeIndex < recoderList.Count)
                     {
-                        this.processRecodeShow(recoderList[currentRecodeIndex], DataTables.GetTextDataByID(TextDataEnum.FACILITIES_ATTACK_PHLANX_RANGE, LanguageType), component.m_radius, nextComponent.m_radius, false);
+                        this.processRecodeShow(recoderList[currentRecodeIndex], DataTables.GetTextDataByID(TextDataEnum.FACILITIES_ATTACK_PHLANX_RANGE, LanguageType), facilitiesData.m_radius, nextFacilitiesData.m_radius, false);
                         currentRecodeIndex++;
                     }
 
-                    if (DataCache.CurrentPlayerInfo.GetRealGold() < nextComponent.m_upgradeCost)
+                    if (DataCache.CurrentPlayerInfo.GetRealGold() < nextFacilitiesData.m_upgradeCost)
                     {
                         levelUpBtn.controlIsEnabled = false;
                         moneyText.SetColor(MenuColorRed);
@@ -158,14 +158,14 @@ public partial class UIShop : MonoBehaviour
     {        
         int facilitiesLevel = DataCache.CurrentPlayerInfo.GetFacilitiesLevel(type, (int)UICharacterSelect.SelectCharacterType);
 
-        FacilitiesData component = DataTables.GetFacilitiesData(type, facilitiesLevel);
-        FacilitiesData nextComponent = DataTables.GetFacilitiesData(type, facilitiesLevel + 1);
-        if (component != null && nextComponent != null && DataCache.CurrentPlayerInfo.SubGold(nextComponent.m_upgradeCost))
+        FacilitiesData facilitiesData = DataTables.GetFacilitiesData(type, facilitiesLevel);
+        FacilitiesData nextFacilitiesData = DataTables.GetFacilitiesData(type, facilitiesLevel + 1);
+        if (facilitiesData != null && nextFacilitiesData != null && DataCache.CurrentPlayerInfo.SubGold(nextFacilitiesData.m_upgradeCost))
         {
             DataCache.CurrentPlayerInfo.FacilitiesUpLevel(type, (int)UICharacterSelect.SelectCharacterType);            
             UpdateText();            
             HideFacilitiesUpgrade();
-            FlurryManager.LogEventWithPara("SpendCoins", string.Empty + nextComponent.m_upgradeCost, "FacilityLevelUp");
+            FlurryManager.LogEventWithPara("SpendCoins", string.Empty + nextFacilitiesData.m_upgradeCost, "FacilityLevelUp");
             for (int i = 0; i < m_facilitiesScroll.Count; ++i)
             {
                 GameObject buttonPackage = m_facilitiesScroll.GetItem(i).gameObject;
@@ -218,8 +218,8 @@ public partial class UIShop : MonoBehaviour
 
                     skillSubMenu.SetActiveRecursively(true);
 
-                    GameObject moreCoins = skillSubMenu.transform.FindChild("ButtonMoreCoins").gameObject as GameObject;
-                    GameObject moreRocks = skillSubMenu.transform.FindChild("ButtonMoreRocks").gameObject as GameObject;
+                    GameObject moreCoins = skillSubMenu.transform.FindChild("ButtonMoreCoins").gameObject;
+                    GameObject moreRocks = skillSubMenu.transform.FindChild("ButtonMoreRocks").gameObject;
 
                     SpriteText describeText = skillSubMenu.transform.FindChild("BGBlack/ScrollList/Mover/DescribeTxt").gameObject.GetComponent<SpriteText>();
 
@@ -248,8 +248,8 @@ public partial class UIShop : MonoBehaviour
                     //升级按钮＋价格显示
                     levelUpBtn.ButtonStrParam = skillName;
                     moneyText.Text = nextSkillData.m_upgrade_cost.ToString();
-                    int fMoneyTextW = (int)(moneyText.TotalScreenWidth * moneyText.transform.localScale.x);
-                    moneySpritePos.PositionOnScreen(new Vector3((float)(-fMoneyTextW / 2), 0.0f, 0.0f));
+                    int moneyTextWidth = (int)(moneyText.TotalScreenWidth * moneyText.transform.localScale.x);
+                    moneySpritePos.PositionOnScreen(new Vector3(-moneyTextWidth / 2, 0.0f, 0.0f));
                     levelUp.Text = DataTables.GetTextDataByID(TextEnums.TextDataEnum.MENU_SHOP_UPGRADE_TEXT, LanguageType);
 
                     GameObject Recoder1 = skillSubMenu.transform.FindChild("Recoder1").gameObject;

@@ -23,9 +23,9 @@ public partial class UIShop : MonoBehaviour
             prefab = Resources.Load("UI/SHOP/Item_Search_Scene3") as GameObject;
         }
 
-        UIPanel sP = ((UIPanel)((Transform)m_MultiPlayer_Search.transform.FindChild("Items")).GetComponent<UIPanel>());
-        UIPanel lP = ((UIPanel)((Transform)m_MultiPlayer_Search.transform.FindChild("Slider")).GetComponent<UIPanel>());
-        UIScrollList SearchListScrollList = ((UIScrollList)((Transform)m_MultiPlayer_Search.transform.FindChild("Items/ScrollList")).GetComponent<UIScrollList>());
+        UIPanel sP = m_MultiPlayer_Search.transform.FindChild("Items").GetComponent<UIPanel>();
+        UIPanel lP = m_MultiPlayer_Search.transform.FindChild("Slider").GetComponent<UIPanel>();
+        UIScrollList SearchListScrollList = m_MultiPlayer_Search.transform.FindChild("Items/ScrollList").GetComponent<UIScrollList>();
 
         SearchListScrollList.ClearList(true);
         SearchHostClear();
@@ -36,11 +36,11 @@ public partial class UIShop : MonoBehaviour
         for (int i = 0; i < data.Length; i++)
         {
             GameObject item = ((GameObject)Object.Instantiate(prefab));
-            UIButton button = ((UIButton)((Transform)item.transform.FindChild("ButtonJoin")).GetComponent<UIButton>());
-            SpriteText buttonText = ((SpriteText)((Transform)item.transform.FindChild("ButtonJoin/Text")).GetComponent<SpriteText>());
-            Transform lockTexture = ((Transform)((Transform)item.transform.FindChild("Lock")));
-            Transform signalTexture = ((Transform)((Transform)item.transform.FindChild("Signal")));
-            SpriteText serverNameText = ((SpriteText)((Transform)item.transform.FindChild("Text_Name")).GetComponent<SpriteText>());
+            UIButton button = item.transform.FindChild("ButtonJoin").GetComponent<UIButton>();
+            SpriteText buttonText = item.transform.FindChild("ButtonJoin/Text").GetComponent<SpriteText>();
+            Transform lockTexture = item.transform.FindChild("Lock");
+            Transform signalTexture = item.transform.FindChild("Signal");
+            SpriteText serverNameText = item.transform.FindChild("Text_Name").GetComponent<SpriteText>();
 
             buttonText.Text = DataTables.GetTextDataByID(350, LanguageType);
             string[] s = data[i].comment.Split('|');
@@ -54,11 +54,11 @@ public partial class UIShop : MonoBehaviour
                                     + "|" + data[i].guid + "|" + level + "|" + passWord);
             if (m_MultiType == MultiType.ENDLESS)
             {
-                Transform difficulty = ((Transform)((Transform)item.transform.FindChild("Difficulty")));
+                Transform difficulty = item.transform.FindChild("Difficulty");
                 for (int j = 0; j < difficulty.childCount; j++)
                 {
                     Transform obj = difficulty.GetChild(j);
-                    PackedSprite texture = (obj.GetComponent<PackedSprite>() as PackedSprite);
+                    PackedSprite texture = obj.GetComponent<PackedSprite>();
                     if (j <= level)
                     {
                         texture.SetHideForScroll(false);
@@ -71,9 +71,9 @@ public partial class UIShop : MonoBehaviour
             }
             else
             {
-                Transform difficulty = ((Transform)((Transform)item.transform.FindChild("Difficulty")));
-                SpriteText levelString = ((SpriteText)(difficulty.FindChild("Text_level")).GetComponent<SpriteText>());
-                SpriteText levelValue = ((SpriteText)(difficulty.FindChild("Text_num")).GetComponent<SpriteText>());
+                Transform difficulty = item.transform.FindChild("Difficulty");
+                SpriteText levelString = difficulty.FindChild("Text_level").GetComponent<SpriteText>();
+                SpriteText levelValue = difficulty.FindChild("Text_num").GetComponent<SpriteText>();
                 levelString.Text = DataTables.GetTextDataByID(422, LanguageType);
                 levelValue.Text = (level + 1).ToString();
             }
@@ -112,39 +112,39 @@ public partial class UIShop : MonoBehaviour
             {
                 if (m_searchPlayerPingList[i] != null && m_searchPlayerPingList[i].isDone)
                 {
-                    UIScrollList SearchListScrollList = ((UIScrollList)((Transform)m_MultiPlayer_Search.transform.FindChild("Items/ScrollList")).GetComponent<UIScrollList>());
+                    UIScrollList SearchListScrollList = m_MultiPlayer_Search.transform.FindChild("Items/ScrollList").GetComponent<UIScrollList>();
                     IUIListObject item = SearchListScrollList.GetItem(i);
                     if (item != null)
                     {
-                        Transform signalTexture = ((Transform)((Transform)item.transform.FindChild("Signal")));
-                        PackedSprite Bad = ((PackedSprite)((Transform)signalTexture.FindChild("Bad")).GetComponent<PackedSprite>());
-                        PackedSprite Great = ((PackedSprite)((Transform)signalTexture.FindChild("Good")).GetComponent<PackedSprite>());
-                        PackedSprite Perfect = ((PackedSprite)((Transform)signalTexture.FindChild("Perfect")).GetComponent<PackedSprite>());
-                        UIButton button = ((UIButton)((Transform)item.transform.FindChild("ButtonJoin")).GetComponent<UIButton>());
+                        Transform signalTexture = item.transform.FindChild("Signal");
+                        PackedSprite Bad = signalTexture.FindChild("Bad").GetComponent<PackedSprite>();
+                        PackedSprite Good = signalTexture.FindChild("Good").GetComponent<PackedSprite>();
+                        PackedSprite Perfect = signalTexture.FindChild("Perfect").GetComponent<PackedSprite>();
+                        UIButton button = item.transform.FindChild("ButtonJoin").GetComponent<UIButton>();
 
                         int time = m_searchPlayerPingList[i].time;
                         if (time < 0)
                         {
                             Bad.SetHideForScroll(false);
-                            Great.SetHideForScroll(true);
+                            Good.SetHideForScroll(true);
                             Perfect.SetHideForScroll(true);
                         }
                         else if (time < 200)
                         {
                             Bad.SetHideForScroll(true);
-                            Great.SetHideForScroll(true);
+                            Good.SetHideForScroll(true);
                             Perfect.SetHideForScroll(false);
                         }
                         else if (time < 400)
                         {
                             Bad.SetHideForScroll(true);
-                            Great.SetHideForScroll(false);
+                            Good.SetHideForScroll(false);
                             Perfect.SetHideForScroll(true);
                         }
                         else
                         {
                             Bad.SetHideForScroll(false);
-                            Great.SetHideForScroll(true);
+                            Good.SetHideForScroll(true);
                             Perfect.SetHideForScroll(true);
                         }
 
@@ -433,17 +433,17 @@ public partial class UIShop : MonoBehaviour
             hat = DataCache.CurrentPlayerInfo.GetCurrentArmor(UICharacterSelect.SelectCharacterType, Armor.Category.Hat);
             if (hat == null)
             {
-                hat = DataCache.m_stringArmor[(int)UICharacterSelect.SelectCharacterType, 0][0];
+                hat = DataCache.m_stringArmor[(int)UICharacterSelect.SelectCharacterType, (int)Armor.Category.Hat][0];
             }
             upper = DataCache.CurrentPlayerInfo.GetCurrentArmor(UICharacterSelect.SelectCharacterType, Armor.Category.Upper);
             if (upper == null)
             {
-                upper = DataCache.m_stringArmor[(int)UICharacterSelect.SelectCharacterType, 1][0];
+                upper = DataCache.m_stringArmor[(int)UICharacterSelect.SelectCharacterType, (int)Armor.Category.Upper][0];
             }
             pants = DataCache.CurrentPlayerInfo.GetCurrentArmor(UICharacterSelect.SelectCharacterType, Armor.Category.Pants);
             if (pants == null)
             {
-                pants = DataCache.m_stringArmor[(int)UICharacterSelect.SelectCharacterType, 2][0];
+                pants = DataCache.m_stringArmor[(int)UICharacterSelect.SelectCharacterType, (int)Armor.Category.Pants][0];
             }
             if (weapon == null)
             {
@@ -578,10 +578,10 @@ public partial class UIShop : MonoBehaviour
         GameObject item = Resources.Load("UI/SHOP/Item_DailyBonus") as GameObject;
         if (item)
         {
-            UIScrollList ScrollList = ((UIScrollList)((Transform)m_DailyBonus.transform.FindChild("ScrollList")).GetComponent<UIScrollList>());
+            UIScrollList ScrollList = m_DailyBonus.transform.FindChild("ScrollList").GetComponent<UIScrollList>();
             ScrollList.ClearList(true);
-            SimpleSprite BGSprite = ((SimpleSprite)((Transform)m_DailyBonus.transform.FindChild("BG")).GetComponent<SimpleSprite>());
-            SpriteText TitleString = ((SpriteText)((Transform)m_DailyBonus.transform.FindChild("Text_Title")).GetComponent<SpriteText>());
+            SimpleSprite BGSprite = m_DailyBonus.transform.FindChild("BG").GetComponent<SimpleSprite>();
+            SpriteText TitleString = m_DailyBonus.transform.FindChild("Text_Title").GetComponent<SpriteText>();
 
             TitleString.Text = DataTables.GetTextDataByID(348, LanguageType);
 
@@ -596,15 +596,15 @@ public partial class UIShop : MonoBehaviour
                 GameObject obj = ((GameObject)Object.Instantiate(item));
                 if (obj)
                 {
-                    PackedSprite texture = ((PackedSprite)((Transform)obj.transform.FindChild("BG")).GetComponent<PackedSprite>());
-                    PackedSprite icon = ((PackedSprite)((Transform)obj.transform.FindChild("Icon")).GetComponent<PackedSprite>());
-                    SpriteText dayText = ((SpriteText)((Transform)obj.transform.FindChild("Text_Day")).GetComponent<SpriteText>());
-                    SpriteText numberText = ((SpriteText)((Transform)obj.transform.FindChild("Text_Number")).GetComponent<SpriteText>());
-                    GameObject star = ((Transform)obj.transform.FindChild("Star")).gameObject;
+                    PackedSprite texture = obj.transform.FindChild("BG").GetComponent<PackedSprite>();
+                    PackedSprite icon = obj.transform.FindChild("Icon").GetComponent<PackedSprite>();
+                    SpriteText dayText = obj.transform.FindChild("Text_Day").GetComponent<SpriteText>();
+                    SpriteText numberText = obj.transform.FindChild("Text_Number").GetComponent<SpriteText>();
+                    GameObject star = obj.transform.FindChild("Star").gameObject;
                     if (i == idx)
                     {
                         //以目前的idx來設置目前的項目
-                        Animation BGAnim = ((Animation)((PackedSprite)texture).GetComponent<Animation>());
+                        Animation BGAnim = texture.GetComponent<Animation>();
                         if (BGAnim)
                         {
                             BGAnim.wrapMode = WrapMode.PingPong;
@@ -619,40 +619,40 @@ public partial class UIShop : MonoBehaviour
                         star.SetActiveRecursively(false);
                         texture.SetHideForScroll(true);
                     }
-                    PackedSprite Icon;
+                    PackedSprite resIcon;
                     Global.CurrencyType tempType = Global.GetDailyBonusCurrencyType(i);
                     int tempNumber = Global.GetDailyBonusCurrencyNumber(i);
                     if (tempType == Global.CurrencyType.Coin)
                     {
                         if (tempNumber <= 5000)
                         {
-                            Icon = ((PackedSprite)((Transform)m_bankIconCollect.transform.FindChild("Soft_1")).GetComponent<PackedSprite>());
+                            resIcon = m_bankIconCollect.transform.FindChild("Soft_1").GetComponent<PackedSprite>();
                         }
                         else if (tempNumber <= 30000)
                         {
-                            Icon = ((PackedSprite)((Transform)m_bankIconCollect.transform.FindChild("Soft_4")).GetComponent<PackedSprite>());
+                            resIcon = m_bankIconCollect.transform.FindChild("Soft_4").GetComponent<PackedSprite>();
                         }
                         else
                         {
-                            Icon = ((PackedSprite)((Transform)m_bankIconCollect.transform.FindChild("Soft_6")).GetComponent<PackedSprite>());
+                            resIcon = m_bankIconCollect.transform.FindChild("Soft_6").GetComponent<PackedSprite>();
                         }
-                        icon.SetUVs(Icon.GetUVs());
+                        icon.SetUVs(resIcon.GetUVs());
                     }
                     else
                     {
                         if (tempNumber <= 1)
                         {
-                            Icon = ((PackedSprite)((Transform)m_bankIconCollect.transform.FindChild("Hard_1")).GetComponent<PackedSprite>());
+                            resIcon = m_bankIconCollect.transform.FindChild("Hard_1").GetComponent<PackedSprite>();
                         }
                         else if (tempNumber <= 5)
                         {
-                            Icon = ((PackedSprite)((Transform)m_bankIconCollect.transform.FindChild("Hard_4")).GetComponent<PackedSprite>());
+                            resIcon = m_bankIconCollect.transform.FindChild("Hard_4").GetComponent<PackedSprite>();
                         }
                         else
                         {
-                            Icon = ((PackedSprite)((Transform)m_bankIconCollect.transform.FindChild("Hard_6")).GetComponent<PackedSprite>());
+                            resIcon = m_bankIconCollect.transform.FindChild("Hard_6").GetComponent<PackedSprite>();
                         }
-                        icon.SetUVs(Icon.GetUVs());
+                        icon.SetUVs(resIcon.GetUVs());
                     }
 
                     string dayString = DataTables.GetTextDataByID(370, LanguageType);
@@ -780,9 +780,9 @@ public partial class UIShop : MonoBehaviour
     {
         if (m_IapConfirmSubMenu)
         {
-            SpriteText specialComfirmString = ((SpriteText)((Transform)m_IapConfirmSubMenu.transform.Find("BG/Text_Confirm")).GetComponent<SpriteText>());
-            SpriteText specialItemString = ((SpriteText)((Transform)m_IapConfirmSubMenu.transform.Find("BG/Text_Item")).GetComponent<SpriteText>());
-            SpriteText specialPriceString = ((SpriteText)((Transform)m_IapConfirmSubMenu.transform.Find("BG/Text_Price")).GetComponent<SpriteText>());
+            SpriteText specialComfirmString = m_IapConfirmSubMenu.transform.Find("BG/Text_Confirm").GetComponent<SpriteText>();
+            SpriteText specialItemString = m_IapConfirmSubMenu.transform.Find("BG/Text_Item").GetComponent<SpriteText>();
+            SpriteText specialPriceString = m_IapConfirmSubMenu.transform.Find("BG/Text_Price").GetComponent<SpriteText>();
 
             specialItemString.Text = itemStr;
             specialPriceString.Text = priceStr;
@@ -827,11 +827,11 @@ public partial class UIShop : MonoBehaviour
     {
         if (m_skillSlotUnlockSubMenu)
         {
-            SpriteText specialComfirmString = (SpriteText)((Transform)m_skillSlotUnlockSubMenu.transform.Find("BG/Text_Confirm")).GetComponent<SpriteText>();
-            SpriteText specialPriceString = (SpriteText)((Transform)m_skillSlotUnlockSubMenu.transform.Find("BG/Text_Price")).GetComponent<SpriteText>();
+            SpriteText specialComfirmString = m_skillSlotUnlockSubMenu.transform.Find("BG/Text_Confirm").GetComponent<SpriteText>();
+            SpriteText specialPriceString = m_skillSlotUnlockSubMenu.transform.Find("BG/Text_Price").GetComponent<SpriteText>();
             specialPriceString.Text = Global.UNLOCK_SKILL_SLOT_PRICE + "";
-            EZScreenPlacement btnYes = (EZScreenPlacement)((Transform)m_skillSlotUnlockSubMenu.transform.Find("Yes")).GetComponent<EZScreenPlacement>();
-            EZScreenPlacement btnNo = (EZScreenPlacement)((Transform)m_skillSlotUnlockSubMenu.transform.Find("No")).GetComponent<EZScreenPlacement>();
+            EZScreenPlacement btnYes = m_skillSlotUnlockSubMenu.transform.Find("Yes").GetComponent<EZScreenPlacement>();
+            EZScreenPlacement btnNo = m_skillSlotUnlockSubMenu.transform.Find("No").GetComponent<EZScreenPlacement>();
             if (enough)
             {
                 specialPriceString.Color = Color.white;
@@ -958,7 +958,7 @@ public partial class UIShop : MonoBehaviour
     public void ShowGoToMainMenuConfirm()
     {
         m_SM_GoToMainMenu.SetActiveRecursively(true);
-        SpriteText text = ((SpriteText)((Transform)m_SM_GoToMainMenu.transform.FindChild("BG/Text")).GetComponent<SpriteText>());
+        SpriteText text = m_SM_GoToMainMenu.transform.FindChild("BG/Text").GetComponent<SpriteText>();
         text.Text = DataTables.GetTextDataByID(386, LanguageType);
         PlayShowSubMenuAnimation(m_SM_GoToMainMenu);
     }

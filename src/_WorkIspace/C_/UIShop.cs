@@ -739,8 +739,8 @@ public partial class UIShop : MonoBehaviour
 
         if (Global.ServerInfoList.Count <= 0)
         {
-            string fakeIp = "Server1|0|"+Global.MasterServerIp+"|"+Global.MasterServerPort+ "|" + Global.FacilitatorServerIp + "|" + Global.FacilitatorServerPort;
-            Global.ServerInfoList.Add(fakeIp);
+            string defaultServerInfo = "Server1|0|"+Global.MasterServerIp+"|"+Global.MasterServerPort+ "|" + Global.FacilitatorServerIp + "|" + Global.FacilitatorServerPort;
+            Global.ServerInfoList.Add(defaultServerInfo);
         }
 
         bool isLastSelectServerLive = false;

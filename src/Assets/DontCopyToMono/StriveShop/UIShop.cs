@@ -65,18 +65,18 @@ public partial class UIShop : MonoBehaviour
 		PackedSprite upIcon = upTF.GetComponent<PackedSprite>();
 		EZScreenPlacement upEZ = upTF.GetComponent<EZScreenPlacement>();
 		
-		Transform num2TF =  recode.transform.FindChild("TITLE_TEXT");
-		SpriteText titleText = num2TF.GetComponent<SpriteText>();
-		EZScreenPlacement titleEZ = num2TF.GetComponent<EZScreenPlacement>();
+		Transform titleTF =  recode.transform.FindChild("TITLE_TEXT");
+		SpriteText titleText = titleTF.GetComponent<SpriteText>();
+		EZScreenPlacement titleEZ = titleTF.GetComponent<EZScreenPlacement>();
 		
 		
 		Transform num1TF =  recode.transform.FindChild("Num1_TEXT");
 		SpriteText num1Text = num1TF.GetComponent<SpriteText>();
 		EZScreenPlacement num1EZ = num1TF.GetComponent<EZScreenPlacement>();
 		
-		Transform curTF =  recode.transform.FindChild("Num2_TEXT");
-		SpriteText num2Text = curTF.GetComponent<SpriteText>();
-		EZScreenPlacement num2EZ = curTF.GetComponent<EZScreenPlacement>();
+		Transform num2TF =  recode.transform.FindChild("Num2_TEXT");
+		SpriteText num2Text = num2TF.GetComponent<SpriteText>();
+		EZScreenPlacement num2EZ = num2TF.GetComponent<EZScreenPlacement>();
 	
 		
 		if(num2 > num1)
@@ -143,9 +143,9 @@ public partial class UIShop : MonoBehaviour
 			float upIconWidth = upIcon.ImageSize.x;
 			float num1TextWidth =  num1Text.TotalScreenWidth *num1Text.transform.localScale.x;
 			float num2TextWidth =  num2Text.TotalScreenWidth *num2Text.transform.localScale.x;
-			float num3TextWidth =  titleText.TotalScreenWidth;
+			float titleTextWidth =  titleText.TotalScreenWidth;
 			
-			float curTextWidth = upIconWidth + num1TextWidth + num2TextWidth + num3TextWidth ;
+			float curTextWidth = upIconWidth + num1TextWidth + num2TextWidth + titleTextWidth ;
 			
 			float startPos = 0;
 			
@@ -646,12 +646,12 @@ public partial class UIShop : MonoBehaviour
         {
             if (m_MapSelectState == MapSelectState.MULTI_MAP_1)
             {
-                SpriteText key = m_SelectMap.transform.FindChild("Buttons/Button_SinglePlayer/Text").GetComponent<SpriteText>();
-                SpriteText val = m_SelectMap.transform.FindChild("Buttons/Button_MultiPlayer_Lan/Text").GetComponent<SpriteText>();
-                SpriteText val2 = m_SelectMap.transform.FindChild("Buttons/Button_MultiPlayer_Wan/Text").GetComponent<SpriteText>();
-                key.Text = "Single";
-                val.Text = "Lan";
-                val2.Text = "Wan";
+                SpriteText singleText = m_SelectMap.transform.FindChild("Buttons/Button_SinglePlayer/Text").GetComponent<SpriteText>();
+                SpriteText lanText = m_SelectMap.transform.FindChild("Buttons/Button_MultiPlayer_Lan/Text").GetComponent<SpriteText>();
+                SpriteText wanText = m_SelectMap.transform.FindChild("Buttons/Button_MultiPlayer_Wan/Text").GetComponent<SpriteText>();
+                singleText.Text = "Single";
+                lanText.Text = "Lan";
+                wanText.Text = "Wan";
             }
         }
 
@@ -756,8 +756,8 @@ public partial class UIShop : MonoBehaviour
 		int curLevel = DataCache.CurrentPlayerInfo.GetWeaponLevel(SelectCharacterType,weaponType);
 		int nextLevel =  curLevel + 1;
 		
-		int curAtkLevel = 0;
-		int nextAtkLevel = 0;
+		int curAtk = 0;
+		int nextAtk = 0;
 		
 		WeaponData curLevelData = DataTables.GetWeaponData(SelectCharacterType, weaponType, curLevel);
 		WeaponData nextLevelData = DataTables.GetWeaponData(SelectCharacterType, weaponType, nextLevel);
@@ -766,16 +766,16 @@ public partial class UIShop : MonoBehaviour
 			// show it
 			PlayShowSubMenuAnimation(m_SimpleLevelUpSubmenu);
 			
-			curAtkLevel = (int)curLevelData.m_atkPow;
-			nextAtkLevel = (int)nextLevelData.m_atkPow;
+			curAtk = (int)curLevelData.m_atkPow;
+			nextAtk = (int)nextLevelData.m_atkPow;
 
 			
 			int charWeaponAtk = GetCharacterWeaponAtk(weaponType);
-			curAtkLevel += charWeaponAtk;
-			nextAtkLevel += charWeaponAtk;
+			curAtk += charWeaponAtk;
+			nextAtk += charWeaponAtk;
 			
 			InitSimpleLevelUpSubmenu(nextLevel,DataTables.GetTextDataByID(41,LanguageType),
-			curAtkLevel, nextAtkLevel ,nextLevelData.m_cost);
+			curAtk, nextAtk ,nextLevelData.m_cost);
 			if(weaponType == Global.WeaponType.Weapon_1)
 			{
 				m_SimpleLevelUpSubmenuLvText.Text = DataTables.GetTextDataByID(251,LanguageType);

@@ -491,14 +491,14 @@ public partial class UIShop : MonoBehaviour
     {
         for (int i = 0; i < Global.BlueprintString.Length; ++i)
         {
-            string a = Global.BlueprintString[i];
-            string b = DataTables.GetTextDataByID(437, LanguageType);
-            int index = b.IndexOf("#");
+            string blueprintName = Global.BlueprintString[i];
+            string description = DataTables.GetTextDataByID(437, LanguageType);
+            int index = description.IndexOf("#");
             if (index > -1)
             {
-                b = b.Substring(0, index) + Global.BlueprintUnlockLevel[i] + b.Substring(index + 1);
+                description = description.Substring(0, index) + Global.BlueprintUnlockLevel[i] + description.Substring(index + 1);
             }
-            m_blueDescription[a] = b;
+            m_blueDescription[blueprintName] = description;
         }
     }
 
@@ -751,16 +751,16 @@ public partial class UIShop : MonoBehaviour
     private void UpdateMissionItem(GameObject go, int index, ref UIButton lastNewMissionButton)
     {
         UIButton bg = go.transform.FindChild("BG").GetComponent<UIButton>();
-        BoxCollider _goUpBoxCollider = bg.GetComponent<BoxCollider>();
-        if (_goUpBoxCollider != null)
+        BoxCollider bgBoxCollider = bg.GetComponent<BoxCollider>();
+        if (bgBoxCollider != null)
         {
-            _goUpBoxCollider.size = new Vector3(_goUpBoxCollider.size.x * 640.0f / Screen.height, _goUpBoxCollider.size.y * 640.0f / Screen.height, _goUpBoxCollider.size.z);
+            bgBoxCollider.size = new Vector3(bgBoxCollider.size.x * 640.0f / Screen.height, bgBoxCollider.size.y * 640.0f / Screen.height, bgBoxCollider.size.z);
         }
         UIButton bgLocked = go.transform.FindChild("BG_Locked").GetComponent<UIButton>();
-        BoxCollider _goDownBoxCollider = bgLocked.GetComponent<BoxCollider>();
-        if (_goDownBoxCollider != null)
+        BoxCollider bgLockedBoxCollider = bgLocked.GetComponent<BoxCollider>();
+        if (bgLockedBoxCollider != null)
         {
-            _goDownBoxCollider.size = new Vector3(_goDownBoxCollider.size.x * 640.0f / Screen.height, _goDownBoxCollider.size.y * 640.0f / Screen.height, _goDownBoxCollider.size.z);
+            bgLockedBoxCollider.size = new Vector3(bgLockedBoxCollider.size.x * 640.0f / Screen.height, bgLockedBoxCollider.size.y * 640.0f / Screen.height, bgLockedBoxCollider.size.z);
         }
 
         SpriteText numText = go.transform.FindChild("Text_num").GetComponent<SpriteText>();

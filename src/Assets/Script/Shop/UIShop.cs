@@ -10,8 +10,8 @@ public partial class UIShop : MonoBehaviour{
 		SpriteText MapDescription = m_SelectMap.transform.FindChild("BattleName/Text_Description").GetComponent<SpriteText>();
 		SpriteText TwoPLABText = m_SelectMap.transform.FindChild("Buttons/Button_MultiPlayer_Lan/Text").GetComponent<SpriteText>();
 		SpriteText TwoPWANText = m_SelectMap.transform.FindChild("Buttons/Button_MultiPlayer_Wan/Text").GetComponent<SpriteText>();
-		SpriteText TwoPText = m_SelectMap.transform.FindChild("Buttons/Button_SinglePlayer/Text").GetComponent<SpriteText>();
-		TwoPText.Text = DataTables.GetTextDataByID(309, LanguageType);
+		SpriteText SinglePlayerText = m_SelectMap.transform.FindChild("Buttons/Button_SinglePlayer/Text").GetComponent<SpriteText>();
+		SinglePlayerText.Text = DataTables.GetTextDataByID(309, LanguageType);
 		TwoPLABText.Text = DataTables.GetTextDataByID(310, LanguageType);
 		TwoPWANText.Text = DataTables.GetTextDataByID(311, LanguageType);
 		switch(m_MapSelectState){
@@ -24,7 +24,7 @@ public partial class UIShop : MonoBehaviour{
 				break;
 			case MapSelectState.MULTI_MAP_1:
 				if(DataCache.CurrentPlayerInfo.MapLocked){
-					TwoPText.Text = "Unlock";
+					SinglePlayerText.Text = "Unlock";
 					TwoPLABText.Text = "Unlock";
 					TwoPWANText.Text = "Unlock";
 				}
@@ -56,11 +56,11 @@ public partial class UIShop : MonoBehaviour{
 		Vector3 toPos = desScreenPlace.screenPos;
 		
 		if(UICharacterSelect.LanguageType == TextDataEnum.ARABIC){
-			fromPos.x = (float)((-MapDescription.GetScreenWidth(MapDescription.Text)) + desObjDefaultPos * 3);
+			fromPos.x = (-MapDescription.GetScreenWidth(MapDescription.Text)) + desObjDefaultPos * 3;
 			toPos.x = Screen.width - desObjDefaultPos;
 		}else{
 			fromPos.x = Screen.width - desObjDefaultPos;
-			toPos.x = (float)((-MapDescription.GetScreenWidth(MapDescription.Text)) + desObjDefaultPos);
+			toPos.x = (-MapDescription.GetScreenWidth(MapDescription.Text)) + desObjDefaultPos;
 		}
 		if(m_SelectMapDesAni != null){
 			m_SelectMapDesAni.Clear();
@@ -337,9 +337,9 @@ public partial class UIShop : MonoBehaviour{
 
 	void UpdateAttack(){
 		if(m_isNeedAttack){
-			BaseCharacterAi tmpGround = m_selectCharacterCopy.GetComponent<BaseCharacterAi>();
-			if(tmpGround){
-				tmpGround.Attack(m_dummy);
+			BaseCharacterAi characterAi = m_selectCharacterCopy.GetComponent<BaseCharacterAi>();
+			if(characterAi){
+				characterAi.Attack(m_dummy);
 			}
 		}
 	}
@@ -495,9 +495,9 @@ public partial class UIShop : MonoBehaviour{
 				string outfitName = curCharacterCurOutfits[n];
 				PlayerInfo.EquipmentStatus statys = DataCache.CurrentPlayerInfo.GetEquipStatus(outfitName);
 				if(statys == PlayerInfo.EquipmentStatus.Equipped){
-					GameObject tmpHat = Actor.GetEquipPerfabObject(outfitName, type, SelectCharacterType);
-					if(tmpHat){
-						Equipment playerEquipment = tmpHat.GetComponent<Equipment>();
+					GameObject outfitObj = Actor.GetEquipPerfabObject(outfitName, type, SelectCharacterType);
+					if(outfitObj){
+						Equipment playerEquipment = outfitObj.GetComponent<Equipment>();
 						if(playerEquipment){
 							return (int)playerEquipment.m_hp;
 						}
@@ -711,8 +711,8 @@ public partial class UIShop : MonoBehaviour{
 		CharacterData nextLevelData = DataTables.GetCharacterData(SelectCharacterType, nextLevel);
 		if(curLevelData != null && nextLevelData != null){
 			PlayShowSubMenuAnimation(m_SimpleLevelUpSubmenu);
-			int nullMaxHP = (int)(nextLevelData.m_hp - curLevelData.m_hp);
-			int nextMaxHP = maxHP + nullMaxHP;
+			int addMaxHP = (int)(nextLevelData.m_hp - curLevelData.m_hp);
+			int nextMaxHP = maxHP + addMaxHP;
 			string msg = DataTables.GetTextDataByID(8, LanguageType);
 			
 			if(SelectCharacterType == Global.CharIndex.Gunner){

@@ -50,8 +50,8 @@ public partial class UIShop : MonoBehaviour
 		UIButton							buyButton 			 = m_weaponPrevieSubmenu.transform.FindChild("ButtonBuy").GetComponent<UIButton>();
 		
 		
-		PackedSprite 						moneyIconSomePac	 = m_weaponPrevieSubmenu.transform.FindChild("Money/MoneyIcon").GetComponent<PackedSprite>();
-		PackedSprite						hardMoneyIconSomePac = m_weaponPrevieSubmenu.transform.FindChild("Money/HardMoneyIcon").GetComponent<PackedSprite>();
+		PackedSprite 						moneyPackSprite	 = m_weaponPrevieSubmenu.transform.FindChild("Money/MoneyIcon").GetComponent<PackedSprite>();
+		PackedSprite						hardMoneyPackSprite = m_weaponPrevieSubmenu.transform.FindChild("Money/HardMoneyIcon").GetComponent<PackedSprite>();
 		SpriteText							moneyNumText		 = m_weaponPrevieSubmenu.transform.FindChild("Money/MoneyNumText").GetComponent<SpriteText>();
 		SpriteText							buyEquipedText		 = m_weaponPrevieSubmenu.transform.FindChild("EquipedText").GetComponent<SpriteText>();
 		buyEquipedText.Text 												 = DataTables.GetTextDataByID(14, LanguageType);
@@ -81,8 +81,8 @@ public partial class UIShop : MonoBehaviour
 			if(isHalfPriceTime)
 				moneyNumber /= 2;
 			moneyNumText.Text = moneyNumber.ToString();
-			moneyIconSomePac.Hide(true);
-			hardMoneyIconSomePac.Hide(false);
+			moneyPackSprite.Hide(true);
+			hardMoneyPackSprite.Hide(false);
 			isHaveHardMoney = true;
 			if(DataCache.CurrentPlayerInfo.GetRealSilicon() >= moneyNumber)
 			{
@@ -96,16 +96,16 @@ public partial class UIShop : MonoBehaviour
 			if(isHalfPriceTime)
 				moneyNumber /= 2;
 			moneyNumText.Text = moneyNumber.ToString();
-			moneyIconSomePac.Hide(false);
-			hardMoneyIconSomePac.Hide(true);
+			moneyPackSprite.Hide(false);
+			hardMoneyPackSprite.Hide(true);
 			if(DataCache.CurrentPlayerInfo.GetRealGold() >= moneyNumber)
 			{
 				isCanBuyWeapon = true;
 			}
 		}
 		int moneyWidth = (int)(moneyNumText.TotalScreenWidth * moneyNumText.transform.localScale.x);
-		hardMoneyIconSomePac.GetComponent<EZScreenPlacement>().PositionOnScreen(-moneyWidth/2, 0);
-		moneyIconSomePac.GetComponent<EZScreenPlacement>().PositionOnScreen(-moneyWidth/2, 0);
+		hardMoneyPackSprite.GetComponent<EZScreenPlacement>().PositionOnScreen(-moneyWidth/2, 0);
+		moneyPackSprite.GetComponent<EZScreenPlacement>().PositionOnScreen(-moneyWidth/2, 0);
 		
 		if(isCanBuyWeapon)
 		{
@@ -309,10 +309,10 @@ public partial class UIShop : MonoBehaviour
 				GameObject icon = obj.transform.GetChild(j).gameObject;
 					
 				string equipName = icon.transform.FindChild("Button").GetComponent<UIButton>().ButtonStrParam;
-				GameObject gameObject = Actor.GetEquipPerfabObject(equipName, Actor.EquipEnum.Weapon, SelectCharacterType);
-				if(gameObject)
+				GameObject weaponObj = Actor.GetEquipPerfabObject(equipName, Actor.EquipEnum.Weapon, SelectCharacterType);
+				if(weaponObj)
 				{
-					Equipment equip = gameObject.GetComponent<Equipment>();
+					Equipment equip = weaponObj.GetComponent<Equipment>();
 					if(equip)
 					{
 						PlayerInfo.EquipmentStatus equipStatus 		 = DataCache.CurrentPlayerInfo.GetEquipStatus(equipName);
@@ -333,20 +333,20 @@ public partial class UIShop : MonoBehaviour
 			PackedSprite equipedBg = go.transform.FindChild("EquipIcon").GetComponent<PackedSprite>();
 			PackedSprite starBg = go.transform.FindChild("OwnEffect").GetComponent<PackedSprite>();
 
-			Animation asSelf = equipedBg.GetComponent<Animation>();
-			if(asSelf)
+			Animation anim = equipedBg.GetComponent<Animation>();
+			if(anim)
 			{
-				if(!asSelf.isPlaying)
+				if(!anim.isPlaying)
 				{
-					asSelf.Play("Equip anim Light");
+					anim.Play("Equip anim Light");
 				}
 			}
-			asSelf = starBg.GetComponent<Animation>();
-			if(asSelf)
+			anim = starBg.GetComponent<Animation>();
+			if(anim)
 			{
-				if(!asSelf.isPlaying)
+				if(!anim.isPlaying)
 				{
-					asSelf.Play("Equip anim Star");
+					anim.Play("Equip anim Star");
 				}
 			}
 		}
@@ -365,10 +365,10 @@ public partial class UIShop : MonoBehaviour
 				GameObject icon = obj.transform.GetChild(j).gameObject;
 					
 				string outfitsName = icon.transform.FindChild("Button").GetComponent<UIButton>().ButtonStrParam;
-				GameObject gameObject = Actor.GetEquipPerfabObject(outfitsName, equipType, SelectCharacterType);
-				if(gameObject)
+				GameObject outfitObj = Actor.GetEquipPerfabObject(outfitsName, equipType, SelectCharacterType);
+				if(outfitObj)
 				{
-					Equipment equip = gameObject.GetComponent<Equipment>();
+					Equipment equip = outfitObj.GetComponent<Equipment>();
 					if(equip)
 					{
 						PlayerInfo.EquipmentStatus equipStatus 		 = DataCache.CurrentPlayerInfo.GetEquipStatus(outfitsName);
@@ -435,7 +435,7 @@ public partial class UIShop : MonoBehaviour
 				
 				GameObject				recoderGameObject	= m_outfitesSubmenu.transform.FindChild("Recoder").gameObject;
 				
-				bool isCanBuyOutfites 			= false;
+				bool isNotEnoughMoney 			= false;
 				int  moneyNumber				= 0;
 				bool isHalfPriceTime			= DataCache.CurrentPlayerInfo.IsInHalfPriceTime(UICharacterSelect.SelectCharacterType, type, outfitesName);
 				if(equip.GetHardCurrency() > 0)
@@ -445,7 +445,7 @@ public partial class UIShop : MonoBehaviour
 						moneyNumber /= 2;
 					if(DataCache.CurrentPlayerInfo.GetRealSilicon() < moneyNumber)
 					{
-						isCanBuyOutfites = true;
+						isNotEnoughMoney = true;
 					}
 					moneyPackSprite.Hide(true);
 					hardMoneyPackSprite.Hide(false);
@@ -457,7 +457,7 @@ public partial class UIShop : MonoBehaviour
 						moneyNumber /= 2;
 					if(DataCache.CurrentPlayerInfo.GetRealGold() < moneyNumber)
 					{
-						isCanBuyOutfites = true;
+						isNotEnoughMoney = true;
 					}
 					moneyPackSprite.Hide(false);
 					hardMoneyPackSprite.Hide(true);
@@ -467,7 +467,7 @@ public partial class UIShop : MonoBehaviour
 				hardMoneyPackSprite.GetComponent<EZScreenPlacement>().PositionOnScreen(-moneyWidth/2, 0);
 				moneyPackSprite.GetComponent<EZScreenPlacement>().PositionOnScreen(-moneyWidth/2, 0);
 				
-				if(isCanBuyOutfites)
+				if(isNotEnoughMoney)
 				{
 					moneyText.SetColor(MenuColorRed);
 					moneyText.gameObject.animation.Play(Global.Animation_Blink, PlayMode.StopAll);

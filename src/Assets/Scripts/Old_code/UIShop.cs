@@ -379,14 +379,14 @@ public partial class UIShop:MonoBehaviour
 		GameObject m_DifObj = m_MultiPlayer_Host.transform.FindChild("Buttons").gameObject;
 		GameObject m_DiffTextObj = m_MultiPlayer_Host.transform.FindChild("Difficulty").gameObject;
 		
-		UIRadioBtn rd = (UIRadioBtn)m_MultiPlayer_Host.transform.FindChild("HighScore/NameBar_Player1/Lock").GetComponent<UIRadioBtn>();					
-		SpriteText n1 = (SpriteText)m_MultiPlayer_Host.transform.FindChild("HighScore/NameBar_Player1/Text_Name").GetComponent<SpriteText>();
+		UIRadioBtn rd = m_MultiPlayer_Host.transform.FindChild("HighScore/NameBar_Player1/Lock").GetComponent<UIRadioBtn>();					
+		SpriteText n1 = m_MultiPlayer_Host.transform.FindChild("HighScore/NameBar_Player1/Text_Name").GetComponent<SpriteText>();
 		
-		UIButton btn = (UIButton)m_MultiPlayer_Host.transform.FindChild("HighScore/NameBar_Player2/Button_Remove").GetComponent<UIButton>();
-		SpriteText n2 = (SpriteText)m_MultiPlayer_Host.transform.FindChild("HighScore/NameBar_Player2/Text_Name").GetComponent<SpriteText>();
+		UIButton btn = m_MultiPlayer_Host.transform.FindChild("HighScore/NameBar_Player2/Button_Remove").GetComponent<UIButton>();
+		SpriteText n2 = m_MultiPlayer_Host.transform.FindChild("HighScore/NameBar_Player2/Text_Name").GetComponent<SpriteText>();
 		m_UpdateHostWaitingText =  n2;
-		PackedSprite state = (PackedSprite)m_MultiPlayer_Host.transform.FindChild("HighScore/NameBar_Player2/Icon").GetComponent<PackedSprite>();				
-		SpriteText pState = (SpriteText)m_MultiPlayer_Host.transform.FindChild("Hosting/Text").GetComponent<SpriteText>();					
+		PackedSprite state = m_MultiPlayer_Host.transform.FindChild("HighScore/NameBar_Player2/Icon").GetComponent<PackedSprite>();				
+		SpriteText pState = m_MultiPlayer_Host.transform.FindChild("Hosting/Text").GetComponent<SpriteText>();					
 		
 		pState.Text = DataTables.GetTextDataByID(326,LanguageType);
 		
@@ -856,16 +856,16 @@ public partial class UIShop:MonoBehaviour
 		for(int i = 0;i < Global.LocalSerachServerInfoList.Count;i++)
 		{
 			GameObject li = (GameObject)GameObject.Instantiate(item);
-			UIButton btn = (UIButton)li.transform.FindChild("ButtonJoin").GetComponent<UIButton>();
-			SpriteText btnStr = (SpriteText)li.transform.FindChild("ButtonJoin/Text").GetComponent<SpriteText>();
+			UIButton btn = li.transform.FindChild("ButtonJoin").GetComponent<UIButton>();
+			SpriteText btnStr = li.transform.FindChild("ButtonJoin/Text").GetComponent<SpriteText>();
 			Transform diff = li.transform.FindChild("Difficulty");
-			PackedSprite passWordLock = (PackedSprite)li.transform.FindChild("Lock").GetComponent<PackedSprite>();
+			PackedSprite passWordLock = li.transform.FindChild("Lock").GetComponent<PackedSprite>();
 			
-			PackedSprite signalBad = (PackedSprite)li.transform.FindChild("Signal/Bad").GetComponent<PackedSprite>();
-			PackedSprite signalGood = (PackedSprite)li.transform.FindChild("Signal/Good").GetComponent<PackedSprite>();
-			PackedSprite signalPer = (PackedSprite)li.transform.FindChild("Signal/Perfect").GetComponent<PackedSprite>();
+			PackedSprite signalBad = li.transform.FindChild("Signal/Bad").GetComponent<PackedSprite>();
+			PackedSprite signalGood = li.transform.FindChild("Signal/Good").GetComponent<PackedSprite>();
+			PackedSprite signalPer = li.transform.FindChild("Signal/Perfect").GetComponent<PackedSprite>();
 			
-			SpriteText hostName  = (SpriteText)li.transform.FindChild("Text_Name").GetComponent<SpriteText>();
+			SpriteText hostName  = li.transform.FindChild("Text_Name").GetComponent<SpriteText>();
 			
 			
 			btn.ButtonStrParam = Global.LocalSerachServerInfoList[i].strIP+"|"
@@ -878,7 +878,7 @@ public partial class UIShop:MonoBehaviour
 				for(int j = 0; j < diff.childCount ; j++)
 				{
 					Transform temp = diff.GetChild(j);
-					PackedSprite packT = (PackedSprite)temp.GetComponent<PackedSprite>();
+					PackedSprite packT = temp.GetComponent<PackedSprite>();
 					if(j <= Global.LocalSerachServerInfoList[i].diffcult)
 					{
 						packT.SetHideForScroll(false);
@@ -891,8 +891,8 @@ public partial class UIShop:MonoBehaviour
 			}
 			else
 			{
-				SpriteText levelTextSprite = (SpriteText)diff.FindChild("Text_level").GetComponent<SpriteText>();
-				SpriteText numberTextSprite = (SpriteText)diff.FindChild("Text_num").GetComponent<SpriteText>();
+				SpriteText levelTextSprite = diff.FindChild("Text_level").GetComponent<SpriteText>();
+				SpriteText numberTextSprite = diff.FindChild("Text_num").GetComponent<SpriteText>();
 				levelTextSprite.Text = DataTables.GetTextDataByID(422,LanguageType);
 				numberTextSprite.Text = (Global.LocalSerachServerInfoList[i].diffcult + 1).ToString();
 			}

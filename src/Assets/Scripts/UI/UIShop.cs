@@ -176,10 +176,10 @@ public partial class UIShop : MonoBehaviour {
             if (skill)
             {
                 int unlockLevel = skill.m_unlockLevel;
-                bool isUnlock = false;
+                bool isLocked = false;
                 if (unlockLevel > DataCache.CurrentPlayerInfo.GetWaveLevel((int)UICharacterSelect.SelectCharacterType))
                 {
-                    isUnlock = true;
+                    isLocked = true;
                 }
 
                 bool isEquip = DataCache.CurrentPlayerInfo.IsEquippedSkill(SelectCharacterType, skillName);
@@ -209,7 +209,7 @@ public partial class UIShop : MonoBehaviour {
                 }
                 else
                 {
-                    if (isUnlock)
+                    if (isLocked)
                     {
                         bg.controlIsEnabled = false;
                         active.SetHideForScroll(true);
@@ -593,10 +593,10 @@ public partial class UIShop : MonoBehaviour {
             return;
         }
 
-        bool b_IsUnlock = false;
+        bool isLocked = false;
         if (script.unlockLevel > DataCache.CurrentPlayerInfo.GetWaveLevel((int)UICharacterSelect.SelectCharacterType))
         {
-            b_IsUnlock = true;
+            isLocked = true;
         }
 
         bool isEquip = DataCache.CurrentPlayerInfo.IsFacilitiesEquip((int)script.m_type, (int)UICharacterSelect.SelectCharacterType);
@@ -609,7 +609,7 @@ public partial class UIShop : MonoBehaviour {
 
         button.ButtonParam = (int)script.m_type;
 
-        if (b_IsUnlock)
+        if (isLocked)
         {
             if (packSp.GetUVs() != unlock.GetUVs())
             {
@@ -641,7 +641,7 @@ public partial class UIShop : MonoBehaviour {
         }
     }
 
-    void UpdateSelectFacilitiesPosButton(FacilitiesBase script, GameObject go, int posType)
+    void UpdateSelectFacilitiesPosButton(FacilitiesBase script, GameObject go, int posIndex)
     {
         UIButton button = go.transform.FindChild("Button").GetComponent<UIButton>();
         UIButton cancel = go.transform.FindChild("CancelButton").GetComponent<UIButton>();
@@ -649,8 +649,8 @@ public partial class UIShop : MonoBehaviour {
         PackedSprite nonActive = go.transform.FindChild("NoActive").GetComponent<PackedSprite>();
         PackedSprite packSp = go.transform.FindChild("Icon").GetComponent<PackedSprite>();
 
-        button.ButtonParam = posType;
-        cancel.ButtonParam = posType;
+        button.ButtonParam = posIndex;
+        cancel.ButtonParam = posIndex;
 
         if (script == null)
         {
@@ -668,7 +668,7 @@ public partial class UIShop : MonoBehaviour {
             }
             packSp.Hide(false);
 
-            if (m_CurSelectFacilitiesIndex == posType)
+            if (m_CurSelectFacilitiesIndex == posIndex)
             {
                 active.Hide(false);
                 nonActive.Hide(true);
@@ -771,8 +771,7 @@ public partial class UIShop : MonoBehaviour {
     {
         int edgePixelIncrement = 30;
         int sliderIncrement = Screen.height - (edgePixelIncrement * 2);
-        int itemWidth = Screen.width - sliderIncrement / 2;
-        return itemWidth;
+        return Screen.width - sliderIncrement / 2;
     }
 
     void InitSkill()

@@ -50,8 +50,8 @@ public partial class UIShop : MonoBehaviour
         PackedSprite rockUnitIcon = buyRockBtn.GetComponent<PackedSprite>();
         PackedSprite coinUnitIcon = buyCoinBtn.GetComponent<PackedSprite>();
 
-        PackedSprite rockBtnAnigroundIcon = buyRockBtn.transform.FindChild("ButtonBG").GetComponent<PackedSprite>();
-        PackedSprite coinBtnAnigroundIcon = buyCoinBtn.transform.FindChild("ButtonBG").GetComponent<PackedSprite>();
+        PackedSprite rockBtnBackgroundIcon = buyRockBtn.transform.FindChild("ButtonBG").GetComponent<PackedSprite>();
+        PackedSprite coinBtnBackgroundIcon = buyCoinBtn.transform.FindChild("ButtonBG").GetComponent<PackedSprite>();
 
         bool hideRockIcon = true;
         bool hideCoinIcon = true;
@@ -139,17 +139,17 @@ public partial class UIShop : MonoBehaviour
         {
             if (isEquipOpen)
             {
-                List<string> newWeaponList;
+                List<string> newEquipList;
                 if (equipType == Actor.EquipEnum.Weapon)
                 {
-                    newWeaponList = DataCache.CurrentPlayerInfo.GetNewWeapon(UICharacterSelect.SelectCharacterType);
+                    newEquipList = DataCache.CurrentPlayerInfo.GetNewWeapon(UICharacterSelect.SelectCharacterType);
                 }
                 else
                 {
-                    newWeaponList = DataCache.CurrentPlayerInfo.GetNewOutfit(UICharacterSelect.SelectCharacterType);
+                    newEquipList = DataCache.CurrentPlayerInfo.GetNewOutfit(UICharacterSelect.SelectCharacterType);
                 }
 
-                if (newWeaponList != null && newWeaponList.Contains(equipName))
+                if (newEquipList != null && newEquipList.Contains(equipName))
                 {
                     hideTextNewMark = false;
                 }
@@ -213,11 +213,11 @@ public partial class UIShop : MonoBehaviour
 
         textCoinPriceText.SetHideForScroll(hideCoinIcon);
         coinUnitIcon.SetHideForScroll(hideCoinIcon);
-        coinBtnAnigroundIcon.SetHideForScroll(hideCoinIcon);
+        coinBtnBackgroundIcon.SetHideForScroll(hideCoinIcon);
 
         textRockPriceText.SetHideForScroll(hideRockIcon);
         rockUnitIcon.SetHideForScroll(hideRockIcon);
-        rockBtnAnigroundIcon.SetHideForScroll(hideRockIcon);
+        rockBtnBackgroundIcon.SetHideForScroll(hideRockIcon);
 
         equipBtnBG.SetHideForScroll(hideEquipBtn);
         equipBtnText.SetHideForScroll(hideEquipBtn);
@@ -300,8 +300,8 @@ public partial class UIShop : MonoBehaviour
         PackedSprite ownEffect = go.transform.FindChild("OwnEffect").GetComponent<PackedSprite>();
         SpriteText ownEffectText = go.transform.FindChild("OwnEffectText").GetComponent<SpriteText>();
 
-        PackedSprite textHardMoneyIcon = go.transform.FindChild("HardMoneyIcon").GetComponent<PackedSprite>();
-        PackedSprite textCurrentPrice = go.transform.FindChild("MoneyIcon").GetComponent<PackedSprite>();
+        PackedSprite hardMoneyIcon = go.transform.FindChild("HardMoneyIcon").GetComponent<PackedSprite>();
+        PackedSprite moneyIcon = go.transform.FindChild("MoneyIcon").GetComponent<PackedSprite>();
 
         SpriteText describeText = go.transform.FindChild("DescribeText").GetComponent<SpriteText>();
 
@@ -319,10 +319,10 @@ public partial class UIShop : MonoBehaviour
             if (status == PlayerInfo.EquipmentStatus.Equipped || status == PlayerInfo.EquipmentStatus.Prepared)
             {
                 equipIcon.IsNeedAlwayHide = false;
-                textHardMoneyIcon.IsNeedAlwayHide = true;
-                textHardMoneyIcon.Hide(true);
-                textCurrentPrice.IsNeedAlwayHide = true;
-                textCurrentPrice.Hide(true);
+                hardMoneyIcon.IsNeedAlwayHide = true;
+                hardMoneyIcon.Hide(true);
+                moneyIcon.IsNeedAlwayHide = true;
+                moneyIcon.Hide(true);
 
                 describeText.SetHideForScroll(false);
                 ownEffect.SetHideForScroll(false);
@@ -334,10 +334,10 @@ public partial class UIShop : MonoBehaviour
                 ownEffect.SetHideForScroll(true);
                 ownEffectText.IsNeedAlwayHide = false;
                 ownEffectText.Hide(false);
-                textHardMoneyIcon.IsNeedAlwayHide = true;
-                textHardMoneyIcon.Hide(true);
-                textCurrentPrice.IsNeedAlwayHide = true;
-                textCurrentPrice.Hide(true);
+                hardMoneyIcon.IsNeedAlwayHide = true;
+                hardMoneyIcon.Hide(true);
+                moneyIcon.IsNeedAlwayHide = true;
+                moneyIcon.Hide(true);
                 describeText.SetHideForScroll(false);
             }
             else
@@ -782,14 +782,14 @@ public partial class UIShop : MonoBehaviour
                             SpriteText buttonTitleText = trans.GetComponent<SpriteText>();
                             if (buttonTitleText != null)
                             {
-                                string s1 = buttonTitleText.Text;
-                                string s2 = m_bankList[i].m_price;
+                                string shownText = buttonTitleText.Text;
+                                string price = m_bankList[i].m_price;
 
-                                if (s1 != s2)
+                                if (shownText != price)
                                 {
-                                    if (s2 != null && s2 != string.Empty)
+                                    if (price != null && price != string.Empty)
                                     {
-                                        buttonTitleText.Text = s2;
+                                        buttonTitleText.Text = price;
                                     }
                                 }
                             }

@@ -16,14 +16,14 @@ public partial class UIShop : MonoBehaviour
             if (skillSript)
             {
                 int needWave = skillSript.m_unlockLevel;
-                bool a_isLock = false;
+                bool isLocked = false;
                 int waveAmount = DataCache.CurrentPlayerInfo.GetWaveLevel((int)UICharacterSelect.SelectCharacterType);
                 if (needWave > waveAmount)
                 {
-                    a_isLock = true;
+                    isLocked = true;
                 }
                
-                int skillLevel = DataCache.CurrentPlayerInfo.GetSkillLevel((int)skillSript.m_skillType,(int)(int)UICharacterSelect.SelectCharacterType);
+                int skillLevel = DataCache.CurrentPlayerInfo.GetSkillLevel((int)skillSript.m_skillType,(int)UICharacterSelect.SelectCharacterType);
                 int nextSkillLevel = skillLevel + 1;
                 SkillData curSkillData = DataTables.GetSkillData((int)skillSript.m_skillType, skillLevel);
                 SkillData nextSkillData = DataTables.GetSkillData((int)skillSript.m_skillType, nextSkillLevel);
@@ -62,7 +62,7 @@ public partial class UIShop : MonoBehaviour
                     needNewText = true;
                 }
                 
-                if (!a_isLock)
+                if (!isLocked)
                 {
                     if (nextSkillData != null)
                     {
@@ -228,13 +228,13 @@ public partial class UIShop : MonoBehaviour
         {
             return;
         }
-        bool Unlock = true;
+        bool isLocked = true;
         int waveLevel = DataCache.CurrentPlayerInfo.GetWaveLevel((int)UICharacterSelect.SelectCharacterType);
         int controlType = (int)Scripte.m_type;
 
         if (waveLevel >= Scripte.unlockLevel)
         {
-            Unlock = false;
+            isLocked = false;
         }
         UIButton button = facilitiesButton.transform.FindChild("Button").GetComponent<UIButton>();
         button.ButtonParam = controlType;
@@ -261,7 +261,7 @@ public partial class UIShop : MonoBehaviour
         {
             needNewText = true;
         }
-        if (Unlock)
+        if (isLocked)
         {
             Color curColor = button.Color;
             curColor.a = 0.5f;
@@ -338,18 +338,18 @@ public partial class UIShop : MonoBehaviour
             {
                 for (int j = 0; j < item.gameObject.transform.GetChildCount(); j++)
                 {
-                    GameObject gameObject = item.gameObject.transform.GetChild(j).gameObject;
-                    UIButton btn = gameObject.transform.FindChild("Button").GetComponent<UIButton>();
+                    GameObject facilitiesButton = item.gameObject.transform.GetChild(j).gameObject;
+                    UIButton btn = facilitiesButton.transform.FindChild("Button").GetComponent<UIButton>();
                     if (btn != null && btn.ButtonParam == type)
                     {
-                        PackedSprite icon_money1 = gameObject.transform.FindChild("Button/IconMoney").GetComponent<PackedSprite>();
+                        PackedSprite icon_money1 = facilitiesButton.transform.FindChild("Button/IconMoney").GetComponent<PackedSprite>();
                         EZScreenPlacement icon_moneyplace = icon_money1.GetComponent<EZScreenPlacement>();
 
-                        SpriteText lv = gameObject.transform.FindChild("LV_TEXT").GetComponent<SpriteText>();
+                        SpriteText lv = facilitiesButton.transform.FindChild("LV_TEXT").GetComponent<SpriteText>();
 
-                        SpriteText max_num = gameObject.transform.FindChild("Button/MaxText").GetComponent<SpriteText>();
-                        SpriteText upgrade = gameObject.transform.FindChild("Button/UpgradeText").GetComponent<SpriteText>();
-                        SpriteText money_num = gameObject.transform.FindChild("Button/MoneyNumText").GetComponent<SpriteText>();
+                        SpriteText max_num = facilitiesButton.transform.FindChild("Button/MaxText").GetComponent<SpriteText>();
+                        SpriteText upgrade = facilitiesButton.transform.FindChild("Button/UpgradeText").GetComponent<SpriteText>();
+                        SpriteText money_num = facilitiesButton.transform.FindChild("Button/MoneyNumText").GetComponent<SpriteText>();
 
                         int cur_level = DataCache.CurrentPlayerInfo.GetFacilitiesLevel(type, (int)UICharacterSelect.SelectCharacterType);
                         FacilitiesData curData = DataTables.GetFacilitiesData(type, cur_level); //当前建筑数据
@@ -420,9 +420,9 @@ public partial class UIShop : MonoBehaviour
 
         List<string> DisplayList = new List<string>();
 
-        List<string> trousers = DataCache.m_stringArmor[(int)SelectCharacterType, 2];
-        List<string> headwear = DataCache.m_stringArmor[(int)SelectCharacterType, 0];
-        List<string> upperclothes = DataCache.m_stringArmor[(int)SelectCharacterType, 1];
+        List<string> trousers = DataCache.m_stringArmor[(int)SelectCharacterType, (int)Armor.Category.Pants];
+        List<string> headwear = DataCache.m_stringArmor[(int)SelectCharacterType, (int)Armor.Category.Hat];
+        List<string> upperclothes = DataCache.m_stringArmor[(int)SelectCharacterType, (int)Armor.Category.Upper];
 
         switch (m_SelectEquipType)
         { 
@@ -475,10 +475,10 @@ public partial class UIShop : MonoBehaviour
             for (int indexItem = 0; indexItem < tmpBlockList.Count; indexItem++)
             {
                 string key = outfitslist[index];
-                GameObject hatObj = Actor.GetEquipPerfabObject(key, GetEquipTypeWithName(key), SelectCharacterType);
-                if (hatObj)
+                GameObject outfitObj = Actor.GetEquipPerfabObject(key, GetEquipTypeWithName(key), SelectCharacterType);
+                if (outfitObj)
                 {
-                    Equipment script = hatObj.GetComponent<Equipment>();
+                    Equipment script = outfitObj.GetComponent<Equipment>();
                     if (script)
                     {
                         tmpBlockList[indexItem].transform.FindChild("Button").GetComponent<UIButton>().ButtonStrParam = key;
@@ -642,13 +642,13 @@ public partial class UIShop : MonoBehaviour
             hasNum++;
         }
 
-        int index2 = 0;
+        int displayIndex = 0;
         for (int indexContainer = 0; indexContainer < hasNum; indexContainer++)
         {
             CreateItemObject(ref container, ref tmpBlockList, obj, ref leavingNum, maxItemInContainer);
             for (int indexItem = 0; indexItem < tmpBlockList.Count; indexItem++)
             {
-                string key = DisplayList[index2];
+                string key = DisplayList[displayIndex];
                 GameObject WeaponObj = Actor.GetEquipPerfabObject(key, Actor.EquipEnum.Weapon, SelectCharacterType);
                 if (WeaponObj)//读表做法
                 {
@@ -661,7 +661,7 @@ public partial class UIShop : MonoBehaviour
                        
                     }
                 }
-                index2++;
+                displayIndex++;
             }
             m_weaponScroll.AddItem(container);
         }
