@@ -24,7 +24,7 @@ namespace UnityEngine
             foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
                 Type type = field.FieldType;
-                if (!typeof(Object).IsAssignableFrom(type) || field.IsInitOnly || (object)field.GetValue(script) != null
+                if (!typeof(Object).IsAssignableFrom(type) || field.IsInitOnly || field.GetValue(script) != null
                     || field.IsDefined(typeof(HideInInspector), false))
                 {
                     continue;

@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 // Two players on this machine over loopback: the game in the test process is one, a child player process fed through its
-// standard input is the other. The master server's host list is shared on this machine by design.
+// standard input is the other. The master server's host list is shared by every player on this machine.
 public class MultiplayerTests : IDisposable
 {
     const string ToMap = "wait 3;NextGroup;wait 1;NextGroup;wait 1";

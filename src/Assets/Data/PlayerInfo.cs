@@ -76,31 +76,31 @@ public class PlayerInfo
         }
         for (int ch = 0; ch < CHAR_NUM; ++ch)
         {
-            string c = (Global.CharIndex)ch + ".";
-            m_characterLevel[ch] = ParseInt(Load(c + "Level"), 1);
-            m_waveLevel[ch] = ParseInt(Load(c + "WaveLevel"), 0);
-            int[] weaponLevel = ParseInts(Load(c + "WeaponLevel"), 2, 1);
+            string prefix = (Global.CharIndex)ch + ".";
+            m_characterLevel[ch] = ParseInt(Load(prefix + "Level"), 1);
+            m_waveLevel[ch] = ParseInt(Load(prefix + "WaveLevel"), 0);
+            int[] weaponLevel = ParseInts(Load(prefix + "WeaponLevel"), 2, 1);
             m_weaponLevel[ch, 0] = weaponLevel[0];
             m_weaponLevel[ch, 1] = weaponLevel[1];
-            m_skillLevel[ch] = ParseIntMap(Load(c + "SkillLevel"));
-            m_equippedSkill[ch] = ParseShorts(Load(c + "EquippedSkill"));
-            m_skillSlotUnlock[ch] = ParseInt(Load(c + "SkillSlotUnlock"), 0) != 0;
-            m_facilitiesLevel[ch] = ParseIntMap(Load(c + "FacilitiesLevel"));
-            int[] turrets = ParseInts(Load(c + "Turrets"), FACILITIES_SLOT_NUM, -1);
+            m_skillLevel[ch] = ParseIntMap(Load(prefix + "SkillLevel"));
+            m_equippedSkill[ch] = ParseShorts(Load(prefix + "EquippedSkill"));
+            m_skillSlotUnlock[ch] = ParseInt(Load(prefix + "SkillSlotUnlock"), 0) != 0;
+            m_facilitiesLevel[ch] = ParseIntMap(Load(prefix + "FacilitiesLevel"));
+            int[] turrets = ParseInts(Load(prefix + "Turrets"), FACILITIES_SLOT_NUM, -1);
             for (int slot = 0; slot < FACILITIES_SLOT_NUM; ++slot)
             {
                 m_facilitiesPos[ch, slot] = turrets[slot];
             }
-            string halfPrice = Load(c + "HalfPrice");
+            string halfPrice = Load(prefix + "HalfPrice");
             m_halfPrice[ch] = new Dictionary<string, float>(halfPrice == null ? DataCache.HalfPriceOffers[ch] : new Dictionary<string, float>());
             foreach (KeyValuePair<string, string> pair in ParseMap(halfPrice))
             {
                 m_halfPrice[ch][pair.Key] = DataTables.ParseFloat(pair.Value);
             }
-            m_newWeapon[ch] = ParseList(Load(c + "NewWeapon"));
-            m_newOutfit[ch] = ParseList(Load(c + "NewOutfit"));
-            m_newSkill[ch] = ParseShorts(Load(c + "NewSkill"));
-            m_newFacilities[ch] = ParseShorts(Load(c + "NewFacilities"));
+            m_newWeapon[ch] = ParseList(Load(prefix + "NewWeapon"));
+            m_newOutfit[ch] = ParseList(Load(prefix + "NewOutfit"));
+            m_newSkill[ch] = ParseShorts(Load(prefix + "NewSkill"));
+            m_newFacilities[ch] = ParseShorts(Load(prefix + "NewFacilities"));
 
             if (items == null)
             {
@@ -608,20 +608,20 @@ public class PlayerInfo
         Store("Items", JoinMap(m_equipStatus));
         for (int ch = 0; ch < CHAR_NUM; ++ch)
         {
-            string c = (Global.CharIndex)ch + ".";
-            Store(c + "Level", m_characterLevel[ch].ToString());
-            Store(c + "WaveLevel", m_waveLevel[ch].ToString());
-            Store(c + "WeaponLevel", m_weaponLevel[ch, 0] + "," + m_weaponLevel[ch, 1]);
-            Store(c + "SkillLevel", JoinMap(m_skillLevel[ch]));
-            Store(c + "EquippedSkill", string.Join(",", m_equippedSkill[ch]));
-            Store(c + "SkillSlotUnlock", m_skillSlotUnlock[ch] ? "1" : "0");
-            Store(c + "FacilitiesLevel", JoinMap(m_facilitiesLevel[ch]));
-            Store(c + "Turrets", m_facilitiesPos[ch, 0] + "," + m_facilitiesPos[ch, 1] + "," + m_facilitiesPos[ch, 2]);
-            Store(c + "HalfPrice", JoinMap(m_halfPrice[ch], seconds => seconds.ToString("0.##", CultureInfo.InvariantCulture)));
-            Store(c + "NewWeapon", string.Join(",", m_newWeapon[ch]));
-            Store(c + "NewOutfit", string.Join(",", m_newOutfit[ch]));
-            Store(c + "NewSkill", string.Join(",", m_newSkill[ch]));
-            Store(c + "NewFacilities", string.Join(",", m_newFacilities[ch]));
+            string prefix = (Global.CharIndex)ch + ".";
+            Store(prefix + "Level", m_characterLevel[ch].ToString());
+            Store(prefix + "WaveLevel", m_waveLevel[ch].ToString());
+            Store(prefix + "WeaponLevel", m_weaponLevel[ch, 0] + "," + m_weaponLevel[ch, 1]);
+            Store(prefix + "SkillLevel", JoinMap(m_skillLevel[ch]));
+            Store(prefix + "EquippedSkill", string.Join(",", m_equippedSkill[ch]));
+            Store(prefix + "SkillSlotUnlock", m_skillSlotUnlock[ch] ? "1" : "0");
+            Store(prefix + "FacilitiesLevel", JoinMap(m_facilitiesLevel[ch]));
+            Store(prefix + "Turrets", m_facilitiesPos[ch, 0] + "," + m_facilitiesPos[ch, 1] + "," + m_facilitiesPos[ch, 2]);
+            Store(prefix + "HalfPrice", JoinMap(m_halfPrice[ch], seconds => seconds.ToString("0.##", CultureInfo.InvariantCulture)));
+            Store(prefix + "NewWeapon", string.Join(",", m_newWeapon[ch]));
+            Store(prefix + "NewOutfit", string.Join(",", m_newOutfit[ch]));
+            Store(prefix + "NewSkill", string.Join(",", m_newSkill[ch]));
+            Store(prefix + "NewFacilities", string.Join(",", m_newFacilities[ch]));
         }
     }
 

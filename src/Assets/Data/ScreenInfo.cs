@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Transient on-screen messages; here they go to the log.
+// Transient on-screen messages, written to the log.
 public static class ScreenInfo
 {
     public static void AddInfo(string message)

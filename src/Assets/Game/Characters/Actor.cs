@@ -128,7 +128,7 @@ public class Actor : MonoBehaviour
         return null;
     }
 
-    // The child that holds the model of one equipment slot (searched by name: FindChild would make one on placeholders).
+    // The child that holds the model of one equipment slot, made when the character has none.
     private Transform GetMount(string slot)
     {
         for (int i = 0; i < transform.childCount; ++i)

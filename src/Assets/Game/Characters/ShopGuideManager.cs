@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// The shop's step-by-step guide (prefab UIShop.m_shopGuideManager). A guide has no screens here: it is
-// logged and finishes at once, setting its PlayerInfo.m_shopGuideStatus flag.
+// The shop's step-by-step guide (prefab UIShop.m_shopGuideManager): a guide is logged and finishes at once,
+// setting its PlayerInfo.m_shopGuideStatus flag.
 public class ShopGuideManager : MonoBehaviour
 {
     public enum ShopGuideIndex

@@ -106,15 +106,15 @@ public class LANBroadcastService : MonoBehaviour
 
     private static ReceivedMessage Parse(string packet, IPEndPoint sender)
     {
-        string[] p = packet.Split(new char[] { '|' }, 5);
+        string[] fields = packet.Split(new char[] { '|' }, 5);
         int difficulty;
-        if (p.Length != 5 || p[0] != PACKET_TAG || p[1] == s_processId || !int.TryParse(p[3], out difficulty))
+        if (fields.Length != 5 || fields[0] != PACKET_TAG || fields[1] == s_processId || !int.TryParse(fields[3], out difficulty))
             return null;
         ReceivedMessage message = new ReceivedMessage();
         message.strIP = sender.Address.ToString();
-        message.hostName = p[2];
+        message.hostName = fields[2];
         message.diffcult = difficulty;
-        message.password = p[4];
+        message.password = fields[4];
         return message;
     }
 

@@ -113,7 +113,7 @@ public class UIGameManager : MonoBehaviour
         m_joyStickBGPos = pos;
     }
 
-    // the knob's offset: nothing shows it here
+    // the knob's offset (the knob is not drawn)
     public void ChangeJoyStickPos(Vector2 offset)
     {
     }
